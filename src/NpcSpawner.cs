@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Nothing happens when enabled.
+/// </summary>
+public class NpcSpawner : MonoBehaviour {
+
+	void OnEnable ()
+	{
+	}
+}
