@@ -18,7 +18,7 @@ public class TileScript : MonoBehaviour {
     {
         if (other.tag == "Player")
         {
-            TileManager.Instance.SpawnTile();
+            PathManager.Instance.SpawnTile();
             StartCoroutine(FallDown());
         }
     }
@@ -35,13 +35,13 @@ public class TileScript : MonoBehaviour {
         switch(gameObject.name)
         {
             case "LeftTile(Clone)":
-                TileManager.Instance.LeftTiles.Push(gameObject);
+                PathManager.Instance.LeftTiles.Push(gameObject);
                 // Kinematic is restored before disabling so a reused tile starts frozen.
                 gameObject.GetComponent<Rigidbody>().isKinematic = true;
                 gameObject.SetActive(false);
                 break;
             case "RightTile(Clone)":
-                TileManager.Instance.RightTiles.Push(gameObject);
+                PathManager.Instance.RightTiles.Push(gameObject);
                 gameObject.GetComponent<Rigidbody>().isKinematic = true;
                 gameObject.SetActive(false);
                 break;
