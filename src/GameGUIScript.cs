@@ -135,7 +135,7 @@ public class GameGUIScript : MonoBehaviour
 		engineControlButton = gameManagerSingleton.Instance.engineControlButton;
 		engineControlButtonPressed = gameManagerSingleton.Instance.engineControlButtonPressed;
 
-		currentLevel = gameManagerSingleton.Instance.levelToLoad;
+		currentLevel = gameManagerSingleton.Instance.trackLevelID;
 	
 		pauseMenu.enabled = false;
 		thisGUI = transform;
