@@ -47,6 +47,8 @@ namespace UnityEngine
 			DataPath = dataPath;
 		}
 
+		static Dictionary<FieldInfo, object> initialStatics = new Dictionary<FieldInfo, object>();
+
 		static void ResetStatics(Assembly assembly)
 		{
 			foreach (Type t in assembly.GetTypes())
@@ -54,8 +56,12 @@ namespace UnityEngine
 				if (t.IsGenericTypeDefinition || t == typeof(Host) && assembly == null) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly && t != typeof(Host) && !f.Name.Contains("<>"))
-						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t != typeof(Host) && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+					{
+						// The runtime will not run a type initializer twice, so the first values are kept and restored (collections anew).
+						if (!initialStatics.ContainsKey(f)) initialStatics[f] = f.GetValue(null);
+						object v = initialStatics[f];
+						f.SetValue(null, v is Array a ? a.Clone() : v is System.Collections.ICollection && v.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(v.GetType()) : v);
+					}
 			}
 			if (assembly == typeof(Host).Assembly) HostDefaults();
 		}
