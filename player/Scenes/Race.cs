@@ -16,10 +16,11 @@ public static partial class Scenes
 
 		// The bike: root children wheelie pivot, rain, spare, shadow, road spawner, car destroyer.
 		GameObject moto = Build.Obj("MotorcycleControlPrefab", (Transform)null, true, "Player");
-		moto.transform.position = new Vector3(twoWay ? 2.25f : 0f, 0.5f, 20f);
 		moto.AddComponent<Rigidbody>().freezeRotation = true;
 		moto.AddComponent<BoxCollider>();
 		Build.Audio(moto, "engine");
+		MotorycleInputScript mi = moto.AddComponent<MotorycleInputScript>();
+		mi.wheelieLandingEffect = Build.Clip("wheelie landing"); mi.overtakeClip = Build.Clip("overtake"); mi.tunnelColor = new Color(1f, 0.8f, 0.5f);
 		GameObject pivot = Build.Obj("WheeliePivot", moto);
 		GameObject body = Build.Obj("Body", pivot);
 		GameObject ragdoll = Build.Obj("Ragdoll", body, false);
@@ -48,6 +49,7 @@ public static partial class Scenes
 		shadow.AddComponent<ShadowSizeScript>();
 		Trig("RoadSpawner", moto, "RoadSpawner", Vector3.zero);
 		Trig("RespawnCarDestroyer", moto, null, Vector3.zero).AddComponent<RespawnCarDestroyer>();
+		moto.transform.position = new Vector3(twoWay ? 2.25f : 0f, 0.5f, 20f);
 
 		// The HUD: child 0 is the DisableContainer with the controls and readouts, child 1 the pause menu.
 		GameObject gui = Build.Canvas("Game GUI");
@@ -81,10 +83,10 @@ public static partial class Scenes
 
 		// The intro camera walks from behind the parked bike.
 		GameObject demo = Build.Obj("StartupDemoCamera");
-		demo.transform.position = moto.transform.position + new Vector3(-2f, 1.2f, -4f);
 		demo.AddComponent<Camera>();
 		demo.AddComponent<startupDemoCamera>().walkSpeed = 2f;
 		Build.Obj("DemoCameraChild", demo);
+		demo.transform.position = moto.transform.position + new Vector3(-1f, 0.7f, -2.5f);
 
 		// The road: the start tile (its straight is the manager's first tile), pooled tiles and cars.
 		GameObject start = Build.Obj("StartTile");
@@ -109,7 +111,6 @@ public static partial class Scenes
 
 		// Scenery: a populator holding a pedestrian, and a parked car by the road.
 		GameObject pop = Build.Obj("Populator");
-		pop.transform.position = new Vector3(12f, 0, 60f);
 		pop.AddComponent<populatorActivator>();
 		GameObject people = Build.Obj("Population", pop);
 		GameObject npc = Build.Obj("Human", Build.Obj("Pedestrian", people));
@@ -119,13 +120,14 @@ public static partial class Scenes
 		skin.sharedMaterials = new[] { Build.Material("skin", Color.white), Build.Material("hair", Color.black) };
 		GameObject bones = Build.Obj("Bones", npc, true, "HumanBones");
 		bones.AddComponent<Rigidbody>().isKinematic = true; bones.AddComponent<BoxCollider>();
+		pop.transform.position = new Vector3(12f, 0, 60f);
 		GameObject parked = Build.Obj("ParkedCar");
-		parked.transform.position = new Vector3(-10f, 0, 80f);
 		GameObject pBody = Build.Obj("ParkedCarBody", parked, true, "ParkedCar");
 		pBody.AddComponent<MeshFilter>().sharedMesh = Build.Mesh("parked0", new Vector3(2, 4.5f, 1.5f));
 		pBody.AddComponent<MeshRenderer>(); pBody.AddComponent<BoxCollider>();
 		pBody.AddComponent<parkedCarScript>().body = new[] { pBody.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("parked1", new Vector3(2, 4.5f, 1.5f)) };
 		foreach (string s in new[] { "PropWheels", "Wheels", "Shadow" }) Build.Obj(s, parked);
+		parked.transform.position = new Vector3(-10f, 0, 80f);
 	}
 
 	static GameObject Trig(string name, GameObject parent, string tag, Vector3 pos)
