@@ -1,0 +1,326 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests
+{
+	static gameManagerSingleton Gm { get { return gameManagerSingleton.Instance; } }
+	static MotorycleInputScript Moto { get { return UnityEngine.Object.FindObjectOfType<MotorycleInputScript>(); } }
+	static GameGUIScript Gui { get { return UnityEngine.Object.FindObjectOfType<GameGUIScript>(); } }
+
+	/// <summary>Boots, applies the options clicks, picks the mode and track as trackSelect does, loads the race and (unless told not to) skips the intro with a touch.</summary>
+	static MotorycleInputScript Race(string mode, int level, bool skipIntro, params string[] options)
+	{
+		Game.Boot();
+		Game.Run("click GameManager SingleConfirmDisable");
+		Game.Run(options);
+		Gm.gameMode = mode; Gm.twoWay = Scenes.Names[level].EndsWith("two way"); Gm.trackName = Scenes.Names[level];
+		Gm.trackLevelID = level; Gm.gameLevel = true;
+		Application.LoadLevel(level);
+		Game.Run("frames 2");
+		if (skipIntro) Game.Run("touch 1", "frames 1", "touch 0");
+		return Moto;
+	}
+
+	static bool Until(Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds * 30 && !done(); i++) Host.Frame();
+		return done();
+	}
+
+	static string Text(string name) { return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text; }
+
+	static carControlScript[] Cars() { return Host.AllObjects().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<carControlScript>()).Where(c => c != null).ToArray(); }
+
+	static void NoExceptions() { Assert.DoesNotContain(Host.Log, l => l.Contains("Exception")); }
+
+	[Fact]
+	public void J21_IntroWalksToTheBikeThenInputAndHudComeOn()
+	{
+		MotorycleInputScript m = Race("TimeTrial", 3, false);
+		Assert.False(m.enabled);
+		Assert.Null(GameObject.Find("DisableContainer"));
+		Assert.Equal("Difficulty:\nToddler", Gui.difficultyLevelText.text);
+		Assert.True(Until(() => m.enabled, 10));
+		Assert.True(Gui.guiOfficiallyEnabled);
+		Assert.Equal("Time Left", Text("TimeTitle"));
+		Assert.NotNull(GameObject.Find("TiltButtons"));
+		Assert.Null(GameObject.Find("TouchButtons"));
+		Assert.Null(GameObject.Find("StartupDemoCamera"));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void J22_ThrottleGearsSpeedInMphBrakeAndReverse()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true, "click GameManager ChangeUnitTrype");
+		Game.Run("click Game_GUI AcceleratorPress", "wait 10");
+		Assert.True(m.speed * 3.6f > 60 && m.currentGear > 1 && m.distanceRiden > 0.05f);
+		Assert.Equal(Mathf.Round(m.speed * 3.6f * 0.621371f) + "Mph", Text("Speed"));
+		Assert.True(m.score > 0);
+		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 8", "click Game_GUI BrakeRelease");
+		Assert.Equal(0f, m.speed);
+		Game.Run("click Game_GUI BrakePress", "wait 2");
+		Assert.True(m.speed < 0);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void GearIsTheLowestWhoseRangeCoversTheSpeed()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress");
+		for (int s = 0; s < 12; s++)
+		{
+			Game.Run("wait 1");
+			int expected = Enumerable.Range(1, m.gears).First(i => i * m.gearRange + 20 > m.speed * 3.6f);
+			Assert.Equal(expected, m.currentGear);
+		}
+		Assert.True(m.currentGear >= 3);
+	}
+
+	[Fact]
+	public void TouchSteeringRampsToItsLimitAndReturns()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true, "click GameManager ChangeSteeringType", "click GameManager ChangeSteeringType");
+		Assert.NotNull(GameObject.Find("TouchButtons"));
+		Game.Run("click Game_GUI TouchLeftPress", "frames 15");
+		Assert.Equal(-0.014f * 25, m.touchSliderValue, 3);
+		Game.Run("wait 2");
+		Assert.Equal(-0.7f, m.touchSliderValue, 3);
+		Game.Run("click Game_GUI TouchLeftRelease", "frames 15");
+		Assert.Equal(-0.35f, m.touchSliderValue, 3);
+		Game.Run("wait 2");
+		Assert.Equal(0f, m.touchSliderValue);
+	}
+
+	[Fact]
+	public void J23_TilesAreLaidAndPooledCarsBrakeAndClear()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		HighwayPathManager hm = HighwayPathManager.Instance;
+		GameObject spawner = GameObject.Find("RoadSpawner");
+		carControlScript[] cars = Cars();
+		Assert.True(cars.Length >= 8);
+		// A car closing on a slower one in its lane takes its speed.
+		carControlScript a = cars.First(c => c.carInitialSpeed > 0), b = cars.Last();
+		b.transform.position = a.transform.position + a.transform.forward * 8;
+		b.carCurrentSpeed = a.carCurrentSpeed - 5; b.rightWay = a.rightWay;
+		Host.Trigger(a.gameObject, b.gameObject, "enter");
+		Assert.True(a.carCurrentSpeed <= b.carCurrentSpeed);
+		// Entering a tile and leaving the one before lays a new tile; the tile left two before returns to its pool.
+		GameObject start = hm.activeTile;
+		GameObject[] tiles = Host.AllObjects().Where(g => g.activeInHierarchy && g.transform.parent == null && g.GetComponent<HighwayPathScript>() != null).OrderBy(g => g.transform.position.z).ToArray();
+		GameObject[] order = { start, tiles[0], tiles[1], tiles[2] };
+		for (int i = 1; i < 4; i++) { Host.Trigger(order[i], spawner, "enter"); Host.Trigger(order[i - 1], spawner, "exit"); }
+		Assert.Equal(6, hm.spawnedTiles);
+		Assert.Same(tiles[2], hm.activeTile);
+		Assert.False(start.activeSelf);
+		Assert.True(hm.HighwayStraightTiles.Contains(tiles[0]) || tiles[0] == hm.currentTile);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void CarChangesLaneOnlyWhenTheCheckerFindsItFree()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress");
+		carControlScript c = null;
+		Assert.True(Until(() => (c = Cars().FirstOrDefault(x => x.laneChange)) != null, 60));
+		float lane = c.lane;
+		GameObject checker = Host.AllObjects().First(g => g.GetComponent<LaneCheckerScript>() != null && g.GetComponent<LaneCheckerScript>().carParent == c.gameObject);
+		GameObject other = Cars().First(x => x != c).gameObject;
+		Host.Trigger(checker, other, "enter");
+		Assert.False(checker.activeSelf);
+		Game.Run("frames 1");
+		Assert.Equal(lane, c.newlane);
+	}
+
+	static GameObject Car(int i = 0) { return Cars()[i].gameObject; }
+
+	static void Overtake(GameObject car) { Host.Trigger(Moto.gameObject, car.transform.GetChild(0).GetChild(4).gameObject, "enter"); }
+
+	[Fact]
+	public void J24_OvertakesParkingCatsEyesTunnelsAndBumps()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.highSpeed, 30));
+		float score = m.score;
+		Overtake(Car(0));
+		Game.Run("frames 1");
+		Assert.Equal(1, m.overtakes);
+		Assert.Equal("Close Call!", Text("Overtake"));
+		Assert.Equal("+ 100", Text("OvertakeScore"));
+		Overtake(Car(1));
+		Assert.Equal(2, m.overtakeCombo);
+		Assert.True(m.score >= score + 300);
+		Game.Run("wait 4.5");
+		Assert.Equal(0, m.overtakeCombo);
+		GameObject tile = HighwayPathManager.Instance.activeTile;
+		score = m.score;
+		Host.Trigger(m.gameObject, tile.transform.Find("Road/ParkingTrigger").gameObject, "enter");
+		Assert.Equal(Mathf.FloorToInt(m.speed * 3.6f * 17f), m.parkingScore);
+		Assert.True(m.score >= score + m.parkingScore);
+		Host.Trigger(m.gameObject, tile.transform.Find("Road/CatsEyes").gameObject, "enter");
+		Light sun = GameObject.Find("Sun").GetComponent<Light>();
+		GameObject tunnel = HighwayPathManager.Instance.HighwayBridgeTiles.Peek().transform.Find("Road/Tunnel").gameObject;
+		Host.Trigger(m.gameObject, tunnel, "enter");
+		Assert.Equal(m.tunnelColor, sun.color);
+		Assert.Equal(0f, sun.intensity);
+		Host.Trigger(m.gameObject, tunnel, "exit");
+		Assert.Equal(2f, sun.intensity);
+		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 10", "click Game_GUI BrakeRelease", "click Game_GUI AcceleratorPress", "frames 5");
+		float z = m.transform.position.z;
+		Host.Trigger(m.gameObject, tile.transform.Find("Road/Obstacle").gameObject, "enter");
+		Assert.Equal(0f, m.speed);
+		Assert.False(m.playerCrash);
+		Assert.True(m.transform.position.z < z);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void OvertakePointsGrowByComboAndDifficulty()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.highSpeed, 30));
+		for (int i = 0; i < 7; i++)
+		{
+			Overtake(Car(i));
+			Assert.Equal(Math.Min(i + 1, 6) * 100 * 2f, m.overtakePoints);
+		}
+	}
+
+	[Fact]
+	public void J25_EndlessCrashSavesTheRunAndGoesToHospital()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 8");
+		float d = m.distanceRiden, s = m.score;
+		Host.Trigger(m.gameObject, Car(), "enter");
+		Assert.True(m.playerCrash);
+		Assert.True(Gm.accidentSeverity > 0);
+		Game.Run("wait 6");
+		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.Equal(d, GamePlayerPrefs.GetFloat("DistanceRiden", 0), 2);
+		Assert.Equal(s, GamePlayerPrefs.GetFloat("HighScore", 0), 0);
+		Assert.Equal(1, GamePlayerPrefs.GetInt("NewHighScore", 0));
+		Assert.True(GamePlayerPrefs.GetFloat("TotalDistance", 0) > 0);
+	}
+
+	[Fact]
+	public void HighScoreKeyFollowsOneWayOrTwoWay()
+	{
+		MotorycleInputScript m = Race("Endless", 11, true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 6");
+		Host.Trigger(m.gameObject, Car(), "enter");
+		Game.Run("wait 6");
+		Assert.True(GamePlayerPrefs.GetFloat("HighScore2way", 0) > 0);
+		Assert.False(GamePlayerPrefs.HasKey("HighScore"));
+	}
+
+	[Fact]
+	public void TimeTrialCountsDownFromNinetyAndEndsAtZero()
+	{
+		MotorycleInputScript m = Race("TimeTrial", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 19.5");
+		Assert.Equal("01:10", Text("Time"));
+		Game.Run("wait 60");
+		Assert.Equal("00:10", Text("Time"));
+		Assert.Equal(Color.red, GameObject.Find("Time").GetComponent<UnityEngine.UI.Text>().color);
+		Game.Run("wait 12");
+		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialScore", 0) > 0);
+		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 1);
+	}
+
+	[Fact]
+	public void FreeRideCrashRespawnsOnTheActiveTile()
+	{
+		MotorycleInputScript m = Race("FreeRide", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 5");
+		Host.Trigger(m.gameObject, Car(), "enter");
+		Assert.True(m.playerCrash);
+		Assert.NotNull(GameObject.Find("BikeDummy"));
+		Game.Run("wait 2.5");
+		Assert.False(m.playerCrash);
+		Assert.True(m.GodMode);
+		Transform respawn = HighwayPathManager.Instance.activeTile.transform.GetChild(0).GetChild(3);
+		Assert.True(Vector3.Distance(respawn.position, m.transform.position) < 1f);
+		Assert.Equal(Scenes.Names[3], Application.loadedLevelName);
+		int pooled = HighwayPathManager.Instance.Cars.Count;
+		GameObject car = Car();
+		Host.Trigger(GameObject.Find("RespawnCarDestroyer"), car, "enter");
+		Game.Run("wait 3");
+		Assert.False(car.activeSelf);
+		Assert.True(HighwayPathManager.Instance.Cars.Count > pooled);
+		Assert.False(m.GodMode);
+		Assert.Null(GameObject.Find("RespawnCarDestroyer"));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void J27_SceneryWakesNearTheRiderAndAHitPedestrianGoesLimp()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		Game.Run("wait 1");
+		Assert.NotNull(GameObject.Find("Population"));
+		stupidUmanLOD npc = UnityEngine.Object.FindObjectOfType<stupidUmanLOD>();
+		Assert.Contains(npc.hairColor, Gm.hairColor);
+		Assert.True(npc.visible);
+		Assert.Equal(1, GameObject.Find("ParkedCarBody").GetComponent<parkedCarScript>().LODLevel);
+		GameObject bones = GameObject.Find("Bones");
+		Host.Trigger(m.gameObject, bones, "enter");
+		Assert.False(bones.GetComponent<Rigidbody>().isKinematic);
+		Assert.True(m.humanFatality);
+		Game.Run("wait 3");
+		Assert.Equal("Hospital", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J26_PauseMenuStopsTimeAndItsButtonsWork()
+	{
+		MotorycleInputScript m = Race("Endless", 14, true);
+		Game.Run("click Game_GUI PausePress");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(AudioListener.pause && m.paused && Gui.pauseMenu.enabled);
+		Assert.Null(GameObject.Find("DisableContainer"));
+		Game.Run("click Game_GUI ReturnPress");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.NotNull(GameObject.Find("DisableContainer"));
+		Game.Run("click Game_GUI PausePress", "click Game_GUI restartLevel", "wait 2");
+		Assert.Equal("City Madness", Application.loadedLevelName);
+		Assert.NotSame(m, Moto);
+		Game.Run("click Game_GUI PausePress", "click Game_GUI Showroom", "frames 2");
+		Assert.Equal("ShowRoom", Application.loadedLevelName);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void J3_BackKeyPausesAndResumesTheRace()
+	{
+		MotorycleInputScript m = Race("Endless", 6, true);
+		Game.Run("key Escape");
+		Assert.True(m.paused && Gui.pauseMenu.enabled);
+		Game.Run("key Escape");
+		Assert.False(m.paused || Gui.pauseMenu.enabled);
+		Game.Run("click Game_GUI MainMenu", "frames 2");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J11_RacesRecordPauseWithTheMenuAndFreeRideDoesNot()
+	{
+		Race("Endless", 3, true, "click GameManager OptionsScreenEnable", "toggle RecToggle on", "click GameManager OptionsScreenDisable");
+		Assert.True(Everyplay.IsRecording());
+		Game.Run("click Game_GUI PausePress");
+		Assert.True(Everyplay.IsPaused());
+		Game.Run("click Game_GUI ReturnPress");
+		Assert.True(Everyplay.IsRecording() && !Everyplay.IsPaused());
+		Gm.gameMode = "FreeRide";
+		Game.Run("click Game_GUI restartLevel", "wait 2");
+		Assert.False(Everyplay.IsRecording());
+	}
+}
