@@ -59,11 +59,35 @@ public class RaceTests
 		Assert.True(m.speed * 3.6f > 60 && m.currentGear > 1 && m.distanceRiden > 0.05f);
 		Assert.Equal(Mathf.Round(m.speed * 3.6f * 0.621371f) + "Mph", Text("Speed"));
 		Assert.True(m.score > 0);
-		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 8", "click Game_GUI BrakeRelease");
+		Game.Run("click Game_GUI LookLeft", "wait 2");
+		Assert.Equal(320f, GameObject.Find("LookAround").transform.localEulerAngles.y, 0);
+		Game.Run("click Game_GUI LookAhead", "click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 8", "click Game_GUI BrakeRelease");
 		Assert.Equal(0f, m.speed);
 		Game.Run("click Game_GUI BrakePress", "wait 2");
 		Assert.True(m.speed < 0);
 		NoExceptions();
+	}
+
+	[Fact]
+	public void WheelieIsOfferedAfter15KmWarnsAndCrashesPast80Degrees()
+	{
+		MotorycleInputScript m = Race("Endless", 3, true);
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.speed > 12, 10));
+		Assert.Null(GameObject.Find("Wheelie"));
+		Game.Run("click Game_GUI restartLevel");
+		GamePlayerPrefs.SetFloat(GameObject.Find("motoSpawner").transform.GetChild(0).name + "_KmRiden", 16);
+		Game.Run("wait 2", "click GameManager SingleConfirmDisable", "touch 1", "frames 1", "touch 0", "click Game_GUI AcceleratorPress");
+		m = Moto;
+		Assert.True(m.wheeliesUnlocked);
+		Assert.True(Until(() => GameObject.Find("Wheelie") != null, 10));
+		Game.Run("click Game_GUI WheeliePress");
+		Assert.True(Until(() => m.wheelieAngle > 70 && m.wheelieAngle <= 80, 10));
+		Game.Run("frames 1");
+		Assert.Equal("TOO HIGH!!", Text("WheelieTitle"));
+		Assert.True(Until(() => m.playerCrash, 10));
+		Game.Run("wait 6");
+		Assert.Equal("Hospital", Application.loadedLevelName);
 	}
 
 	[Fact]
