@@ -1721,9 +1721,9 @@ public class gameManagerSingleton : MonoBehaviour
 		// confirmAction names a method on this component. SendMessage calls it by name, so
 		// renaming any Confirm* method or OnRateButtonClick breaks the dialog that passes that
 		// string.
+		confirmScreen.enabled = false;
 		Instance.SendMessage(confirmAction);
 		
-		confirmScreen.enabled = false;
 		MenuClick();
 	}
 	
