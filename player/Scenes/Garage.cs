@@ -10,7 +10,6 @@ public static partial class Scenes
 		GameObject spawner = Build.Obj("motoSpawner");
 		spawner.AddComponent<MotoSpawner>();
 		Build.Add<GarageScript>("GarageMenu", null);
-		Build.Add<fadeScript>("FPSandFadeContainer", null);
 		Dictionary<string, GameObject> cams = new Dictionary<string, GameObject>();
 		GameObject camHolder = Build.Obj("GarageCameras");
 		GameObject sw = Build.Obj("CanvasSwitcher");
@@ -85,7 +84,6 @@ public static partial class Scenes
 		sp.sCol = Build.Image("SecondarySwatch", ui);
 		sp.dCol = Build.Image("DetailSwatch", ui);
 		sp.fCol = Build.Image("FrameSwatch", ui);
-		Build.Add<fadeScript>("FPSandFadeContainer", null);
 		Build.Add<PaintShopMenu>("PaintShopMenu", null);
 
 		colorpicker2 cp = Build.Add<colorpicker2>("colorpickercontainer", null);
