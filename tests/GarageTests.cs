@@ -12,10 +12,11 @@ public class GarageTests
 	static int Sum(motoStatsScript b) { return b.accelPercentage + b.topSpdPercentage + b.sensPercentage + b.brksPercentage; }
 	static Color Paint(GameObject cube) { return cube.renderer.sharedMaterial.color; }
 
-	/// <summary>Boots to the main menu, then opens the garage (1) or paint shop (5) as GarageScript does.</summary>
+	/// <summary>Boots to the main menu, closes its welcome, then opens the garage (1) or paint shop (5) as GarageScript does.</summary>
 	static void Open(int level, bool tuning = false)
 	{
 		Game.Boot();
+		Game.Run("key Escape");
 		GM.garageTuning = tuning;
 		Host.LoadNow(level);
 		Host.Frames(2);
