@@ -204,7 +204,7 @@ namespace UnityEngine
 		bool playing;
 
 		public bool isPlaying { get { return playing; } }
-		public void Play() { playing = true; }
+		public void Play() { playing = clip != null; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
