@@ -115,12 +115,13 @@ public static partial class Scenes
 		gm.hintText = T("HintText", gm.hintCanvas);
 
 		Canvas opt = gm.optionsScreen = C("Options");
-		gm.musicToggle = Build.Toggle("MusicToggle", opt.gameObject);
-		gm.sfxToggle = Build.Toggle("SfxToggle", opt.gameObject);
+		Toggle O(string name, string label) { Toggle t = Build.Toggle(name, opt.gameObject); Build.Text("Label", t.gameObject, label); return t; }
+		gm.musicToggle = O("MusicToggle", "Music");
+		gm.sfxToggle = O("SfxToggle", "Sound effects");
 		gm.musicSlider = Build.Slider("MusicSlider", opt.gameObject);
 		gm.sfxSlider = Build.Slider("SfxSlider", opt.gameObject);
-		gm.allowRec = Build.Toggle("RecToggle", opt.gameObject);
-		gm.vibrationToggle = Build.Toggle("VibrationToggle", opt.gameObject);
+		gm.allowRec = O("RecToggle", "Record runs");
+		gm.vibrationToggle = O("VibrationToggle", "Vibrate on crash");
 		gm.SteeringInputButtonText = Build.Button("Steering", opt.gameObject, "TILT").GetComponentInChildren<Text>();
 		gm.measuringUnitsText = Build.Button("Units", opt.gameObject, "Km/h").GetComponentInChildren<Text>();
 		gm.difficultyLevelText = Build.Button("Difficulty", opt.gameObject, "TODDLER").GetComponentInChildren<Text>();
