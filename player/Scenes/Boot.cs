@@ -73,10 +73,11 @@ public static partial class Scenes
 		gm.currencyText = T("Currency", screen);
 		Build.Button("CashStore", screen.gameObject, "Get Cash");
 		gm.freebieButton = Build.Button("FreeCash", screen.gameObject, "Free Cash");
-		gm.everyplaySupported = Build.Obj("Everyplay", screen.gameObject);
+		Canvas ev = C("EveryplayCanvas");
+		gm.everyplaySupported = Build.Obj("Everyplay", ev.gameObject);
 		gm.evRec = Build.Image("EVRec", gm.everyplaySupported);
 		gm.evStop = Build.Image("EVStop", gm.everyplaySupported);
-		gm.rec = Build.Image("Rec", screen.gameObject).gameObject;
+		gm.rec = Build.Image("Rec", ev.gameObject).gameObject;
 		gm.motorcycleHolder = Build.Obj("MotorcycleHolder", gmo).transform;
 		gm.motoSlot = Build.Obj("MotoSlot", gm.motorcycleHolder);
 
