@@ -55,9 +55,19 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly && t != typeof(Host) && !f.Name.Contains("<>"))
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t != typeof(Host) && t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+				if (t != typeof(Host) && t.TypeInitializer != null) RunTypeInitializer(t);
 			}
 			if (assembly == typeof(Host).Assembly) HostDefaults();
+		}
+
+		/// <summary>Runs the static constructor again (reflection's Invoke no longer re-runs one that has run).</summary>
+		static void RunTypeInitializer(Type t)
+		{
+			System.Reflection.Emit.DynamicMethod dm = new System.Reflection.Emit.DynamicMethod("cctor", null, null, t.Module, true);
+			System.Reflection.Emit.ILGenerator il = dm.GetILGenerator();
+			il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			((Action)dm.CreateDelegate(typeof(Action)))();
 		}
 
 		static void HostDefaults()
