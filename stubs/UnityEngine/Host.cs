@@ -373,7 +373,7 @@ namespace UnityEngine
 			foreach (System.Diagnostics.StackFrame f in trace.GetFrames())
 			{
 				MethodBase m = f.GetMethod();
-				if (m != null && m.DeclaringType != null && m.DeclaringType.Assembly != typeof(Host).Assembly) { where = " (at " + m.DeclaringType.Name + "." + m.Name + ")"; break; }
+				if (m != null && m.DeclaringType != null && m.DeclaringType.Assembly != typeof(Host).Assembly && m.DeclaringType.Assembly != typeof(object).Assembly) { where = " (at " + m.DeclaringType.Name + "." + m.Name + ")"; break; }
 			}
 			Debug.Log(e.GetType().Name + ": " + e.Message + where);
 		}
