@@ -145,7 +145,8 @@ public class GarageTests
 		Assert.Equal(1f, GamePlayerPrefs.GetFloat(name + "MainColorB", 0));
 		Game.Run("wait 2");
 		Assert.Equal("ShowRoom", Application.loadedLevelName);
-		Assert.Equal(Color.blue, Spawner.mainCol);
+		Color shown = Paint(Spawner.mainCube);
+		Assert.True(shown.b == 1 && shown.r == 0 && shown.g == 0);
 	}
 
 	[Fact]
