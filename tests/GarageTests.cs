@@ -12,14 +12,12 @@ public class GarageTests
 	static int Sum(motoStatsScript b) { return b.accelPercentage + b.topSpdPercentage + b.sensPercentage + b.brksPercentage; }
 	static Color Paint(GameObject cube) { return cube.renderer.sharedMaterial.color; }
 
-	/// <summary>Boots to the main menu, closes its welcome, then opens the garage (1) or paint shop (5) as GarageScript does.</summary>
-	static void Open(int level, bool tuning = false)
+	/// <summary>Boots, closes the welcome, buys the first bike in the showroom and presses Tune, Customize or Paintshop.</summary>
+	static void Open(string button)
 	{
 		Game.Boot();
-		Game.Run("key Escape");
-		GM.garageTuning = tuning;
-		Host.LoadNow(level);
-		Host.Frames(2);
+		Game.Run("key Escape", "click StartMenu DayRun", "wait 2", "click ShowRoomMenu BuyThisMotorcycle", "click GameManager Confirmed",
+			"key Escape", "click ShowRoomMenu " + button, "wait 2");
 	}
 
 	/// <summary>Holds the mouse on the colour chart: (100, 570) is its blue quarter, (400, 270) its green one.</summary>
@@ -30,7 +28,9 @@ public class GarageTests
 	[Fact]
 	public void TuningUpgradesTheEngineAndResets()
 	{
-		Open(1, true);
+		Open("Tune");
+		Game.Run("click TuningMenu GiveCR");
+		Assert.Equal(10500, Cash);
 		motoStatsScript b = Bike;
 		int price = 250 + Sum(b) * 3, cash = Cash;
 		float top = b.motoFinalTopSpeed;
@@ -50,7 +50,7 @@ public class GarageTests
 	[Fact]
 	public void UpgradePriceFollowsTheStageUpToMaxedOut()
 	{
-		Open(1, true);
+		Open("Tune");
 		motoStatsScript b = Bike;
 		GamePlayerPrefs.SetInt(b.motoBrakesUpgradeKey, 3);
 		Game.Run("click TuningMenu categorySelectBrakes");
@@ -76,7 +76,7 @@ public class GarageTests
 	[Fact]
 	public void CustomizingBuysAPartThatTheShowroomShows()
 	{
-		Open(1);
+		Open("Customize");
 		GM.CurrencyGive(100000);
 		Game.Run("click CustomizerMenu BodyworkCustomizerSelect", "click CustomizerMenu CustomizeSelectSeat", "frames 1");
 		motoStatsScript b = Bike;
@@ -103,7 +103,7 @@ public class GarageTests
 	[Fact]
 	public void PartShortOfCashOffersCashAndLeavingTheCategoryReverts()
 	{
-		Open(1);
+		Open("Customize");
 		GM.CurrencyTake(Cash);
 		Game.Run("click CustomizerMenu CustomizeSelectSeat", "click CustomizerMenu NextCustomPart", "click CustomizerMenu BuySelectedPart");
 		Transform seat = Bike.transform.GetChild(0).GetChild(7);
@@ -119,7 +119,7 @@ public class GarageTests
 	[Fact]
 	public void BackKeyReturnsToTheCustomizerMainMenuThenTheShowroom()
 	{
-		Open(1);
+		Open("Customize");
 		Game.Run("click CustomizerMenu CockpitCustomizerSelect", "key Escape");
 		Assert.Equal("Garage", Application.loadedLevelName);
 		Assert.NotNull(Game.Find("MainSelector"));
@@ -131,7 +131,7 @@ public class GarageTests
 	[Fact]
 	public void PaintFromTheChartConfirmedIsPaidSavedAndShown()
 	{
-		Open(5);
+		Open("Paintshop");
 		MotoSpawner sp = Spawner;
 		Assert.Equal("Cost: 0", Txt("PaintjobPrice"));
 		Pick(100, 570);
@@ -152,7 +152,7 @@ public class GarageTests
 	[Fact]
 	public void PaintPriceCountsOnlyTheChangedSlots()
 	{
-		Open(5);
+		Open("Paintshop");
 		Game.Run("click colorpickercontainer SecondaryColorSelector");
 		Pick(400, 270);
 		Assert.Equal("Cost: 200", Txt("PaintjobPrice"));
@@ -167,7 +167,7 @@ public class GarageTests
 	[Fact]
 	public void CopyAndPresetsAskThenApply()
 	{
-		Open(5);
+		Open("Paintshop");
 		MotoSpawner sp = Spawner;
 		Pick(100, 570);
 		Game.Run("click colorpickercontainer FrameColorSelector", "click colorpickercontainer CallTargetMainCol");
@@ -186,7 +186,7 @@ public class GarageTests
 	[Fact]
 	public void PaintShortOfCashOffersCashAndCancelRestores()
 	{
-		Open(5);
+		Open("Paintshop");
 		MotoSpawner sp = Spawner;
 		Color main = sp.mainCol;
 		GM.CurrencyTake(Cash - 100);
@@ -206,7 +206,7 @@ public class GarageTests
 	[Fact]
 	public void TwoColourMenuSavesAndReturnsToTheGarage()
 	{
-		Open(5);
+		Open("Paintshop");
 		Pick(100, 570);
 		Game.Run("click PaintShopMenu Confirm", "wait 2");
 		Assert.Equal(1f, GamePlayerPrefs.GetFloat("TestMotoNameMainColorB", 0));
