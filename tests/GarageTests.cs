@@ -95,7 +95,11 @@ public class GarageTests
 		Assert.Equal(1, GamePlayerPrefs.GetInt(b.motoPartsKey + "7", 0));
 		Assert.Equal(seat.GetChild(1).name, GamePlayerPrefs.GetString(b.motoPartsKey + "7_1_Name", ""));
 		Assert.Equal("Owned", Txt("CostText"));
-		Game.Run("click GarageMenu ShowRoom", "wait 2");
+		Game.Run("click CustomizerMenu PreviousCustomPart", "frames 1");
+		Assert.NotNull(Game.Find("SelectButton"));
+		Game.Run("click CustomizerMenu SelectSelectedPart", "frames 1");
+		Assert.Equal(0, GamePlayerPrefs.GetInt(b.motoPartsKey + "7", 1));
+		Game.Run("click CustomizerMenu NextCustomPart", "click CustomizerMenu SelectSelectedPart", "click GarageMenu ShowRoom", "wait 2");
 		Assert.Equal("ShowRoom", Application.loadedLevelName);
 		Assert.True(Bike.transform.GetChild(0).GetChild(7).GetChild(1).gameObject.activeSelf);
 	}
