@@ -47,8 +47,6 @@ namespace UnityEngine
 			DataPath = dataPath;
 		}
 
-		static Dictionary<FieldInfo, object> initialStatics = new Dictionary<FieldInfo, object>();
-
 		static void ResetStatics(Assembly assembly)
 		{
 			foreach (Type t in assembly.GetTypes())
@@ -56,14 +54,20 @@ namespace UnityEngine
 				if (t.IsGenericTypeDefinition || t == typeof(Host) && assembly == null) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly && t != typeof(Host) && !f.Name.Contains("<>"))
-					{
-						// The runtime will not run a type initializer twice, so the first values are kept and restored (collections anew).
-						if (!initialStatics.ContainsKey(f)) initialStatics[f] = f.GetValue(null);
-						object v = initialStatics[f];
-						f.SetValue(null, v is Array a ? a.Clone() : v is System.Collections.ICollection && v.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(v.GetType()) : v);
-					}
+						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+				if (t != typeof(Host) && t.TypeInitializer != null) RunTypeInitializer(t);
 			}
 			if (assembly == typeof(Host).Assembly) HostDefaults();
+		}
+
+		/// <summary>Runs the static constructor again (reflection's Invoke no longer re-runs one that has run).</summary>
+		static void RunTypeInitializer(Type t)
+		{
+			System.Reflection.Emit.DynamicMethod dm = new System.Reflection.Emit.DynamicMethod("cctor", null, null, t.Module, true);
+			System.Reflection.Emit.ILGenerator il = dm.GetILGenerator();
+			il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+			il.Emit(System.Reflection.Emit.OpCodes.Ret);
+			((Action)dm.CreateDelegate(typeof(Action)))();
 		}
 
 		static void HostDefaults()
@@ -369,7 +373,7 @@ namespace UnityEngine
 			foreach (System.Diagnostics.StackFrame f in trace.GetFrames())
 			{
 				MethodBase m = f.GetMethod();
-				if (m != null && m.DeclaringType != null && m.DeclaringType.Assembly != typeof(Host).Assembly) { where = " (at " + m.DeclaringType.Name + "." + m.Name + ")"; break; }
+				if (m != null && m.DeclaringType != null && m.DeclaringType.Assembly != typeof(Host).Assembly && m.DeclaringType.Assembly != typeof(object).Assembly) { where = " (at " + m.DeclaringType.Name + "." + m.Name + ")"; break; }
 			}
 			Debug.Log(e.GetType().Name + ": " + e.Message + where);
 		}
