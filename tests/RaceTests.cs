@@ -9,16 +9,17 @@ public class RaceTests
 	static MotorycleInputScript Moto { get { return UnityEngine.Object.FindObjectOfType<MotorycleInputScript>(); } }
 	static GameGUIScript Gui { get { return UnityEngine.Object.FindObjectOfType<GameGUIScript>(); } }
 
-	/// <summary>Boots, applies the options clicks, picks the mode and track as trackSelect does, loads the race and (unless told not to) skips the intro with a touch.</summary>
-	static MotorycleInputScript Race(string mode, int level, bool skipIntro, params string[] options)
+	/// <summary>Starts the player with the Roadster and every track owned, applies the options clicks, then Day Run, Select, the mode and the track; a touch skips the intro.</summary>
+	static MotorycleInputScript Race(string mode, string track, bool skipIntro, params string[] options)
 	{
-		Game.Boot();
+		Game.Fresh();
+		GamePlayerPrefs.SetInt("Roadster(Clone)_Bike_Owned", 1);
+		foreach (string t in new[] { "City", "Desert", "Rainy" }) GamePlayerPrefs.SetInt(t + "TrackOwned", 1);
+		Player.Start(Game.DataPath);
+		Host.Wait(6);
 		Game.Run("click GameManager SingleConfirmDisable");
 		Game.Run(options);
-		Gm.gameMode = mode; Gm.twoWay = Scenes.Names[level].EndsWith("two way"); Gm.trackName = Scenes.Names[level];
-		Gm.trackLevelID = level; Gm.gameLevel = true;
-		Application.LoadLevel(level);
-		Game.Run("frames 2");
+		Game.Run("click StartMenu DayRun", "wait 2", "click ShowRoomMenu SelectMotorcycle", "click TrackSelection " + mode, "click TrackSelection " + track, "wait 1.5");
 		if (skipIntro) Game.Run("touch 1", "frames 1", "touch 0");
 		return Moto;
 	}
@@ -38,7 +39,7 @@ public class RaceTests
 	[Fact]
 	public void J21_IntroWalksToTheBikeThenInputAndHudComeOn()
 	{
-		MotorycleInputScript m = Race("TimeTrial", 3, false);
+		MotorycleInputScript m = Race("ModeTimeTrial", "TrackCountrySide", false);
 		Assert.False(m.enabled);
 		Assert.Null(GameObject.Find("DisableContainer"));
 		Assert.Equal("Difficulty:\nToddler", Gui.difficultyLevelText.text);
@@ -54,7 +55,7 @@ public class RaceTests
 	[Fact]
 	public void J22_ThrottleGearsSpeedInMphBrakeAndReverse()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true, "click GameManager ChangeUnitTrype");
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeUnitTrype");
 		Game.Run("click Game_GUI AcceleratorPress", "wait 10");
 		Assert.True(m.speed * 3.6f > 60 && m.currentGear > 1 && m.distanceRiden > 0.05f);
 		Assert.Equal(Mathf.Round(m.speed * 3.6f * 0.621371f) + "Mph", Text("Speed"));
@@ -71,13 +72,13 @@ public class RaceTests
 	[Fact]
 	public void WheelieIsOfferedAfter15KmWarnsAndCrashesPast80Degrees()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress");
 		Assert.True(Until(() => m.speed > 12, 10));
 		Assert.Null(GameObject.Find("Wheelie"));
 		Game.Run("click Game_GUI restartLevel");
 		GamePlayerPrefs.SetFloat(GameObject.Find("motoSpawner").transform.GetChild(0).name + "_KmRiden", 16);
-		Game.Run("wait 2", "click GameManager SingleConfirmDisable", "touch 1", "frames 1", "touch 0", "click Game_GUI AcceleratorPress");
+		Game.Run("wait 2", "touch 1", "frames 1", "touch 0", "click Game_GUI AcceleratorPress");
 		m = Moto;
 		Assert.True(m.wheeliesUnlocked);
 		Assert.True(Until(() => GameObject.Find("Wheelie") != null, 10));
@@ -93,7 +94,7 @@ public class RaceTests
 	[Fact]
 	public void GearIsTheLowestWhoseRangeCoversTheSpeed()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress");
 		for (int s = 0; s < 12; s++)
 		{
@@ -107,7 +108,7 @@ public class RaceTests
 	[Fact]
 	public void TouchSteeringRampsToItsLimitAndReturns()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true, "click GameManager ChangeSteeringType", "click GameManager ChangeSteeringType");
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeSteeringType", "click GameManager ChangeSteeringType");
 		Assert.NotNull(GameObject.Find("TouchButtons"));
 		Game.Run("click Game_GUI TouchLeftPress", "frames 15");
 		Assert.Equal(-0.014f * 25, m.touchSliderValue, 3);
@@ -122,7 +123,7 @@ public class RaceTests
 	[Fact]
 	public void J23_TilesAreLaidAndPooledCarsBrakeAndClear()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		HighwayPathManager hm = HighwayPathManager.Instance;
 		GameObject spawner = GameObject.Find("RoadSpawner");
 		carControlScript[] cars = Cars();
@@ -148,7 +149,7 @@ public class RaceTests
 	[Fact]
 	public void CarChangesLaneOnlyWhenTheCheckerFindsItFree()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress");
 		carControlScript c = null;
 		Assert.True(Until(() => (c = Cars().FirstOrDefault(x => x.laneChange)) != null, 60));
@@ -168,7 +169,7 @@ public class RaceTests
 	[Fact]
 	public void J24_OvertakesParkingCatsEyesTunnelsAndBumps()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress");
 		Assert.True(Until(() => m.highSpeed, 30));
 		float score = m.score;
@@ -207,7 +208,7 @@ public class RaceTests
 	[Fact]
 	public void OvertakePointsGrowByComboAndDifficulty()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
 		Game.Run("click Game_GUI AcceleratorPress");
 		Assert.True(Until(() => m.highSpeed, 30));
 		for (int i = 0; i < 7; i++)
@@ -220,7 +221,7 @@ public class RaceTests
 	[Fact]
 	public void J25_EndlessCrashSavesTheRunAndGoesToHospital()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 8");
 		float d = m.distanceRiden, s = m.score;
 		Host.Trigger(m.gameObject, Car(), "enter");
@@ -237,7 +238,7 @@ public class RaceTests
 	[Fact]
 	public void HighScoreKeyFollowsOneWayOrTwoWay()
 	{
-		MotorycleInputScript m = Race("Endless", 11, true);
+		MotorycleInputScript m = Race("ModeEndlessTwoWay", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 6");
 		Host.Trigger(m.gameObject, Car(), "enter");
 		Game.Run("wait 6");
@@ -248,8 +249,8 @@ public class RaceTests
 	[Fact]
 	public void TimeTrialCountsDownFromNinetyAndEndsAtZero()
 	{
-		MotorycleInputScript m = Race("TimeTrial", 3, true);
-		Game.Run("click Game_GUI AcceleratorPress", "wait 19.5");
+		MotorycleInputScript m = Race("ModeTimeTrial", "TrackCountrySide", true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 19");
 		Assert.Equal("01:10", Text("Time"));
 		Game.Run("wait 60");
 		Assert.Equal("00:10", Text("Time"));
@@ -263,7 +264,7 @@ public class RaceTests
 	[Fact]
 	public void FreeRideCrashRespawnsOnTheActiveTile()
 	{
-		MotorycleInputScript m = Race("FreeRide", 3, true);
+		MotorycleInputScript m = Race("ModeFreeRide", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 5");
 		Host.Trigger(m.gameObject, Car(), "enter");
 		Assert.True(m.playerCrash);
@@ -273,13 +274,14 @@ public class RaceTests
 		Assert.True(m.GodMode);
 		Transform respawn = HighwayPathManager.Instance.activeTile.transform.GetChild(0).GetChild(3);
 		Assert.True(Vector3.Distance(respawn.position, m.transform.position) < 1f);
-		Assert.Equal(Scenes.Names[3], Application.loadedLevelName);
+		Assert.StartsWith("Country Plains", Application.loadedLevelName);
 		int pooled = HighwayPathManager.Instance.Cars.Count;
 		GameObject car = Car();
 		Host.Trigger(GameObject.Find("RespawnCarDestroyer"), car, "enter");
-		Game.Run("wait 3");
+		Game.Run("wait 0.5");
 		Assert.False(car.activeSelf);
 		Assert.True(HighwayPathManager.Instance.Cars.Count > pooled);
+		Game.Run("wait 2.5");
 		Assert.False(m.GodMode);
 		Assert.Null(GameObject.Find("RespawnCarDestroyer"));
 		NoExceptions();
@@ -288,7 +290,7 @@ public class RaceTests
 	[Fact]
 	public void J27_SceneryWakesNearTheRiderAndAHitPedestrianGoesLimp()
 	{
-		MotorycleInputScript m = Race("Endless", 3, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("wait 1");
 		Assert.NotNull(GameObject.Find("Population"));
 		stupidUmanLOD npc = UnityEngine.Object.FindObjectOfType<stupidUmanLOD>();
@@ -306,7 +308,7 @@ public class RaceTests
 	[Fact]
 	public void J26_PauseMenuStopsTimeAndItsButtonsWork()
 	{
-		MotorycleInputScript m = Race("Endless", 14, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackCity", true);
 		Game.Run("click Game_GUI PausePress");
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(AudioListener.pause && m.paused && Gui.pauseMenu.enabled);
@@ -325,7 +327,7 @@ public class RaceTests
 	[Fact]
 	public void J3_BackKeyPausesAndResumesTheRace()
 	{
-		MotorycleInputScript m = Race("Endless", 6, true);
+		MotorycleInputScript m = Race("ModeEndless", "TrackDesert", true);
 		Game.Run("key Escape");
 		Assert.True(m.paused && Gui.pauseMenu.enabled);
 		Game.Run("key Escape");
@@ -337,7 +339,7 @@ public class RaceTests
 	[Fact]
 	public void J11_RacesRecordPauseWithTheMenuAndFreeRideDoesNot()
 	{
-		Race("Endless", 3, true, "click GameManager OptionsScreenEnable", "toggle RecToggle on", "click GameManager OptionsScreenDisable");
+		Race("ModeEndless", "TrackCountrySide", true, "click GameManager OptionsScreenEnable", "toggle RecToggle on", "click GameManager OptionsScreenDisable");
 		Assert.True(Everyplay.IsRecording());
 		Game.Run("click Game_GUI PausePress");
 		Assert.True(Everyplay.IsPaused());
