@@ -60,7 +60,10 @@ public class RaceTests
 		Assert.True(m.speed * 3.6f > 60 && m.currentGear > 1 && m.distanceRiden > 0.05f);
 		Assert.Equal(Mathf.Round(m.speed * 3.6f * 0.621371f) + "Mph", Text("Speed"));
 		Assert.True(m.score > 0);
-		Game.Run("click Game_GUI LookLeft", "wait 2");
+		Assert.DoesNotContain("TimeTitle", Player.Show());
+		Game.Run("tilt 0.3", "wait 1");
+		Assert.InRange(m.transform.eulerAngles.y, 5f, 90f);
+		Game.Run("tilt 0", "click Game_GUI LookLeft", "wait 2");
 		Assert.Equal(320f, GameObject.Find("LookAround").transform.localEulerAngles.y, 0);
 		Game.Run("click Game_GUI LookAhead", "click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 8", "click Game_GUI BrakeRelease");
 		Assert.Equal(0f, m.speed);
