@@ -51,7 +51,7 @@ public class HospitalTests
 		Assert.Equal("02:15", T("High Speed Time").text);
 		Assert.Equal("00:20", T("Wheelie Time").text);
 		Assert.Equal("4", T("Overtakes").text);
-		Assert.Equal("TODDLER", T("Difficulty").text);
+		Assert.Equal("TODDLER", T("Difficulty Designation").text);
 		Assert.Equal("Hospital", T("Title").text);
 		Assert.False(T("Double Cash").enabled);
 		Assert.True(Game.Find("Hospital Room") != null && Game.Find("City Cafe") == null);
@@ -151,6 +151,8 @@ public class HospitalTests
 	public void TheBackKeyReturnsToTheMainMenu()
 	{
 		Ride();
+		Game.Run("key Escape", "wait 1.1"); // the first closes the first run's welcome pop-up
+		Assert.Equal("Hospital", Application.loadedLevelName);
 		Game.Run("key Escape", "wait 1.1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
@@ -194,7 +196,7 @@ public class HospitalTests
 		Game.Boot();
 		for (int i = 0; i < presses; i++) GM.ChangeDifficultyLevel();
 		Ride(overtakes: 40, boot: false);
-		Assert.Equal(label, T("Difficulty").text);
+		Assert.Equal(label, T("Difficulty Designation").text);
 		Assert.Equal(GM.CurrencyToString(Mathf.FloorToInt(40 * 25f * multiplier)), T("Overtakes Cash").text);
 	}
 

@@ -29,7 +29,7 @@ public static partial class Scenes
 		lb.distanceRecord = T("Distance Record"); lb.distanceRecord.text = "Record!";
 		lb.avgSpeedTextActual = T("Average Speed"); lb.timeRidenHighTextActual = T("High Speed Time");
 		lb.timeOnOneWHeelTextActual = T("Wheelie Time"); lb.overtakesActual = T("Overtakes");
-		lb.DifficultyDesignation = T("Difficulty");
+		lb.DifficultyDesignation = T("Difficulty Designation");
 		lb.distanceCredits = T("Distance Cash"); lb.avgSpeedCredits = T("Average Speed Cash"); lb.highSpeedCredits = T("High Speed Cash");
 		lb.wheelieCredits = T("Wheelie Cash"); lb.overtakesCredits = T("Overtakes Cash"); lb.totalCredits = T("Total Cash");
 		GameObject tv = Build.Obj("TV Panel", board);
@@ -53,6 +53,5 @@ public static partial class Scenes
 		bg.cityCafe = Build.Shape("City Cafe", bg.gameObject);
 
 		Build.Obj("ScreenShotCode").AddComponent<DemoScript>();
-		Build.Obj("FPSandFadeContainer").AddComponent<fadeScript>().fadeOutTexture = new Texture2D(4, 4);
 	}
 }
