@@ -10,7 +10,8 @@ public static partial class Scenes
 		hs.hospitalButtonsOriginalColor = Color.white;
 		hs.hospitalButtonsDisabledColor = Color.gray;
 		Text title = Build.Text("Title", menu, "Hospital");
-		foreach (string b in new[] { "Restart", "Main Menu", "Showroom", "Empty Button" }) Build.Button(b, menu, b);
+		foreach (string b in new[] { "Restart", "Main Menu", "Showroom" }) Build.Button(b, menu, b);
+		Build.Button("Empty Button", menu);
 		Build.Text("Share Button Text", Build.Button("Share Button", menu).gameObject, "Share");
 
 		GameObject board = Build.Canvas("Leaderboard");
