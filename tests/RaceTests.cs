@@ -230,11 +230,12 @@ public class RaceTests
 		Host.Trigger(m.gameObject, Car(), "enter");
 		Assert.True(m.playerCrash);
 		Assert.True(Gm.accidentSeverity > 0);
+		Game.Run("frames 2");
+		Assert.Equal(1, GamePlayerPrefs.GetInt("NewHighScore", 0));
 		Game.Run("wait 6");
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.Equal(d, GamePlayerPrefs.GetFloat("DistanceRiden", 0), 2);
 		Assert.Equal(s, GamePlayerPrefs.GetFloat("HighScore", 0), 0);
-		Assert.Equal(1, GamePlayerPrefs.GetInt("NewHighScore", 0));
 		Assert.True(GamePlayerPrefs.GetFloat("TotalDistance", 0) > 0);
 	}
 
