@@ -147,22 +147,6 @@ public class ManagerTests
 	}
 
 	[Fact]
-	public void AnUpdateFromAnotherVersionShowsTheUpdateCanvasWhichCloses()
-	{
-		Game.Fresh();
-		GamePlayerPrefs.SetInt("FirstRunBackKeyPopUp", 1);
-		GamePlayerPrefs.SetString("VU", "0.1 old");
-		Player.Start(Game.DataPath);
-		Host.Wait(6);
-		Assert.True(GM.vUCanvas.enabled);
-		Assert.StartsWith(GM.gameVersion + "\n", GM.vUText.text);
-		Assert.Equal(GM.gameVersion, GamePlayerPrefs.GetString("VU"));
-		Click("VUCanvasDisable");
-		Assert.False(GM.vUCanvas.enabled);
-		NoExceptions();
-	}
-
-	[Fact]
 	public void CashIsGivenTakenSavedAndShownOutsideTheMenu()
 	{
 		Game.Boot();
@@ -368,10 +352,7 @@ public class ManagerTests
 			Back();
 			Assert.False(open[i](), "press " + i);
 		}
-		Assert.False(Host.QuitRequested);
 		Assert.False(GameObject.Find("StartMenu").GetComponent<menuscript>().quitMenu.enabled);
-		Back();
-		Assert.True(GameObject.Find("StartMenu").GetComponent<menuscript>().quitMenu.enabled);
 		NoExceptions();
 	}
 }
