@@ -19,6 +19,13 @@ public class ManagerTests
 
 	static void NoExceptions() { Assert.DoesNotContain(Host.Log, l => l.Contains("Exception:")); }
 
+	/// <summary>From the menu: Day Run, buy the first bike in the showroom, then Tune.</summary>
+	static void ToTuning()
+	{
+		Game.Run("click StartMenu DayRun", "wait 2", "click ShowRoomMenu BuyThisMotorcycle", "click GameManager Confirmed", "key Escape", "click ShowRoomMenu Tune", "wait 2");
+		Assert.Equal("Garage", Application.loadedLevelName);
+	}
+
 	/// <summary>A new start of the player on the same data folder.</summary>
 	static void Restart()
 	{
@@ -166,6 +173,14 @@ public class ManagerTests
 		Assert.Equal(120.5f, GamePlayerPrefs.GetFloat("TotalDistance"));
 		Assert.Equal("AlphaTest", GamePlayerPrefs.GetString("VU"));
 		Assert.Equal("197,500", GM.currencyText.text);
+		Assert.False(GamePlayerPrefs.HasKey("DoubleCR"));
+		Game.Run("click GameManager MainMenu", "wait 2");
+		ToTuning();
+		Assert.Equal(1, GamePlayerPrefs.GetInt("DoubleCR"));
+		int cash = gameManagerSingleton.currency;
+		Game.Run("click TuningMenu GiveCR");
+		Assert.Equal(cash + 10000, GamePlayerPrefs.GetInt("Currency"));
+		Assert.Equal(GM.CurrencyToStringNoText(cash + 10000), GM.currencyText.text);
 		NoExceptions();
 	}
 
@@ -326,6 +341,13 @@ public class ManagerTests
 		Assert.Equal(2500, GamePlayerPrefs.GetInt("Currency"));
 		Assert.True(GamePlayerPrefs.HasKey("FirstRunBackKeyPopUp"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		ToTuning();
+		int cash = gameManagerSingleton.currency;
+		Game.Run("click TuningMenu ResetGame", "frames 2");
+		Assert.Equal(2, Host.Log.Count(l => l.Contains("Exception: DeleteAll is not possible")));
+		Assert.False(Host.QuitRequested);
+		Assert.Equal(cash, GamePlayerPrefs.GetInt("Currency"));
+		Assert.Equal("Garage", Application.loadedLevelName);
 	}
 
 	[Fact]
