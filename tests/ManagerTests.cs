@@ -326,8 +326,18 @@ public class ManagerTests
 		Assert.False(music.isPlaying);
 		Game.Run("frames 30");
 		Assert.False(music.isPlaying);
-		Game.Run("toggle " + GM.musicToggle.name + " on", "frames 1");
+		Game.Run("toggle " + GM.musicToggle.name + " on", "slider MusicSlider 0.3", "frames 1");
 		Assert.True(music.isPlaying);
+		Game.Run("click GameManager OptionsScreenDisable", "click GameManager SingleConfirmDisable", "click StartMenu DayRun", "wait 2",
+			"click ShowRoomMenu BuyThisMotorcycle", "click GameManager Confirmed", "key Escape", "click ShowRoomMenu SelectMotorcycle",
+			"click TrackSelection ModeEndless", "click TrackSelection TrackCountrySide", "wait 1.2");
+		Assert.True(GM.gameLevel);
+		Assert.True(music.volume < 0.3f);
+		Game.Run("wait 10");
+		Assert.False(music.isPlaying);
+		Assert.Equal(0.3f, music.volume);
+		Game.Run("frames 30");
+		Assert.False(music.isPlaying);
 	}
 
 	[Fact]
