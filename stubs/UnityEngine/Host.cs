@@ -496,11 +496,11 @@ namespace UnityEngine
 		public static int frameCount { get { return Host.frame; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, LinuxPlayer = 13 }
 
 	public sealed class Application
 	{
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static int loadedLevel { get { return Host.level; } }
 		public static string loadedLevelName { get { return Host.level < Host.Levels.Length ? Host.Levels[Host.level] : ""; } }
 		public static int targetFrameRate { get; set; } = -1;
