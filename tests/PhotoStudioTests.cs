@@ -28,12 +28,12 @@ public class PhotoStudioTests
 		Game.Run("trigger LeftTile(Clone) Rider exit", "trigger PathStraight(Clone) Rider exit");
 		Assert.Equal(52, Road().Count(g => g.activeSelf));
 		GameObject left = Game.Find("PathStraight(Clone)");
-		Game.Run("wait 1.9");
+		Game.Run("wait 1.5");
 		Assert.True(left.activeSelf);
-		Game.Run("wait 1.2");
-		Assert.False(left.activeSelf);
 		Assert.False(Game.Find("LeftTile(Clone)").GetComponent<Rigidbody>().isKinematic);
-		Game.Run("wait 2");
+		Game.Run("wait 0.6");
+		Assert.False(left.activeSelf);
+		Game.Run("wait 1");
 		Assert.Null(Game.Find("LeftTile(Clone)"));
 		Assert.Contains(Game.Find("PathManager").GetComponent<PathManager>().LeftTiles, t => t.name == "LeftTile(Clone)");
 

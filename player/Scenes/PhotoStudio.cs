@@ -14,7 +14,6 @@ public static partial class Scenes
 
 		GameObject container = Build.Obj("motoSpawnerContainer");
 		Build.Add<MotoSpawner>("motoSpawner", container);
-		Build.Obj("Handlebars", Build.Obj("SteeringHead", container, true, "SteeringHead"));
 		ps.avatarContainer = Build.Obj("AvatarContainer");
 		ps.avatarRotatorTransform = Build.Obj("Rider", ps.avatarContainer).transform;
 		ps.avatarRotatorTransform.gameObject.AddComponent<PlayerAvatarScript>();
