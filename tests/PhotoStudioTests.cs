@@ -9,9 +9,80 @@ public class PhotoStudioTests
 
 	static void MotoPartsTest()
 	{
-		Game.Fresh();
-		Host.LoadNow(13);
+		Game.Boot();
+		Game.Run("click GameManager SayCheese", "frames 2");
+		Assert.Equal("MotoPartsTest", Application.loadedLevelName);
+	}
+
+	static PhotoStudioCamera Studio()
+	{
+		Game.Boot();
+		Game.Run("click GameManager SingleConfirmDisable");
+		Host.LoadNow(9);
 		Host.Frame();
+		return Game.Find("Main Camera").GetComponent<PhotoStudioCamera>();
+	}
+
+	static bool Png(string file, int w, int h)
+	{
+		byte[] b = File.ReadAllBytes(file);
+		return b[1] == 'P' && b[2] == 'N' && b[3] == 'G' && (b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19]) == w && (b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]) == h;
+	}
+
+	[Fact]
+	public void SlidersTurnTheBikeAndRiderPopUpsToggleAndTheScreenshotIsSaved()
+	{
+		PhotoStudioCamera ps = Studio();
+		Assert.False(ps.settingsMenu.activeSelf || ps.grid.activeSelf || ps.logo.activeSelf);
+		Game.Run("click Main_Camera SettingsToggle", "click Main_Camera MotoRotateToggle", "slider MotoSlider 90", "click Main_Camera HumanRotateToggle");
+		Assert.True(ps.settingsMenu.activeSelf && ps.humanRotatePopup.activeSelf);
+		Assert.False(ps.motoRotatePopUp.activeSelf);
+		Game.Run("slider RiderSlider -60", "click Main_Camera SteeringRotateToggle", "slider SteeringSlider 30", "wait 5");
+		Assert.InRange(ps.steeringTransform.localEulerAngles.y, 29f, 31f);
+		Assert.Equal("Steering", ps.steeringTransform.name);
+		Assert.InRange(Game.Find("motoSpawnerContainer").transform.localEulerAngles.y, 88f, 91f);
+		Assert.InRange(Game.Find("Rider").transform.localEulerAngles.y, 299f, 302f);
+		Game.Run("toggle RiderToggle off", "frames 1");
+		Assert.False(ps.avatarContainer.activeSelf || ps.avatarRotator.interactable);
+		Game.Run("click Main_Camera SettingsToggle", "click Main_Camera GridToggle");
+		Assert.False(ps.settingsMenu.activeSelf || ps.steeringRotatePopup.activeSelf);
+		Assert.True(ps.grid.activeSelf);
+
+		Game.Run("click Main_Camera TakeScreenShot");
+		Assert.False(ps.disableContainer.activeSelf || ps.grid.activeSelf);
+		Assert.True(ps.logo.activeSelf);
+		string[] shots = Directory.GetFiles(Path.Combine(Game.DataPath, "Cafe Racer Photos"), "CafeRacer_*.jpg");
+		Assert.True(Png(Assert.Single(shots), 1280, 720));
+		AudioSource sound = Game.Find("GameManager").GetComponent<AudioSource>();
+		Assert.True(sound.isPlaying && sound.clip == ps.cameraSound);
+		Game.Run("wait 0.2");
+		Assert.True(ps.disableContainer.activeSelf && ps.grid.activeSelf);
+		Assert.False(ps.logo.activeSelf);
+		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
+	}
+
+	[Fact]
+	public void KeysTwoAndLWriteHiResPngs()
+	{
+		Studio();
+		Game.Run("key 2");
+		Assert.True(Png(Assert.Single(Directory.GetFiles(Game.DataPath, "screen_3840x2160_*.png")), 3840, 2160));
+		HiResScreenShots hr = Game.Find("Main Camera").GetComponent<HiResScreenShots>();
+		GameObject mark = GameObject.FindWithTag("WaterMark");
+		Game.Run("key l");
+		string capture = Path.Combine(Game.DataPath, hr.Screen_Shot_File_Name);
+		Assert.True(Png(capture, 3840, 2160));
+		File.Delete(capture);
+		Assert.True(Game.Find("Main Camera").GetComponent<AudioSource>().isPlaying);
+		Assert.False(mark.transform.GetChild(0).gameObject.activeSelf || mark.transform.GetChild(1).gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void BackKeyLeavesThePhotoStudioForTheMenu()
+	{
+		Studio();
+		Game.Run("key Escape", "wait 1.5");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -25,9 +96,9 @@ public class PhotoStudioTests
 		GameObject first = Game.Find("RightTile(Clone)"), rider = Game.Find("Rider");
 		Vector3 end = first.transform.GetChild(0).GetChild(0).position;
 		Assert.Contains(active, t => t.transform.position == end);
+		GameObject left = Game.Find("PathStraight(Clone)");
 		Game.Run("trigger LeftTile(Clone) Rider exit", "trigger PathStraight(Clone) Rider exit");
 		Assert.Equal(52, Road().Count(g => g.activeSelf));
-		GameObject left = Game.Find("PathStraight(Clone)");
 		Game.Run("wait 1.5");
 		Assert.True(left.activeSelf);
 		Assert.False(Game.Find("LeftTile(Clone)").GetComponent<Rigidbody>().isKinematic);
