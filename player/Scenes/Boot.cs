@@ -73,10 +73,11 @@ public static partial class Scenes
 		gm.currencyText = T("Currency", screen);
 		Build.Button("CashStore", screen.gameObject, "Get Cash");
 		gm.freebieButton = Build.Button("FreeCash", screen.gameObject, "Free Cash");
-		gm.everyplaySupported = Build.Obj("Everyplay", screen.gameObject);
+		Canvas ev = C("EveryplayCanvas");
+		gm.everyplaySupported = Build.Obj("Everyplay", ev.gameObject);
 		gm.evRec = Build.Image("EVRec", gm.everyplaySupported);
 		gm.evStop = Build.Image("EVStop", gm.everyplaySupported);
-		gm.rec = Build.Image("Rec", screen.gameObject).gameObject;
+		gm.rec = Build.Image("Rec", ev.gameObject).gameObject;
 		gm.motorcycleHolder = Build.Obj("MotorcycleHolder", gmo).transform;
 		gm.motoSlot = Build.Obj("MotoSlot", gm.motorcycleHolder);
 
@@ -115,12 +116,13 @@ public static partial class Scenes
 		gm.hintText = T("HintText", gm.hintCanvas);
 
 		Canvas opt = gm.optionsScreen = C("Options");
-		gm.musicToggle = Build.Toggle("MusicToggle", opt.gameObject);
-		gm.sfxToggle = Build.Toggle("SfxToggle", opt.gameObject);
+		Toggle O(string name, string label) { Toggle t = Build.Toggle(name, opt.gameObject); Build.Text("Label", t.gameObject, label); return t; }
+		gm.musicToggle = O("MusicToggle", "Music");
+		gm.sfxToggle = O("SfxToggle", "Sound effects");
 		gm.musicSlider = Build.Slider("MusicSlider", opt.gameObject);
 		gm.sfxSlider = Build.Slider("SfxSlider", opt.gameObject);
-		gm.allowRec = Build.Toggle("RecToggle", opt.gameObject);
-		gm.vibrationToggle = Build.Toggle("VibrationToggle", opt.gameObject);
+		gm.allowRec = O("RecToggle", "Record runs");
+		gm.vibrationToggle = O("VibrationToggle", "Vibrate on crash");
 		gm.SteeringInputButtonText = Build.Button("Steering", opt.gameObject, "TILT").GetComponentInChildren<Text>();
 		gm.measuringUnitsText = Build.Button("Units", opt.gameObject, "Km/h").GetComponentInChildren<Text>();
 		gm.difficultyLevelText = Build.Button("Difficulty", opt.gameObject, "TODDLER").GetComponentInChildren<Text>();
