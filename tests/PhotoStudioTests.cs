@@ -144,4 +144,13 @@ public class PhotoStudioTests
 		Assert.True(Road().Length > 400);
 		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
 	}
+
+	[Fact]
+	public void SaveOptionsInTheRaceSavesTheDemoQualityAndLoadsTheMenu()
+	{
+		MotoPartsTest();
+		Game.Run("gui Simple", "click GameManager MainMenu", "wait 1.5", "click StartMenu QuickTestPress", "wait 2", "click Game_GUI SaveOptions", "frames 1");
+		Assert.Equal(2, GamePlayerPrefs.GetInt("Quality"));
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+	}
 }

@@ -16,14 +16,13 @@ public static partial class Scenes
 		Build.Add<MotoSpawner>("motoSpawner", container);
 		ps.avatarContainer = Build.Obj("AvatarContainer");
 		ps.avatarRotatorTransform = Build.Obj("Rider", ps.avatarContainer).transform;
-		ps.avatarRotatorTransform.gameObject.AddComponent<PlayerAvatarScript>();
 
 		GameObject ui = Build.Canvas("PhotoStudioCanvas");
 		ui.tag = "GUI";
 		GameObject dc = ps.disableContainer = Build.Obj("DisableContainer", ui);
-		foreach (string b in new[] { "Settings", "Grid", "Screenshot" }) Build.Button(b, dc, b);
+		foreach (string b in new[] { "Settings", "Grid", "Screenshot" }) Build.Button(b + "Button", dc, b);
 		ps.settingsMenu = Build.Obj("SettingsMenu", dc);
-		foreach (string b in new[] { "RiderRotate", "MotoRotate", "SteeringRotate" }) Build.Button(b, ps.settingsMenu, b);
+		foreach (string b in new[] { "Rider", "Moto", "Steering" }) Build.Button(b + "RotateButton", ps.settingsMenu, "Rotate " + b);
 		ps.avatarToggle = Build.Toggle("RiderToggle", ps.settingsMenu);
 		Slider S(string name, float range)
 		{
