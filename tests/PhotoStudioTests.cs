@@ -89,24 +89,23 @@ public class PhotoStudioTests
 	public void DemoSceneLaysTheRoadPoolsTilesFliesAndSetsQuality()
 	{
 		MotoPartsTest();
-		PathManager pm = PathManager.Instance;
 		GameObject[] active = Road().Where(g => g.activeSelf).ToArray();
 		Assert.Equal(400, Road().Length);
 		Assert.Equal(50, active.Length);
 		GameObject first = Game.Find("RightTile(Clone)"), rider = Game.Find("Rider");
 		Vector3 end = first.transform.GetChild(0).GetChild(0).position;
 		Assert.Contains(active, t => t.transform.position == end);
-		GameObject left = Game.Find("PathStraight(Clone)");
+		GameObject straight = Game.Find("PathStraight(Clone)");
 		Game.Run("trigger LeftTile(Clone) Rider exit", "trigger PathStraight(Clone) Rider exit");
 		Assert.Equal(52, Road().Count(g => g.activeSelf));
 		Game.Run("wait 1.5");
-		Assert.True(left.activeSelf);
+		Assert.True(straight.activeSelf);
 		Assert.False(Game.Find("LeftTile(Clone)").GetComponent<Rigidbody>().isKinematic);
 		Game.Run("wait 0.6");
-		Assert.False(left.activeSelf);
+		Assert.False(straight.activeSelf);
 		Game.Run("wait 1");
 		Assert.Null(Game.Find("LeftTile(Clone)"));
-		Assert.Contains(Game.Find("PathManager").GetComponent<PathManager>().LeftTiles, t => t.name == "LeftTile(Clone)");
+		Assert.Contains(PathManager.Instance.LeftTiles, t => t.name == "LeftTile(Clone)");
 
 		float z = rider.transform.position.z;
 		Game.Run("tilt 0.5", "frames 3");
@@ -115,7 +114,7 @@ public class PhotoStudioTests
 
 		Game.Run("touch 1", "frames 1", "touch 0");
 		Assert.Equal(6f, Game.Find("Flyer").GetComponent<Rigidbody>().velocity.y, 3);
-		Game.Run("collide Flyer Ground", "show");
+		Game.Run("collide Flyer Ground");
 		Assert.NotNull(Game.Find("RestartScreen(Clone)"));
 
 		Game.Run("gui Fantastic");
@@ -127,6 +126,7 @@ public class PhotoStudioTests
 		Vector3 to = rider.transform.position - w.position;
 		to.y = 0;
 		Assert.True(Vector3.Dot(w.forward, to.normalized) > 0.999f);
+		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
 	}
 
 	[Fact]
