@@ -95,8 +95,9 @@ public class PhotoStudioTests
 		GameObject first = Game.Find("RightTile(Clone)"), rider = Game.Find("Rider");
 		Vector3 end = first.transform.GetChild(0).GetChild(0).position;
 		Assert.Contains(active, t => t.transform.position == end);
+		Game.Run("trigger LeftTile(Clone) Rider exit");
 		GameObject straight = Game.Find("PathStraight(Clone)");
-		Game.Run("trigger LeftTile(Clone) Rider exit", "trigger PathStraight(Clone) Rider exit");
+		Game.Run("trigger PathStraight(Clone) Rider exit");
 		Assert.Equal(52, Road().Count(g => g.activeSelf));
 		Game.Run("wait 1.5");
 		Assert.True(straight.activeSelf);
