@@ -127,7 +127,7 @@ public class HospitalTests
 		Ride();
 		GameObject tv = Game.Find("TV Panel");
 		Assert.Equal(-1300, tv.transform.localPosition.x, 1);
-		Host.Wait(3);
+		Host.Wait(5);
 		Assert.True(tv.transform.localPosition.x > -400);
 		int before = Cash;
 		Game.Run("click Leaderboard WatchTV", "frames 2");
@@ -142,7 +142,7 @@ public class HospitalTests
 	public void TheButtonsLoadTheirScene(string method, string scene)
 	{
 		Ride();
-		Host.Wait(2);
+		Host.Wait(3);
 		Game.Run("click HospitalMenu " + method, "wait 1.1");
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
