@@ -12,18 +12,4 @@ public class CafeRacerAssets : IStoreAssets {
 	public static PurchasableVirtualItem eightyKGood = new VirtualGood("80.000 Cash", "80.000 Cash", "80k_cash_id");
 	public static PurchasableVirtualItem threeHunKGood = new VirtualGood("300.000 Cash", "300.000 Cash", "300k_cash_id");
 	public static PurchasableVirtualItem sixFiftyKGood = new VirtualGood("650.000 Cash", "650.000 Cash", "650k_cash_id");
-
-	public int GetVersion() {
-		return 0;
-	}
-
-	public VirtualGood[] GetGoods() {
-		return new VirtualGood[] {
-			(VirtualGood)DOUBLE_CR,
-			(VirtualGood)fortyKGood,
-			(VirtualGood)eightyKGood,
-			(VirtualGood)threeHunKGood,
-			(VirtualGood)sixFiftyKGood
-		};
-	}
 }

@@ -128,8 +128,6 @@ namespace Soomla.Store
 {
 	public interface IStoreAssets
 	{
-		int GetVersion();
-		VirtualGood[] GetGoods();
 	}
 
 	public abstract class VirtualItem
@@ -172,11 +170,8 @@ namespace Soomla.Store
 
 	public class SoomlaStore
 	{
-		static IStoreAssets storeAssets = null;
-
 		public static bool Initialize(IStoreAssets storeAssets)
 		{
-			SoomlaStore.storeAssets = storeAssets;
 			if (StoreEvents.OnSoomlaStoreInitialized != null)
 				StoreEvents.OnSoomlaStoreInitialized();
 			return true;
