@@ -242,6 +242,17 @@ public class ManagerTests
 	}
 
 	[Fact]
+	public void EveryplayStartAndStopRecordAndOpenTheShareModal()
+	{
+		Game.Boot();
+		Click("EVStart");
+		Assert.True(GM.isRecording && Everyplay.IsRecording());
+		Click("EVStop");
+		Assert.False(GM.isRecording || Everyplay.IsRecording());
+		Assert.True(Logged("sharing modal"));
+	}
+
+	[Fact]
 	public void TheFreeCashGatewayShowsOnAFewLoads()
 	{
 		Game.Boot();
