@@ -353,4 +353,105 @@ public class RaceTests
 		Game.Run("click Game_GUI restartLevel", "wait 2");
 		Assert.False(Everyplay.IsRecording());
 	}
+
+	static int CarsAt(Transform points, int n, bool rightWay) { return Enumerable.Range(0, n).Count(i => Cars().Any(c => c.rightWay == rightWay && Vector3.Distance(c.transform.position, points.GetChild(i).position) < 1.5f)); }
+
+	[Fact]
+	public void TrafficRefillsAfterTenSecondsOnOneTile()
+	{
+		Race("ModeEndless", "TrackCountrySide", true);
+		GameObject tile = HighwayPathManager.Instance.currentTile;
+		Host.Trigger(tile, GameObject.Find("RoadSpawner"), "enter");
+		Game.Run("wait 9.5");
+		Assert.True(CarsAt(tile.transform.GetChild(1), 4, true) < 4);
+		Assert.True(Until(() => CarsAt(tile.transform.GetChild(1), 4, true) == 4, 1));
+		NoExceptions();
+	}
+
+	[Fact]
+	public void OncomingCarClearedFarAwayRespawnsOnTheNewestTile()
+	{
+		MotorycleInputScript m = Race("ModeEndlessTwoWay", "TrackCountrySide", true);
+		HighwayPathManager hm = HighwayPathManager.Instance;
+		GameObject car = Cars().First(c => !c.rightWay).gameObject;
+		car.transform.position = m.transform.position - new Vector3(0, 0, 1200);
+		Game.Run("wait 1");
+		Assert.False(car.activeSelf);
+		Assert.True(Until(() => hm.respawnOtherWayEnumerator == 1, 3));
+		Assert.Equal(1, CarsAt(hm.currentTile.transform.GetChild(2), 1, false));
+	}
+
+	[Fact]
+	public void CarsTurnOnTurnTilesAndHideOrSwitchDetailByDistance()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		GameObject turn = HighwayPathManager.Instance.HighwayRightTiles.Peek();
+		turn.SetActive(true);
+		turn.transform.position = m.transform.position + new Vector3(30, 0, 50);
+		carControlScript c = Cars()[0], d = Cars()[1];
+		c.transform.position = turn.transform.position + new Vector3(0, 0, 5);
+		c.transform.rotation = Quaternion.identity;
+		Transform center = turn.transform.Find("Road/TurnCenter"), turnOut = turn.transform.Find("Road/TurnOut");
+		Game.Run("frames 1");
+		Host.Trigger(c.gameObject, center.GetChild(0).gameObject, "enter");
+		Game.Run("wait 1");
+		Assert.True(c.turningRight);
+		Assert.InRange(c.transform.eulerAngles.y, 0.5f, 20f);
+		Host.Trigger(c.gameObject, turnOut.gameObject, "enter");
+		Host.Trigger(c.gameObject, turnOut.gameObject, "exit");
+		Assert.Equal(turnOut.rotation.eulerAngles.y, c.transform.eulerAngles.y, 1);
+		Renderer body = d.transform.Find("Visual/Body/CarBody").GetComponent<Renderer>();
+		foreach (int z in new[] { 400, 20 })
+		{
+			d.transform.position = m.transform.position + new Vector3(0, 0, z);
+			Game.Run("wait 1");
+			Assert.Equal(z < 300, body.enabled);
+		}
+		Assert.Same(d.body[0], body.GetComponent<MeshFilter>().mesh);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void SlideSteeringFollowsTheSlider()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeSteeringType");
+		Assert.NotNull(GameObject.Find("SlideButtons"));
+		Game.Run("click Game_GUI AcceleratorPress", "wait 5", "slider TiltSlider 0.4", "wait 1");
+		Assert.InRange(m.transform.eulerAngles.y, 5f, 90f);
+	}
+
+	[Fact]
+	public void ThunderstormTunnelsSwitchRainAndThunder()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "RainySide", true);
+		GameObject rain = m.transform.Find("Rain").gameObject, tunnel = HighwayPathManager.Instance.HighwayBridgeTiles.Peek().transform.Find("Road/Tunnel").gameObject;
+		WeatherScript w = UnityEngine.Object.FindObjectOfType<WeatherScript>();
+		Light sun = GameObject.Find("Sun").GetComponent<Light>();
+		Assert.True(rain.activeSelf);
+		Host.Trigger(m.gameObject, tunnel, "enter");
+		Assert.False(rain.activeSelf || w.thunderActive);
+		Assert.Equal(1.5f, sun.intensity);
+		Host.Trigger(m.gameObject, tunnel, "exit");
+		Assert.True(rain.activeSelf && w.thunderActive);
+		Game.Run("wait 5");
+		Assert.Equal(w.initialIntensity, sun.intensity, 1);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void J27_MirrorsAndRearLightSitOnTheFittedParts()
+	{
+		Race("ModeEndless", "TrackCountrySide", true);
+		foreach (var p in new[] { Tuple.Create(0, "HandleBars_A"), Tuple.Create(15, "RearLight_A") })
+		{
+			string k = "Roadster(Clone)_part_" + p.Item1;
+			GamePlayerPrefs.SetInt(k, 1); GamePlayerPrefs.SetInt(k + "_1_Owned", 1); GamePlayerPrefs.SetString(k + "_1_Name", p.Item2);
+		}
+		Game.Run("click Game_GUI restartLevel", "wait 2");
+		Transform bike = GameObject.Find("motoSpawner").transform.GetChild(0);
+		Assert.All(bike.GetComponentsInChildren<MirrorScript>(), r => Assert.Equal("HandleBars_A", r.handlebarMirrorPos.parent.name));
+		Assert.Equal("SeatLightPos", bike.GetComponentInChildren<rearLightScript>().rearLightPos.name);
+		Assert.Equal(bike.GetComponent<motoStatsScript>().licencePlate, bike.GetComponentInChildren<numberPlateScript>().registration.text);
+		NoExceptions();
+	}
 }
