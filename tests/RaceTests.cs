@@ -140,6 +140,7 @@ public class RaceTests
 		// Entering a tile and leaving the one before lays a new tile; the tile left two before returns to its pool.
 		GameObject start = hm.activeTile;
 		GameObject[] tiles = Host.AllObjects().Where(g => g.activeInHierarchy && g.transform.parent == null && g.GetComponent<HighwayPathScript>() != null).OrderBy(g => g.transform.position.z).ToArray();
+		Assert.Contains(tiles.SelectMany(t => t.GetComponentsInChildren<Randomizer>().Where(r => r.autoRun)).SelectMany(r => r.transform.Cast<Transform>()), p => p.gameObject.activeSelf);
 		GameObject[] order = { start, tiles[0], tiles[1], tiles[2] };
 		for (int i = 1; i < 4; i++) { Host.Trigger(order[i], spawner, "enter"); Host.Trigger(order[i - 1], spawner, "exit"); }
 		Assert.Equal(6, hm.spawnedTiles);

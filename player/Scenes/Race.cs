@@ -155,7 +155,7 @@ public static partial class Scenes
 		foreach (string s in new[] { "LeftSide", "RightSide" })
 		{
 			GameObject sd = Build.Obj(s, road);
-			sd.AddComponent<Randomizer>().autoRun = false;
+			sd.AddComponent<Randomizer>();
 			for (int i = 0; i < 3; i++) Build.Obj("Prop" + i, sd, false);
 		}
 		Build.Obj("RespawnPoint", road).transform.localPosition = new Vector3(twoWay ? 2.25f : 0, 0.5f, 10);
