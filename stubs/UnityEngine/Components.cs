@@ -38,7 +38,7 @@ namespace UnityEngine
 		public virtual int height { get { return h; } }
 	}
 
-	public enum TextureFormat { ARGB32 = 5, RGB24 = 3, RGBA32 = 4 }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
 	public sealed class Texture2D : Texture
 	{
@@ -65,8 +65,6 @@ namespace UnityEngine
 		{
 			if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = color;
 		}
-
-		public void Apply() { }
 
 		/// <summary>Reads the screen, which the renderer stand-in holds blank (black).</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
@@ -206,7 +204,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
@@ -220,7 +217,6 @@ namespace UnityEngine
 	public sealed class Camera : Behaviour
 	{
 		public RenderTexture targetTexture;
-		public float fieldOfView = 60f;
 
 		/// <summary>Draws nothing: there is no renderer here.</summary>
 		public void Render() { }
@@ -252,7 +248,6 @@ namespace UnityEngine
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 size = new Vector3(1, 1, 1);
-		public Vector3 center;
 	}
 
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
@@ -262,7 +257,6 @@ namespace UnityEngine
 		public Vector3 velocity;
 		public bool isKinematic;
 		public bool freezeRotation;
-		public bool useGravity = true;
 		public float mass = 1f;
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
@@ -290,8 +284,6 @@ namespace UnityEngine
 		public Collision(GameObject other) { this.other = other; }
 
 		public GameObject gameObject { get { return other; } }
-		public Transform transform { get { return other.transform; } }
-		public Collider collider { get { return other.GetComponent<Collider>(); } }
 	}
 
 	public sealed class Physics

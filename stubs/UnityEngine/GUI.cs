@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: immediate-mode GUI (draws nothing; buttons answer the host's mouse and clicks).
 namespace UnityEngine
 {
-	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4 }
+	public enum TextAnchor { MiddleCenter = 4 }
 
 	public class GUIStyleState
 	{

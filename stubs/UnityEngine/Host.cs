@@ -467,8 +467,6 @@ namespace UnityEngine
 		{
 			invokes.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
 		}
-
-		internal static void Hold(bool on) { holding = on; }
 	}
 
 	public class YieldInstruction { }
@@ -503,10 +501,9 @@ namespace UnityEngine
 		public static float deltaTime { get { return Host.delta; } }
 		public static float fixedDeltaTime { get { return 0.02f; } }
 		public static float timeScale { get { return Host.scale; } set { Host.scale = value; } }
-		public static int frameCount { get { return Host.frame; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
 	public sealed class Application
 	{
@@ -538,18 +535,16 @@ namespace UnityEngine
 		public static int height { get { return 720; } }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public sealed class Input
 	{
 		public static Vector3 acceleration { get { return Host.tilt; } }
 		public static int touchCount { get { return Host.touches; } }
-		public static Vector3 mousePosition { get { return Host.mouse; } }
 		public static bool GetKeyDown(string name) { return Host.keysDown.Contains(name.ToLowerInvariant()); }
 		public static bool GetKeyUp(string name) { return Host.keysUp.Contains(name.ToLowerInvariant()); }
 		public static bool GetKeyUp(KeyCode key) { return GetKeyUp(key.ToString()); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && Host.mouseDown; }
-		public static bool GetMouseButton(int button) { return button == 0 && Host.mouseHeld; }
 	}
 
 	public sealed class QualitySettings

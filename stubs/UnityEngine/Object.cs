@@ -49,8 +49,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Host.DestroyLater(obj); }
 
-		public static void DestroyImmediate(Object obj) { Host.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -74,18 +72,11 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
 			AddComponent<Transform>();
 			Host.Register(this);
-		}
-
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return (Transform)components[0]; } }
@@ -111,8 +102,6 @@ namespace UnityEngine
 			active = value;
 			if (was != activeInHierarchy) Host.Refresh(this, !value);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -145,11 +134,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T GetComponentInChildren<T>() where T : Component { return transform.GetComponentInChildren<T>(); }
-
 		public T[] GetComponentsInChildren<T>() where T : Component { return transform.GetComponentsInChildren<T>(); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return transform.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
@@ -191,14 +176,6 @@ namespace UnityEngine
 				if (go.tag == tag) return go;
 			return null;
 		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> found = new List<GameObject>();
-			foreach (GameObject go in Host.ActiveObjects())
-				if (go.tag == tag) found.Add(go);
-			return found.ToArray();
-		}
 	}
 
 	public class Component : Object
@@ -208,12 +185,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
 		public override string name { get { return owner.name; } set { owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
+		public string tag { get { return owner.tag; } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
 
@@ -250,8 +226,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public bool CompareTag(string t) { return owner.tag == t; }
-
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
 
 		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
@@ -285,15 +259,9 @@ namespace UnityEngine
 
 		public void StopAllCoroutines() { Host.StopCoroutines(this); }
 
-		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1); }
-
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
 
 		public void CancelInvoke() { Host.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -311,7 +279,6 @@ namespace UnityEngine
 		public Vector3 localEulerAngles
 		{
 			get { return localRot.eulerAngles; }
-			set { localRot = Quaternion.Euler(value); }
 		}
 
 		public Vector3 lossyScale
@@ -338,20 +305,15 @@ namespace UnityEngine
 		public Vector3 eulerAngles
 		{
 			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform parent
 		{
 			get { return parentTransform; }
 			set { SetParent(value, true); }
 		}
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
@@ -402,22 +364,9 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string name) { return Find(name); }
-
-		public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform)
-				if (t == other) return true;
-			return false;
-		}
-
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
@@ -425,8 +374,6 @@ namespace UnityEngine
 			Vector3 s = lossyScale;
 			return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
 		}
-
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 translation) { position = position + rotation * translation; }
 
@@ -450,13 +397,10 @@ namespace UnityEngine
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 0) rotation = Quaternion.LookRotation(dir, Vector3.up);
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
 
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition;
-		public Vector2 sizeDelta;
 	}
 }
