@@ -51,11 +51,11 @@ namespace UnityEngine
 		{
 			foreach (Type t in assembly.GetTypes())
 			{
-				if (t.IsGenericTypeDefinition || t == typeof(Host) && assembly == null) continue;
+				if (t.IsGenericTypeDefinition || t == typeof(Host)) continue;
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsLiteral && !f.IsInitOnly && t != typeof(Host) && !f.Name.Contains("<>"))
+					if (!f.IsLiteral && !f.IsInitOnly && !f.Name.Contains("<>"))
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				if (t != typeof(Host) && t.TypeInitializer != null) RunTypeInitializer(t);
+				if (t.TypeInitializer != null) RunTypeInitializer(t);
 			}
 			if (assembly == typeof(Host).Assembly) HostDefaults();
 		}
@@ -366,7 +366,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static void LogException(Exception e)
+		static void LogException(Exception e)
 		{
 			string where = "";
 			System.Diagnostics.StackTrace trace = new System.Diagnostics.StackTrace(e, false);
