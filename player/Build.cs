@@ -50,6 +50,13 @@ public static class Build
 		return b;
 	}
 
+	/// <summary>Wires the button to call METHOD (with a fixed argument) on the target, as the scene's inspector does.</summary>
+	public static Button On(this Button button, MonoBehaviour target, string method, object argument = null)
+	{
+		button.onClick.AddPersistentListener(target, method, argument);
+		return button;
+	}
+
 	public static Image Image(string name, GameObject parent, bool active = true)
 	{
 		GameObject go = Obj(name, parent, active);

@@ -32,30 +32,74 @@ public static class Player
 		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0 || w[0].StartsWith("#")) return;
 		string rest = string.Join(" ", w.Skip(1));
-		switch (w[0])
+		try
 		{
-			case "wait": Host.Wait(Number(w[1])); break;
-			case "frames": Host.Frames(int.Parse(w[1])); break;
-			case "click": Named(w[1])?.SendMessage(w[2], w.Length > 3 ? Arg(string.Join(" ", w.Skip(3))) : null, SendMessageOptions.RequireReceiver); break;
-			case "key":
-				Host.PressKey(w[1]);
-				Host.Frame();
-				Host.ReleaseKeys(new[] { w[1].ToLowerInvariant() });
-				Host.Frame();
-				break;
-			case "tilt": Host.SetTilt(new Vector3(Number(w[1]), w.Length > 2 ? Number(w[2]) : 0, w.Length > 3 ? Number(w[3]) : -1)); break;
-			case "touch": Host.SetTouches(int.Parse(w[1])); break;
-			case "slider": Named(w[1])?.GetComponent<Slider>().value = Number(w[2]); break;
-			case "toggle": Named(w[1])?.GetComponent<Toggle>().isOn = w[2] == "on"; break;
-			case "gui": Host.ClickGui(rest); Host.Frame(); break;
-			case "mouse": Host.SetMouse(Number(w[1]), Number(w[2]), w.Length > 3 ? w[3] == "down" : (bool?)null); break;
-			case "trigger": Host.Trigger(Named(w[1]), Named(w[2]), w[3]); break;
-			case "collide": Host.Collide(Named(w[1]), Named(w[2])); break;
-			case "show": Console.WriteLine(Show()); break;
-			case "quit": Application.Quit(); break;
-			default: Console.WriteLine("Unknown command: " + w[0]); break;
+			switch (w[0])
+			{
+				case "wait": Host.Wait(Number(w[1])); break;
+				case "frames": Host.Frames(int.Parse(w[1])); break;
+				case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+				case "load":
+					if (Scene(rest) < 0) Console.WriteLine("No scene named " + rest);
+					else { Host.LoadLevel(Scene(rest)); Host.Frame(); }
+					break;
+				case "key":
+					Host.PressKey(w[1]);
+					Host.Frame();
+					Host.ReleaseKeys(new[] { w[1].ToLowerInvariant() });
+					Host.Frame();
+					break;
+				case "tilt": Host.SetTilt(new Vector3(Number(w[1]), w.Length > 2 ? Number(w[2]) : 0, w.Length > 3 ? Number(w[3]) : -1)); break;
+				case "touch": Host.SetTouches(int.Parse(w[1])); break;
+				case "slider": { float v = Number(w[2]); Slider s = Named(w[1])?.GetComponent<Slider>(); if (s != null) s.value = v; break; }
+				case "toggle": { Toggle t = Named(w[1])?.GetComponent<Toggle>(); if (t != null) t.isOn = w[2] == "on"; break; }
+				case "gui": Host.ClickGui(rest); Host.Frame(); break;
+				case "mouse": Host.SetMouse(Number(w[1]), Number(w[2]), w.Length > 3 ? w[3] == "down" : (bool?)null); break;
+				case "trigger":
+					{
+						if (!new[] { "enter", "stay", "exit" }.Contains(w[3])) throw new FormatException();
+						GameObject a = Named(w[1]), b = Named(w[2]);
+						if (a != null && b != null) Host.Trigger(a, b, w[3]);
+						break;
+					}
+				case "collide": { GameObject a = Named(w[1]), b = Named(w[2]); if (a != null && b != null) Host.Collide(a, b); break; }
+				case "show": Console.WriteLine(Show()); break;
+				case "quit": Application.Quit(); break;
+				default: Console.WriteLine("Unknown command: " + w[0]); break;
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
+		{
+			Console.WriteLine("Malformed command: " + line.Trim());
 		}
 	}
+
+	/// <summary>A press of the active, interactable button that is wired to METHOD on the named object (with that argument, if given).</summary>
+	static void Click(string name, string method, string arg)
+	{
+		if (Named(name) == null) return;
+		foreach (GameObject go in Host.AllObjects())
+		{
+			Button b = go.GetComponent<Button>();
+			if (b == null || !b.interactable || !Visible(b) || Covered(b)) continue;
+			for (int i = 0; i < b.onClick.GetPersistentEventCount(); i++)
+			{
+				UnityEngine.Object target = b.onClick.GetPersistentTarget(i);
+				if (target != null && (target.name == name || target.name == name.Replace('_', ' ')) && b.onClick.GetPersistentMethodName(i) == method
+					&& (arg == null || Convert.ToString(b.onClick.GetPersistentArgument(i), CultureInfo.InvariantCulture) == arg))
+				{
+					b.onClick.Invoke();
+					return;
+				}
+			}
+		}
+		Console.WriteLine("No button sends " + method + " to " + name);
+	}
+
+	/// <summary>An active button laid on another (a padlock on a locked track) takes its presses.</summary>
+	static bool Covered(Button b) { return b.GetComponentsInChildren<Button>().Any(c => c != b && Visible(c)); }
+
+	static int Scene(string name) { return Math.Max(Array.IndexOf(Host.Levels, name), Array.IndexOf(Host.Levels, name.Replace('_', ' '))); }
 
 	/// <summary>The scene's name, then every visible text (active, enabled, on enabled canvases).</summary>
 	public static string Show()
@@ -69,7 +113,7 @@ public static class Player
 		return s;
 	}
 
-	static bool Visible(Text t)
+	static bool Visible(Behaviour t)
 	{
 		if (!t.isActiveAndEnabled) return false;
 		for (Transform p = t.transform; p != null; p = p.parent)
@@ -89,11 +133,4 @@ public static class Player
 	}
 
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-
-	static object Arg(string s)
-	{
-		if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i)) return i;
-		if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) return f;
-		return s;
-	}
 }

@@ -71,12 +71,14 @@ public static partial class Scenes
 		Canvas screen = C("GameManagerScreen");
 		gm.gameManagerScreen = screen.gameObject;
 		gm.currencyText = T("Currency", screen);
-		Build.Button("CashStore", screen.gameObject, "Get Cash");
-		gm.freebieButton = Build.Button("FreeCash", screen.gameObject, "Free Cash");
+		Build.Button("CashStore", screen.gameObject, "Get Cash").On(gm, "currencyScreenEnable");
+		gm.freebieButton = Build.Button("FreeCash", screen.gameObject, "Free Cash").On(gm, "FreeCurrencyScreenEnable");
 		Canvas ev = C("EveryplayCanvas");
 		gm.everyplaySupported = Build.Obj("Everyplay", ev.gameObject);
 		gm.evRec = Build.Image("EVRec", gm.everyplaySupported);
+		gm.evRec.gameObject.AddComponent<Button>().On(gm, "EVStart");
 		gm.evStop = Build.Image("EVStop", gm.everyplaySupported);
+		gm.evStop.gameObject.AddComponent<Button>().On(gm, "EVStop");
 		gm.rec = Build.Image("Rec", ev.gameObject).gameObject;
 		gm.motorcycleHolder = Build.Obj("MotorcycleHolder", gmo).transform;
 		gm.motoSlot = Build.Obj("MotoSlot", gm.motorcycleHolder);
@@ -84,12 +86,12 @@ public static partial class Scenes
 		Canvas gate = C("FreeCurrencyGateway");
 		gm.freeCurrencyGateway = gate.gameObject;
 		gate.gameObject.SetActive(false);
-		Build.Button("FreeCashGateway", gate.gameObject, "Free Cash!");
+		Build.Button("FreeCashGateway", gate.gameObject, "Free Cash!").On(gm, "FreeCurrencyScreenEnable");
 
 		gm.confirmScreen = C("ConfirmScreen");
 		gm.confirmText = T("ConfirmText", gm.confirmScreen);
-		Build.Button("ConfirmYes", gm.confirmScreen.gameObject, "Yes");
-		Build.Button("ConfirmNo", gm.confirmScreen.gameObject, "No");
+		Build.Button("ConfirmYes", gm.confirmScreen.gameObject, "Yes").On(gm, "Confirmed");
+		Build.Button("ConfirmNo", gm.confirmScreen.gameObject, "No").On(gm, "DualConfirmScreenDisable");
 
 		Canvas cash = gm.currencyScreen = C("CurrencyScreen");
 		gm.fortyKCostText = T("40kCost", cash, "-");
@@ -97,23 +99,34 @@ public static partial class Scenes
 		gm.threeHundrentKCostText = T("300kCost", cash, "-");
 		gm.sixFiftyHundrentKCostText = T("650kCost", cash, "-");
 		gm.doubleCashCostText = T("DoubleCashCost", cash, "-");
-		gm.doubleCRButton = Build.Button("DoubleCash", cash.gameObject, "2 x Cash");
-		gm.doubleCRPurchaceButton = Build.Button("BuyDoubleCash", cash.gameObject, "Buy").gameObject;
+		gm.doubleCRButton = Build.Button("DoubleCash", cash.gameObject, "2 x Cash").On(gm, "DoubleCR");
+		gm.doubleCRPurchaceButton = Build.Button("BuyDoubleCash", cash.gameObject, "Buy").On(gm, "DoubleCR").gameObject;
+		foreach (string k in new[] { "40K", "80K", "300K", "650K" }) Build.Button("Buy" + k, cash.gameObject, k + " Cash").On(gm, "Buy" + k + "Cash");
+		Build.Button("Close", cash.gameObject, "Close").On(gm, "currencyScreenDisable");
 		gm.hasDoubleCR = T("HasDoubleCash", cash, "2 x Cash is active");
 
 		Canvas free = gm.freeCurrencyScreen = C("FreeCurrencyScreen");
 		gm.videoButton = Build.Button("Video", free.gameObject, "Watch a video: 500 Cash");
 		gm.facebookButton = Build.Button("Facebook", free.gameObject, "Like us: 1000 Cash");
 		gm.twitterButton = Build.Button("Twitter", free.gameObject, "Follow us: 1000 Cash");
+		gm.videoButton.On(gm, "WatchVideo"); gm.facebookButton.On(gm, "Facebook"); gm.twitterButton.On(gm, "Twitter");
+		Build.Button("Mediation", free.gameObject, "Ad test suite").On(gm, "LetsCheckOurMediation");
+		Build.Button("Close", free.gameObject, "Close").On(gm, "FreeCurrencyScreenDisable");
 
 		gm.SingleConfirmScreen = C("SingleConfirmScreen");
 		gm.SingleConfirmScreenTxt = T("SingleConfirmText", gm.SingleConfirmScreen);
+		Build.Button("OK", gm.SingleConfirmScreen.gameObject, "OK").On(gm, "SingleConfirmDisable");
 		gm.vUCanvas = C("VersionUpdate");
 		gm.vUText = T("VersionUpdateText", gm.vUCanvas, "Bug fixes and improvements");
+		Build.Button("OK", gm.vUCanvas.gameObject, "OK").On(gm, "VUCanvasDisable");
 		gm.DifficultyLevelsCanvas = C("DifficultyLevels");
 		T("DifficultyLevelsText", gm.DifficultyLevelsCanvas, "TODDLER: relaxed scoring\nNORMAL and EXTREME: hardcore scoring, fewer blinkers");
+		Build.Button("OK", gm.DifficultyLevelsCanvas.gameObject, "OK").On(gm, "DifficultyLevelsCanvasDisable");
 		gm.hintCanvas = C("Hints");
 		gm.hintText = T("HintText", gm.hintCanvas);
+		Build.Button("Next", gm.hintCanvas.gameObject, ">").On(gm, "NextHint");
+		Build.Button("Previous", gm.hintCanvas.gameObject, "<").On(gm, "PreviousHint");
+		Build.Button("Close", gm.hintCanvas.gameObject, "Close").On(gm, "HintsCanvasDisable");
 
 		Canvas opt = gm.optionsScreen = C("Options");
 		Toggle O(string name, string label) { Toggle t = Build.Toggle(name, opt.gameObject); Build.Text("Label", t.gameObject, label); return t; }
@@ -123,9 +136,12 @@ public static partial class Scenes
 		gm.sfxSlider = Build.Slider("SfxSlider", opt.gameObject);
 		gm.allowRec = O("RecToggle", "Record runs");
 		gm.vibrationToggle = O("VibrationToggle", "Vibrate on crash");
-		gm.SteeringInputButtonText = Build.Button("Steering", opt.gameObject, "TILT").GetComponentInChildren<Text>();
-		gm.measuringUnitsText = Build.Button("Units", opt.gameObject, "Km/h").GetComponentInChildren<Text>();
-		gm.difficultyLevelText = Build.Button("Difficulty", opt.gameObject, "TODDLER").GetComponentInChildren<Text>();
+		gm.SteeringInputButtonText = Build.Button("Steering", opt.gameObject, "TILT").On(gm, "ChangeSteeringType").GetComponentInChildren<Text>();
+		gm.measuringUnitsText = Build.Button("Units", opt.gameObject, "Km/h").On(gm, "ChangeUnitTrype").GetComponentInChildren<Text>();
+		gm.difficultyLevelText = Build.Button("Difficulty", opt.gameObject, "TODDLER").On(gm, "ChangeDifficultyLevel").GetComponentInChildren<Text>();
+		Build.Button("DifficultyHelp", opt.gameObject, "?").On(gm, "DifficultyLevelsCanvasEnable");
+		Build.Button("Reset", opt.gameObject, "Reset Game").On(gm, "ResetGame");
+		Build.Button("Close", opt.gameObject, "Close").On(gm, "OptionsScreenDisable");
 
 		gm.creditsScreen = C("Credits");
 		creditsScript credits = gm.creditsScreen.gameObject.AddComponent<creditsScript>();
@@ -136,6 +152,7 @@ public static partial class Scenes
 		credits.rollingCard = Build.Text("RollingCard", panel, "Code, art and music: the team", false).gameObject;
 		credits.rollingSpeed = 10;
 		credits.finalPos = 1500;
+		Build.Button("Close", gm.creditsScreen.gameObject, "Close").On(gm, "CreditsScreenDisable");
 	}
 
 	/// <summary>The pooled pedestrian: a root holding the rider-distance LOD (with animator) over a body with the randomized materials and a bone.</summary>
@@ -178,13 +195,15 @@ public static partial class Scenes
 		GameObject menu = Build.Canvas("StartMenu");
 		menuscript ms = menu.AddComponent<menuscript>();
 		Build.Text("Bundle ID", menu);
-		foreach (string b in new[] { "Day Run", "Customize Avatar", "Options", "Credits", "Say Cheese", "Exit" }) Build.Button(b, menu, b);
-		ms.quickTest = Build.Button("Quick Test", menu, "Quick Test").gameObject;
+		foreach (string b in new[] { "Day Run", "Customize Avatar", "Options", "Credits" }) Build.Button(b, menu, b).On(ms, b.Replace(" ", ""));
+		Build.Button("Say Cheese", menu, "Say Cheese").On(gameManagerSingleton.Instance, "SayCheese");
+		Build.Button("Exit", menu, "Exit").On(ms, "ExitPress");
+		ms.quickTest = Build.Button("Quick Test", menu, "Quick Test").On(ms, "QuickTestPress").gameObject;
 		GameObject quit = Build.Canvas("QuitMenu", menu);
 		ms.quitMenu = quit.GetComponent<Canvas>();
 		Build.Text("QuitText", quit, "Do you really want to quit?");
-		Build.Button("QuitYes", quit, "Yes");
-		Build.Button("QuitNo", quit, "No");
+		Build.Button("QuitYes", quit, "Yes").On(ms, "ExitGame");
+		Build.Button("QuitNo", quit, "No").On(ms, "NoPress");
 	}
 
 	static void AvatarConfiguration()

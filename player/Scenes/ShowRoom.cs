@@ -10,9 +10,10 @@ public static partial class Scenes
 
 		GameObject menu = Build.Canvas("ShowRoomMenu");
 		menu.AddComponent<GarageScript>();
-		Button B(string name, string label) { return Build.Button(name, menu, label); }
+		GarageScript g = menu.GetComponent<GarageScript>();
+		Button B(string name, string label, string method) { return Build.Button(name, menu, label).On(g, method); }
 		Text L(Button b) { return b.GetComponentInChildren<Text>(); }
-		B("Previous", "<"); B("Next", ">"); B("Hints", "?");
+		B("Previous", "<", "PreviousMotorcycle"); B("Next", ">", "NextMotorcycle"); B("Hints", "?", "ShowHints");
 
 		GameObject lockC = Build.Obj("PadLockContainer");
 		Rotator r = lockC.AddComponent<Rotator>();
@@ -25,8 +26,8 @@ public static partial class Scenes
 		r.bikeName = Build.Text("BikeName", labels); r.bikeNameTwo = Build.Text("BikeNameTwo", labels);
 		r.bikeCompany = Build.Text("BikeCompany", labels); r.bikeCompanyTwo = Build.Text("BikeCompanyTwo", labels);
 		r.bikePrice = Build.Text("BikePrice", labels); r.bikePriceTwo = Build.Text("BikePriceTwo", labels);
-		r.customizeButton = B("Customize", "Customize"); r.tuneButton = B("Tune", "Tune"); r.paintButton = B("Paint", "Paint");
-		r.selectBikeButton = B("Select", "Select Bike"); r.buyButton = B("Buy", "Buy").gameObject; r.sellButton = B("Sell", "Sell");
+		r.customizeButton = B("Customize", "Customize", "Customize"); r.tuneButton = B("Tune", "Tune", "Tune"); r.paintButton = B("Paint", "Paint", "Paintshop");
+		r.selectBikeButton = B("Select", "Select Bike", "SelectMotorcycle"); r.buyButton = B("Buy", "Buy", "BuyThisMotorcycle").gameObject; r.sellButton = B("Sell", "Sell", "SellThisMotorcycle");
 		r.customizeButtonText = L(r.customizeButton); r.tuneButtonText = L(r.tuneButton); r.paintButtonText = L(r.paintButton);
 		r.selectBikeButtonText = L(r.selectBikeButton);
 		r.greenC = Color.green; r.yellowC = Color.yellow; r.redC = Color.red; r.greyC = Color.grey;
@@ -47,21 +48,21 @@ public static partial class Scenes
 		GameObject tsC = Build.Canvas("TrackSelection");
 		trackSelect t = tsC.AddComponent<trackSelect>();
 		t.title = Build.Text("Title", tsC);
-		Build.Button("Back", tsC, "Back");
+		Build.Button("Back", tsC, "Back").On(t, "ModeSelect");
 		GameObject modes = Build.Obj("ModeSelect", tsC), tracks = Build.Obj("TrackSelect", tsC);
 		t.ModeSelectTransform = modes.AddComponent<RectTransform>();
 		t.TrackSelectTransform = tracks.AddComponent<RectTransform>();
-		Text M(string name, string label) { return Build.Text(name + "HighScore", Build.Button(name, modes, label).gameObject); }
+		Text M(string name, string label) { return Build.Text(name + "HighScore", Build.Button(name, modes, label).On(t, "Mode" + name).gameObject); }
 		t.endlessHighScore = M("Endless", "Endless");
 		t.endlessTwoWayHighScore = M("EndlessTwoWay", "Endless two way");
 		t.timeTrialHighScore = M("TimeTrial", "Time Trial");
 		t.freeRideHighScore = M("FreeRide", "Free Ride");
-		GameObject T(string name, string label) { return Build.Button(name, tracks, label).gameObject; }
-		T("CountryPlains", "Country Plains");
-		t.PadlockCityTrack = Build.Button("PadlockCity", T("CityMadness", "City Madness")).gameObject;
+		GameObject T(string name, string label, string method) { return Build.Button(name, tracks, label).On(t, method).gameObject; }
+		T("CountryPlains", "Country Plains", "TrackCountrySide");
+		t.PadlockCityTrack = Build.Button("PadlockCity", T("CityMadness", "City Madness", "TrackCity")).On(t, "BuyCityTrackClicked").gameObject;
 		t.CityTrackCostText = Build.Text("CityCost", t.PadlockCityTrack);
-		t.PadlockDesertTrack = Build.Button("PadlockDesert", T("DeathValley", "Death Valley")).gameObject;
-		t.PadlockRainyTrack = Build.Button("PadlockRainy", T("Thunderstorm", "Thunderstorm")).gameObject;
+		t.PadlockDesertTrack = Build.Button("PadlockDesert", T("DeathValley", "Death Valley", "TrackDesert")).On(t, "BuyDesertTrackClicked").gameObject;
+		t.PadlockRainyTrack = Build.Button("PadlockRainy", T("Thunderstorm", "Thunderstorm", "RainySide")).On(t, "BuyRainyTrackClicked").gameObject;
 		t.RainyTrackCostText = Build.Text("RainyCost", t.PadlockRainyTrack);
 	}
 }

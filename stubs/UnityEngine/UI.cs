@@ -1,5 +1,32 @@
-// Stand-in for Unity UI (UnityEngine.UI and UnityEngine.EventSystems): components that keep their state; nothing is drawn.
+// Stand-in for Unity UI (UnityEngine.UI, UnityEngine.EventSystems and UnityEngine.Events): components that keep their state; nothing is drawn.
+using System.Collections.Generic;
 using UnityEngine.UI;
+
+namespace UnityEngine.Events
+{
+	/// <summary>An event holding the calls that the scene wires to it in the inspector: a target, a method and a fixed argument.</summary>
+	public class UnityEvent
+	{
+		readonly List<(MonoBehaviour target, string method, object argument)> calls = new List<(MonoBehaviour, string, object)>();
+
+		/// <summary>Wires a call, as the editor does when a scene is laid out.</summary>
+		public void AddPersistentListener(MonoBehaviour target, string methodName, object argument = null) { calls.Add((target, methodName, argument)); }
+
+		public int GetPersistentEventCount() { return calls.Count; }
+
+		public Object GetPersistentTarget(int index) { return calls[index].target; }
+
+		public string GetPersistentMethodName(int index) { return calls[index].method; }
+
+		public object GetPersistentArgument(int index) { return calls[index].argument; }
+
+		public void Invoke()
+		{
+			foreach (var call in calls.ToArray())
+				if (call.target != null) Host.Call(call.target, call.method, call.argument);
+		}
+	}
+}
 
 namespace UnityEngine.EventSystems
 {
@@ -34,7 +61,12 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 	}
 
-	public class Button : Selectable { }
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : Events.UnityEvent { }
+
+		public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+	}
 
 	public class Slider : Selectable
 	{
