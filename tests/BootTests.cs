@@ -47,7 +47,7 @@ public class BootTests
 	{
 		Game.Boot();
 		Assert.Null(Game.Find("Quick Test"));
-		Game.Run("click StartMenu Options");
+		Game.Run("click GameManager SingleConfirmDisable", "click StartMenu Options");
 		Assert.True(GM.optionsScreen.enabled);
 		Game.Run("click GameManager OptionsScreenDisable", "click StartMenu Credits");
 		Assert.True(GM.creditsScreen.enabled);
@@ -59,11 +59,11 @@ public class BootTests
 		NoExceptions();
 		Game.Run("click StartMenu CustomizeAvatar", "wait 2");
 		Assert.Equal("AvatarConfiguration", Application.loadedLevelName);
-		Game.Run("click GameManager MainMenu", "wait 2", "click StartMenu DayRun", "wait 2");
+		Game.Run("key escape", "wait 2", "click StartMenu DayRun", "wait 2");
 		Assert.Equal("ShowRoom", Application.loadedLevelName);
-		Game.Run("click GameManager SayCheese", "frames 1");
+		Game.Run("key escape", "wait 2", "click GameManager SayCheese", "frames 1");
 		Assert.Equal("MotoPartsTest", Application.loadedLevelName);
-		Game.Run("click GameManager MainMenu", "wait 2", "click StartMenu ExitPress", "click StartMenu ExitGame");
+		Game.Run("key escape", "wait 2", "key escape", "wait 2", "click StartMenu ExitPress", "click StartMenu ExitGame");
 		Assert.True(Host.QuitRequested);
 	}
 

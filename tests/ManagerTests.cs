@@ -136,7 +136,14 @@ public class ManagerTests
 		Game.Boot();
 		string[] hints = GM.loadingText;
 		Assert.True(hints.Length >= 2);
-		Click("HintsCanvasEnable");
+		Click("SingleConfirmDisable");
+		Game.Run("click StartMenu Options");
+		Click("DifficultyLevelsCanvasEnable");
+		Assert.True(GM.DifficultyLevelsCanvas.enabled);
+		Click("DifficultyLevelsCanvasDisable");
+		Assert.False(GM.DifficultyLevelsCanvas.enabled);
+		Click("OptionsScreenDisable");
+		Game.Run("click StartMenu DayRun", "wait 2", "click ShowRoomMenu ShowHints");
 		Assert.True(GM.hintCanvas.enabled);
 		Assert.Equal(hints[hints.Length - 1], GM.hintText.text);
 		for (int i = 0; i < hints.Length - 1; i++) Click("NextHint");
@@ -147,10 +154,11 @@ public class ManagerTests
 		Assert.Equal(hints[0], GM.hintText.text);
 		Click("HintsCanvasDisable");
 		Assert.False(GM.hintCanvas.enabled);
-		Click("DifficultyLevelsCanvasEnable");
-		Assert.True(GM.DifficultyLevelsCanvas.enabled);
-		Click("DifficultyLevelsCanvasDisable");
-		Assert.False(GM.DifficultyLevelsCanvas.enabled);
+		Game.Run("click ShowRoomMenu ShowHints");
+		Assert.True(GM.hintCanvas.enabled);
+		Back();
+		Assert.False(GM.hintCanvas.enabled);
+		Assert.Equal("ShowRoom", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -159,7 +167,7 @@ public class ManagerTests
 		Game.Boot();
 		Assert.Equal(2500, GamePlayerPrefs.GetInt("Currency"));
 		Assert.False(GM.gameManagerScreen.activeSelf);
-		Game.Run("click StartMenu CustomizeAvatar", "wait 3");
+		Game.Run("click GameManager SingleConfirmDisable", "click StartMenu CustomizeAvatar", "wait 3");
 		Assert.Equal("AvatarConfiguration", Application.loadedLevelName);
 		Assert.True(GM.gameManagerScreen.activeInHierarchy);
 		Assert.Equal("2,500", GM.currencyText.text);
@@ -168,13 +176,13 @@ public class ManagerTests
 		Assert.True(GM.CurrencyTake(2500));
 		Assert.Equal(0, GamePlayerPrefs.GetInt("Currency"));
 		Assert.Equal("0", GM.currencyText.text);
-		Click("AlphaTestersRewarder", 120.5f);
+		GM.AlphaTestersRewarder(120.5f);
 		Assert.Equal(197500, GamePlayerPrefs.GetInt("Currency"));
 		Assert.Equal(120.5f, GamePlayerPrefs.GetFloat("TotalDistance"));
 		Assert.Equal("AlphaTest", GamePlayerPrefs.GetString("VU"));
 		Assert.Equal("197,500", GM.currencyText.text);
 		Assert.False(GamePlayerPrefs.HasKey("DoubleCR"));
-		Game.Run("click GameManager MainMenu", "wait 2");
+		Game.Run("key escape", "wait 2");
 		ToTuning();
 		Assert.Equal(1, GamePlayerPrefs.GetInt("DoubleCR"));
 		int cash = gameManagerSingleton.currency;
@@ -201,10 +209,12 @@ public class ManagerTests
 	{
 		Game.Boot();
 		Click("SingleConfirmDisable");
+		Game.Run("click StartMenu DayRun", "wait 2");
 		Click("FreeCurrencyScreenEnable");
 		Assert.True(GM.freeCurrencyScreen.enabled);
 		Click("Facebook");
 		Click("Twitter");
+		Click("Facebook");
 		Assert.True(Logged("OpenURL: https://www.facebook.com/"));
 		Assert.True(Logged("OpenURL: https://twitter.com/"));
 		Assert.False(GM.facebookButton.interactable);
@@ -227,6 +237,8 @@ public class ManagerTests
 	{
 		Game.Boot();
 		Click("SingleConfirmDisable");
+		Game.Run("click StartMenu DayRun", "wait 2");
+		Click("FreeCurrencyScreenEnable");
 		Assert.True(GM.videoButton.interactable);
 		Click("WatchVideo");
 		Game.Run("frames 1");
@@ -266,14 +278,19 @@ public class ManagerTests
 	}
 
 	[Fact]
-	public void WithoutAStoreTheCashScreenSaysUnavailableAndBuyingPaysNothing()
+	public void WithoutAStoreTheCashScreenSaysUnavailableAndNeitherBuyingNorAStoreHandlerPays()
 	{
 		Game.Boot();
 		Click("SingleConfirmDisable");
+		Game.Run("click StartMenu DayRun", "wait 2");
 		Click("currencyScreenEnable");
 		Game.Run("frames 1");
 		Assert.False(GM.currencyScreen.enabled);
 		Assert.StartsWith("Store connection unavailable", GM.SingleConfirmScreenTxt.text);
+		Click("SingleConfirmDisable");
+		StoreEvents.OnMarketItemsRefreshFinished(new List<MarketItem>());
+		Click("currencyScreenEnable");
+		Assert.True(GM.currencyScreen.enabled);
 		string[] buys = { "Buy40KCash", "Buy80KCash", "Buy300KCash", "Buy650KCash", "DoubleCR" };
 		string[] ids = { "40k_cash_id", "80k_cash_id", "300k_cash_id", "650k_cash_id", "double_cash_id" };
 		for (int i = 0; i < buys.Length; i++)
@@ -281,6 +298,7 @@ public class ManagerTests
 			Click(buys[i]);
 			Assert.Equal(ids[i], StoreInventory.LastRequestedItemId);
 		}
+		foreach (string handler in new[] { "Give40kCR", "DoubleCRPurchaced", "onMarketRefund", "AlphaTestersRewarder" }) Click(handler);
 		Game.Run("frames 5");
 		Assert.Equal(2500, GamePlayerPrefs.GetInt("Currency"));
 		Assert.False(GamePlayerPrefs.HasKey("DoubleCR"));
@@ -296,6 +314,7 @@ public class ManagerTests
 		Assert.Equal("$0.99", GM.fortyKCostText.text);
 		Assert.Equal("$1.99", GM.doubleCashCostText.text);
 		Assert.Equal("$9.99", GM.sixFiftyHundrentKCostText.text);
+		Game.Run("click StartMenu DayRun", "wait 2");
 		Click("currencyScreenEnable");
 		Assert.True(GM.currencyScreen.enabled);
 		StoreEvents.OnMarketPurchase(CafeRacerAssets.fortyKGood, "", null);
@@ -355,6 +374,7 @@ public class ManagerTests
 	public void ResetThrowsByDesignIsLoggedAndWipesNothing()
 	{
 		Game.Boot();
+		Game.Run("click StartMenu Options");
 		Click("ResetGame");
 		Game.Run("frames 2");
 		Assert.True(Logged("Exception: DeleteAll is not possible with this version"));
@@ -362,6 +382,7 @@ public class ManagerTests
 		Assert.Equal(2500, GamePlayerPrefs.GetInt("Currency"));
 		Assert.True(GamePlayerPrefs.HasKey("FirstRunBackKeyPopUp"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Click("OptionsScreenDisable");
 		ToTuning();
 		int cash = gameManagerSingleton.currency;
 		Game.Run("click TuningMenu ResetGame", "frames 2");
@@ -375,19 +396,17 @@ public class ManagerTests
 	public void TheBackKeyClosesPopUpsInTheCodesOrder()
 	{
 		Game.Boot();
-		Click("CreditsScreenEnable");
-		Click("OptionsScreenEnable");
-		Click("FreeCurrencyScreenEnable");
+		Game.Run("click StartMenu Credits", "click StartMenu Options", "click StartMenu DayRun", "wait 2");
 		StoreEvents.OnMarketItemsRefreshFinished(new List<MarketItem>());
-		Click("IABServiceStarted");
-		GM.DualConfirmScreenEnable("Sure?", "ConfirmExitGame");
+		Click("currencyScreenEnable");
+		Game.Run("click ShowRoomMenu BuyThisMotorcycle");
 		Click("DifficultyLevelsCanvasEnable");
-		Click("HintsCanvasEnable");
+		Game.Run("click ShowRoomMenu ShowHints");
 		GM.VUCanvasEnable();
 		Game.Run("frames 1");
 		System.Func<bool>[] open = {
 			() => GM.SingleConfirmScreen.enabled, () => GM.vUCanvas.enabled, () => GM.hintCanvas.enabled,
-			() => GM.DifficultyLevelsCanvas.enabled, () => GM.confirmScreen.enabled, () => GM.currencyScreen.enabled, () => GM.freeCurrencyScreen.enabled,
+			() => GM.DifficultyLevelsCanvas.enabled, () => GM.confirmScreen.enabled, () => GM.currencyScreen.enabled,
 			() => GM.optionsScreen.enabled, () => GM.creditsScreen.enabled };
 		for (int i = 0; i < open.Length; i++)
 		{
@@ -395,7 +414,10 @@ public class ManagerTests
 			Back();
 			Assert.False(open[i](), "press " + i);
 		}
-		Assert.False(GameObject.Find("StartMenu").GetComponent<menuscript>().quitMenu.enabled);
+		Click("FreeCurrencyScreenEnable");
+		Back();
+		Assert.False(GM.freeCurrencyScreen.enabled);
+		Assert.Equal("ShowRoom", Application.loadedLevelName);
 		NoExceptions();
 	}
 }
