@@ -397,9 +397,9 @@ public class upgraderScript : MonoBehaviour {
             // 1). With a stats sum of 200, stage 1 costs 850 and stage 3 costs 2050.
             selectedUpgradePrice = 250 + (motoStatsSum * 3 * (selectedUpgradeLevel + 1));
             upgradeCostValueText.text = gameManagerSingleton.Instance.CurrencyToString(selectedUpgradePrice);
-            // The cost shows green only when the balance strictly exceeds the price, which matches
-            // the strict test in UpgradeSelectedCategory.
-            if (selectedUpgradePrice < currency) {
+            // The cost shows green when the balance covers the price, which matches the test in
+            // UpgradeSelectedCategory.
+            if (selectedUpgradePrice <= currency) {
                 upgradeCostValueText.color = greenC;
             } else {
                 upgradeCostValueText.color = redC;
@@ -444,8 +444,8 @@ public class upgraderScript : MonoBehaviour {
         currency = GamePlayerPrefs.GetInt("Currency", 0);
 
         // Uses the price from the last CategoryText call, so a category must have been selected
-        // first. The balance must be strictly greater than the price.
-        if (currency > selectedUpgradePrice && selectedUpgradeLevel < maxUpgradeLevel)
+        // first.
+        if (currency >= selectedUpgradePrice && selectedUpgradeLevel < maxUpgradeLevel)
         {
             gameManagerSingleton.Instance.CurrencyTake(selectedUpgradePrice);
             selectedUpgradeLevel++;

@@ -48,7 +48,7 @@ public class GarageTests
 	}
 
 	[Fact]
-	public void UpgradePriceFollowsTheStageUpToMaxedOut()
+	public void ExactCashBuysTheStageUpToMaxedOut()
 	{
 		Open("Tune");
 		motoStatsScript b = Bike;
@@ -58,18 +58,16 @@ public class GarageTests
 		Assert.Equal(GM.CurrencyToString(price), Txt("CostText"));
 		GM.CurrencyTake(Cash);
 		GM.CurrencyGive(price);
-		Game.Run("click TuningMenu UpgradeSelectedCategory");
-		Assert.Equal(price, Cash);
-		Assert.Equal("You need an extra 0 cash for this upgrade", gameManagerSingleton.SingleConfirmScreenText);
-		GM.CurrencyGive(1);
+		Game.Run("click TuningMenu categorySelectBrakes");
+		Assert.Equal(Game.Find("TuningMenu").GetComponent<upgraderScript>().greenC, Game.Find("CostText").GetComponent<Text>().color);
 		Game.Run("click TuningMenu UpgradeSelectedCategory", "frames 1");
-		Assert.Equal(1, Cash);
+		Assert.Equal(0, Cash);
 		Assert.Equal(4, GamePlayerPrefs.GetInt(b.motoBrakesUpgradeKey, 0));
 		GamePlayerPrefs.SetInt(b.motoBrakesUpgradeKey, 5);
 		GM.CurrencyGive(100000);
 		Game.Run("click TuningMenu categorySelectBrakes", "click TuningMenu UpgradeSelectedCategory");
 		Assert.Equal("Maxed Out", Txt("CostText"));
-		Assert.Equal(100001, Cash);
+		Assert.Equal(100000, Cash);
 		Assert.Equal(5, GamePlayerPrefs.GetInt(b.motoBrakesUpgradeKey, 0));
 	}
 
