@@ -227,9 +227,8 @@ public class motoStatsScript : MonoBehaviour
                     int oldPart = GamePlayerPrefs.GetInt((motoPartsKey + i), 0);
                     Transform Parts = bodyTransform.transform.GetChild(i);
 
-                    // Index 0 is the stock part and is never bought. The upper bound stops before
-                    // the last child, so the last part of each slot is not checked.
-                    for (int j = 1; j < Parts.childCount - 1; j++)
+                    // Index 0 is the stock part and is never bought.
+                    for (int j = 1; j < Parts.childCount; j++)
                     {
                         //Checks each part availablity in the PG version
                         if (GamePlayerPrefs.HasKey(motoPartsKey + i + "_" + j + "_Owned")) //Check if index number 'j' part is owned
@@ -258,7 +257,7 @@ public class motoStatsScript : MonoBehaviour
                                     }
 
                                     //We check if there's a new part name key in the PG version to switch to
-                                    for (int k = 1; k < Parts.childCount - 1; k++)
+                                    for (int k = 1; k < Parts.childCount; k++)
                                     {
                                         string CandidateName = Parts.transform.GetChild(k).gameObject.name;
                                         // A refund is reversed only when the moved part was the

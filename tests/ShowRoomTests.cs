@@ -197,6 +197,23 @@ public class ShowRoomTests
 	}
 
 	[Fact]
+	public void J17_TheLastPartOfASlotIsCheckedToo()
+	{
+		ShowRoom(() =>
+		{
+			GamePlayerPrefs.SetString("VU", "0.9");
+			GamePlayerPrefs.SetInt("Currency", 1000);
+			Own("Roadster");
+			GamePlayerPrefs.SetInt("Roadster(Clone)_part_0", 2);
+			GamePlayerPrefs.SetInt("Roadster(Clone)_part_0_2_Owned", 1);
+			GamePlayerPrefs.SetString("Roadster(Clone)_part_0_2_Name", "OldBars");
+		});
+		Assert.Equal(1900, GamePlayerPrefs.GetInt("Currency"));
+		Assert.False(GamePlayerPrefs.HasKey("Roadster(Clone)_part_0_2_Owned"));
+		Assert.Equal(0, GamePlayerPrefs.GetInt("Roadster(Clone)_part_0"));
+	}
+
+	[Fact]
 	public void J10_RatePromptAtTheTenthPlayAsksOnce()
 	{
 		ShowRoom(() => GamePlayerPrefs.SetInt("timesPlayed", 10));
