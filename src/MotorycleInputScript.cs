@@ -856,7 +856,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			 lastposition = motorcycleTransformPosition;
 			 timeRiden = Time.time - startTime;
 			 
-			 if(gameManagerSingleton.Instance.gameMode == "TimeTrial" && timeRiden >= 90){
+			 if(gameManagerSingleton.Instance.gameMode == "TimeTrial" && timeRiden >= 90 && gameManagerSingleton.Instance.gameLevel){
 				OutOfTime();
 			 }
 				

@@ -267,6 +267,15 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J25_TimeTrialEndAddsTheRunToTheOdometerOnce()
+	{
+		Race("ModeTimeTrial", "TrackCountrySide", true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 92");
+		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.Equal(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0), GamePlayerPrefs.GetFloat("Roadster(Clone)_KmRiden", 0), 2);
+	}
+
+	[Fact]
 	public void FreeRideCrashRespawnsOnTheActiveTile()
 	{
 		MotorycleInputScript m = Race("ModeFreeRide", "TrackCountrySide", true);
