@@ -1473,7 +1473,7 @@ public class MotorycleInputScript : MonoBehaviour {
 				GamePlayerPrefs.SetFloat("TimeTrialHighScore", score);	
 				GamePlayerPrefs.SetInt("NewHighScore", 1);
 			} else {
-				GamePlayerPrefs.SetInt("NewTimeTrialHighScore", 0);
+				GamePlayerPrefs.SetInt("NewHighScore", 0);
 			}
 			
 		gameManagerSingleton.Instance.gameLevel = false;

@@ -276,6 +276,16 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J25_TimeTrialWithoutARecordClearsAnOldRecordFlag()
+	{
+		Race("ModeTimeTrial", "TrackCountrySide", true);
+		GamePlayerPrefs.SetInt("NewHighScore", 1);
+		GamePlayerPrefs.SetFloat("TimeTrialHighScore", 1e9f);
+		Game.Run("wait 92");
+		Assert.Equal(0, UnityEngine.Object.FindObjectOfType<Leaderboard>().newHighScore);
+	}
+
+	[Fact]
 	public void FreeRideCrashRespawnsOnTheActiveTile()
 	{
 		MotorycleInputScript m = Race("ModeFreeRide", "TrackCountrySide", true);
