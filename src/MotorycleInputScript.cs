@@ -873,9 +873,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			// test below.
 			if(motorcycleTransformPosition.y > 0.6f || motorcycleTransformPosition.y < 0.4f && dontGoTooLow){
 					
-				// speed is in m/s here, while the same threshold is compared against kph in
-				// OnTriggerEnter.
-				if(	speed < obstacleCrashThreshold ){
+				if(	speed*3.6f < obstacleCrashThreshold ){
 					speed = 0;
 						if(reversing){
 							reversing = false;

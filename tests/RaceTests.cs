@@ -210,6 +210,18 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J24_LiftedAbove12KmhTheBikeCrashes()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.speed * 3.6f > 20, 10));
+		Vector3 p = m.transform.position;
+		m.transform.position = new Vector3(p.x, 0.7f, p.z);
+		Game.Run("frames 1");
+		Assert.True(m.playerCrash);
+	}
+
+	[Fact]
 	public void OvertakePointsGrowByComboAndDifficulty()
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
