@@ -90,8 +90,7 @@ public class StatsScript : MonoBehaviour {
 
         if(runInValue != null)
         {
-            // Owned bikes show the distance left of the first 15 km. Unowned bikes show fixed text
-            // "15.0" that is never unit-converted.
+            // Owned bikes show the distance left of the first 15 km. Unowned bikes show all 15 km.
             if(MotoStatsScript.motoOwned == true)
             {
                 if(MotoStatsScript.kmRiden < 15)
@@ -125,7 +124,7 @@ public class StatsScript : MonoBehaviour {
                 {
                     runIn.SetActive(true);
                 }
-                runInValue.text = "15.0";              
+                runInValue.text = gameManagerSingleton.Instance.measuringUnitsText.text == "Km/h" ? "15.0" : (15 * 0.621371f).ToString("00.0");
             }
         }
 		

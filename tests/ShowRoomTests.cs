@@ -56,6 +56,13 @@ public class ShowRoomTests
 	}
 
 	[Fact]
+	public void J13_AnUnownedBikeShowsTheRunInInMiles()
+	{
+		ShowRoom(() => GamePlayerPrefs.SetString("MeasuringUnits", "Mph"));
+		Assert.Contains("RunInValue: 09.3", Player.Show());
+	}
+
+	[Fact]
 	public void J13_NextAndPreviousWrapAtBothEndsAndSaveTheChoice()
 	{
 		ShowRoom();
