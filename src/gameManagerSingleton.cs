@@ -294,7 +294,7 @@ public class gameManagerSingleton : MonoBehaviour
 			// not rendering gameplay.
 			System.GC.Collect();
 			// AdShown makes Update grey out the video and freebie buttons. CheckAd then re-enables
-			// the video button once Fetch reports "available".
+			// the freebie button, and the video button once Fetch reports "available".
 			AdShown = true;
 			AdAvailablilityChanged = true;
 			HZIncentivizedAd.Fetch();
@@ -1878,6 +1878,7 @@ public class gameManagerSingleton : MonoBehaviour
 	
 	void CheckAd()
 	{
+		freebieButton.interactable = true;
 		if(HZIncentivizedAd.IsAvailable())
 		{
 			videoButton.interactable = true;

@@ -223,7 +223,7 @@ public class ManagerTests
 	}
 
 	[Fact]
-	public void WatchVideoPays500ThroughTheAdAndGreysTheButtonsWhileItShows()
+	public void WatchVideoPays500ThroughTheAdAndGreysTheButtonsOnlyWhileItShows()
 	{
 		Game.Boot();
 		Click("SingleConfirmDisable");
@@ -236,6 +236,7 @@ public class ManagerTests
 		Assert.Equal("500 Cash have been added to your balance", GM.SingleConfirmScreenTxt.text);
 		Game.Run("frames 1");
 		Assert.True(GM.videoButton.interactable);
+		Assert.True(GM.freebieButton.interactable);
 		Click("LetsCheckOurMediation");
 		Assert.True(Logged("mediation test suite"));
 		NoExceptions();
