@@ -856,7 +856,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			 lastposition = motorcycleTransformPosition;
 			 timeRiden = Time.time - startTime;
 			 
-			 if(gameManagerSingleton.Instance.gameMode == "TimeTrial" && timeRiden >= 90){
+			 if(gameManagerSingleton.Instance.gameMode == "TimeTrial" && timeRiden >= 90 && gameManagerSingleton.Instance.gameLevel){
 				OutOfTime();
 			 }
 				
@@ -873,9 +873,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			// test below.
 			if(motorcycleTransformPosition.y > 0.6f || motorcycleTransformPosition.y < 0.4f && dontGoTooLow){
 					
-				// speed is in m/s here, while the same threshold is compared against kph in
-				// OnTriggerEnter.
-				if(	speed < obstacleCrashThreshold ){
+				if(	speed*3.6f < obstacleCrashThreshold ){
 					speed = 0;
 						if(reversing){
 							reversing = false;
@@ -1473,7 +1471,7 @@ public class MotorycleInputScript : MonoBehaviour {
 				GamePlayerPrefs.SetFloat("TimeTrialHighScore", score);	
 				GamePlayerPrefs.SetInt("NewHighScore", 1);
 			} else {
-				GamePlayerPrefs.SetInt("NewTimeTrialHighScore", 0);
+				GamePlayerPrefs.SetInt("NewHighScore", 0);
 			}
 			
 		gameManagerSingleton.Instance.gameLevel = false;

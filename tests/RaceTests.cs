@@ -210,6 +210,18 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J24_LiftedAbove12KmhTheBikeCrashes()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.speed * 3.6f > 20, 10));
+		Vector3 p = m.transform.position;
+		m.transform.position = new Vector3(p.x, 0.7f, p.z);
+		Game.Run("frames 1");
+		Assert.True(m.playerCrash);
+	}
+
+	[Fact]
 	public void OvertakePointsGrowByComboAndDifficulty()
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
@@ -264,6 +276,25 @@ public class RaceTests
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialScore", 0) > 0);
 		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 1);
+	}
+
+	[Fact]
+	public void J25_TimeTrialEndAddsTheRunToTheOdometerOnce()
+	{
+		Race("ModeTimeTrial", "TrackCountrySide", true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 92");
+		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.Equal(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0), GamePlayerPrefs.GetFloat("Roadster(Clone)_KmRiden", 0), 2);
+	}
+
+	[Fact]
+	public void J25_TimeTrialWithoutARecordClearsAnOldRecordFlag()
+	{
+		Race("ModeTimeTrial", "TrackCountrySide", true);
+		GamePlayerPrefs.SetInt("NewHighScore", 1);
+		GamePlayerPrefs.SetFloat("TimeTrialHighScore", 1e9f);
+		Game.Run("wait 92");
+		Assert.Equal(0, UnityEngine.Object.FindObjectOfType<Leaderboard>().newHighScore);
 	}
 
 	[Fact]

@@ -56,6 +56,13 @@ public class ShowRoomTests
 	}
 
 	[Fact]
+	public void J13_AnUnownedBikeShowsTheRunInInMiles()
+	{
+		ShowRoom(() => GamePlayerPrefs.SetString("MeasuringUnits", "Mph"));
+		Assert.Contains("RunInValue: 09.3", Player.Show());
+	}
+
+	[Fact]
 	public void J13_NextAndPreviousWrapAtBothEndsAndSaveTheChoice()
 	{
 		ShowRoom();
@@ -194,6 +201,23 @@ public class ShowRoomTests
 		Game.Run("key escape", "key escape", "wait 2", "click StartMenu DayRun", "wait 2");
 		Assert.Equal("ShowRoom", Application.loadedLevelName);
 		Assert.Equal(1900, GamePlayerPrefs.GetInt("Currency"));
+	}
+
+	[Fact]
+	public void J17_TheLastPartOfASlotIsCheckedToo()
+	{
+		ShowRoom(() =>
+		{
+			GamePlayerPrefs.SetString("VU", "0.9");
+			GamePlayerPrefs.SetInt("Currency", 1000);
+			Own("Roadster");
+			GamePlayerPrefs.SetInt("Roadster(Clone)_part_0", 2);
+			GamePlayerPrefs.SetInt("Roadster(Clone)_part_0_2_Owned", 1);
+			GamePlayerPrefs.SetString("Roadster(Clone)_part_0_2_Name", "OldBars");
+		});
+		Assert.Equal(1900, GamePlayerPrefs.GetInt("Currency"));
+		Assert.False(GamePlayerPrefs.HasKey("Roadster(Clone)_part_0_2_Owned"));
+		Assert.Equal(0, GamePlayerPrefs.GetInt("Roadster(Clone)_part_0"));
 	}
 
 	[Fact]
