@@ -87,7 +87,7 @@ public class GarageTests
 		Game.Run("frames 1");
 		Assert.Equal(seat.childCount - 1, b.selectedCustomPart);
 		Assert.False(Game.Find("RightArrow").GetComponent<Button>().interactable);
-		Game.Run("click CustomizerMenu CustomizeSelectSeat", "click CustomizerMenu NextCustomPart", "frames 1");
+		Game.Run("click CustomizerMenu CustomizeSelectSeat", "frames 1", "click CustomizerMenu NextCustomPart", "frames 1");
 		int price = seat.GetChild(1).GetComponent<BikePartInfo>().partPrice, cash = Cash;
 		Assert.Equal(GM.CurrencyToString(price), Txt("CostText"));
 		Game.Run("click CustomizerMenu BuySelectedPart", "frames 1");
@@ -109,7 +109,8 @@ public class GarageTests
 	{
 		Open("Customize");
 		GM.CurrencyTake(Cash);
-		Game.Run("click CustomizerMenu CustomizeSelectSeat", "click CustomizerMenu NextCustomPart", "click CustomizerMenu BuySelectedPart");
+		Game.Run("click CustomizerMenu BodyworkCustomizerSelect", "click CustomizerMenu CustomizeSelectSeat", "click CustomizerMenu NextCustomPart",
+			"frames 1", "click CustomizerMenu BuySelectedPart");
 		Transform seat = Bike.transform.GetChild(0).GetChild(7);
 		Assert.StartsWith("You need an extra", GM.confirmText.text);
 		Assert.True(GM.confirmScreen.enabled);
@@ -179,11 +180,11 @@ public class GarageTests
 		Assert.NotEqual(Color.blue, Paint(sp.frmCube));
 		Confirm();
 		Assert.Equal(Color.blue, Paint(sp.frmCube));
-		Game.Run("click colorpickercontainer PresetSaveSelect", "click colorpickercontainer CallSavePresetColor 1");
+		Game.Run("click colorpickercontainer PresetPanelToggle", "click colorpickercontainer PresetSaveSelect", "click colorpickercontainer CallSavePresetColor 1");
 		Assert.Equal(0f, GamePlayerPrefs.GetFloat("PresetColor1B", 0));
 		Confirm();
 		Assert.Equal(1f, GamePlayerPrefs.GetFloat("PresetColor1B", 0));
-		Game.Run("click colorpickercontainer DetailColorSelector", "click colorpickercontainer CallLoadPresetColor 1");
+		Game.Run("click colorpickercontainer DetailColorSelector", "click colorpickercontainer PresetLoadSelect", "click colorpickercontainer CallLoadPresetColor 1");
 		Assert.Equal(Color.blue, Paint(sp.detCube));
 	}
 

@@ -9,7 +9,7 @@ public static partial class Scenes
 	{
 		GameObject spawner = Build.Obj("motoSpawner");
 		spawner.AddComponent<MotoSpawner>();
-		Build.Add<GarageScript>("GarageMenu", null);
+		GarageScript garage = Build.Add<GarageScript>("GarageMenu", null);
 		Dictionary<string, GameObject> cams = new Dictionary<string, GameObject>();
 		GameObject camHolder = Build.Obj("GarageCameras");
 		GameObject sw = Build.Obj("CanvasSwitcher");
@@ -25,12 +25,30 @@ public static partial class Scenes
 			u.upgradeStageText = Build.Text("StageText", c);
 			u.upgradeCostValueText = Build.Text("CostText", c);
 			u.partDescription = Build.Text("PartDescription", c);
-			u.upgradeButton = Build.Button("UpgradeButton", c);
-			u.upgradeUpgrade = Build.Text("UpgradeText", u.upgradeButton.gameObject, menu == "TuningMenu" ? "Upgrade" : "Buy");
+			bool tune = menu == "TuningMenu";
+			u.upgradeButton = Build.Button("UpgradeButton", c).On(u, tune ? "UpgradeSelectedCategory" : "BuySelectedPart");
+			u.upgradeUpgrade = Build.Text("UpgradeText", u.upgradeButton.gameObject, tune ? "Upgrade" : "Buy");
+			// The customizer's part buttons; the tuning menu keeps unwired ones for upgraderScript.Start.
 			u.selectButton = Build.Button("SelectButton", c, "Select");
 			u.leftCustomizeArrow = Build.Button("LeftArrow", c).gameObject;
 			u.rightCustomizeArrow = Build.Button("RightArrow", c).gameObject;
 			u.cameraToggleIcon = Build.Button("CameraToggle", c);
+			if (tune)
+			{
+				Build.Button("EngineButton", c, "Engine").On(u, "CategorySelectEngine");
+				Build.Button("HandlingButton", c, "Handling").On(u, "CategorySelectHandling");
+				Build.Button("BrakesButton", c, "Brakes").On(u, "categorySelectBrakes");
+				Build.Button("ResetButton", c, "Reset").On(u, "ResetSelectedStats");
+				Build.Button("GiveCRButton", c, "+10,000").On(u, "GiveCR");
+			}
+			else
+			{
+				u.selectButton.On(u, "SelectSelectedPart");
+				u.leftCustomizeArrow.GetComponent<Button>().On(u, "PreviousCustomPart");
+				u.rightCustomizeArrow.GetComponent<Button>().On(u, "NextCustomPart");
+				u.cameraToggleIcon.On(u, "CameraToggle");
+			}
+			Build.Button("ShowRoomButton", c, "Showroom").On(garage, "ShowRoom");
 			foreach (FieldInfo f in typeof(upgraderScript).GetFields())
 			{
 				if (!f.Name.EndsWith("Camera") || f.Name == "activeCamera") continue;
@@ -41,16 +59,19 @@ public static partial class Scenes
 		customizerMenuSelectScript m = custom.gameObject.AddComponent<customizerMenuSelectScript>();
 		m.UpgraderScript = custom;
 		m.mainCustomizerSelector = Build.Obj("MainSelector", custom.gameObject);
-		m.cockpitSelector = Selector("CockpitSelector", custom.gameObject, "HandleBars Mirrors FrontLights Instruments");
-		m.bodyworkSelector = Selector("BodyworkSelector", custom.gameObject, "FrontFender RearFender SideCovers Seat Tank RearLight");
-		m.mechanicalsCustomizerSelector = Selector("MechanicalsSelector", custom.gameObject,
+		foreach (string group in new[] { "Cockpit", "Bodywork", "Mechanicals" })
+			Build.Button(group, m.mainCustomizerSelector, group).On(m, group + "CustomizerSelect");
+		m.cockpitSelector = Selector("CockpitSelector", m, "HandleBars Mirrors FrontLights Instruments");
+		m.bodyworkSelector = Selector("BodyworkSelector", m, "FrontFender RearFender SideCovers Seat Tank RearLight");
+		m.mechanicalsCustomizerSelector = Selector("MechanicalsSelector", m,
 			"Exhaust Forks RearSuspension Shocks Brakes Tyres RearBrake Wheels Intake Motor");
 	}
 
-	/// <summary>A customizer sub-menu: a snapping carousel of category buttons, 200 apart.</summary>
-	static GameObject Selector(string name, GameObject parent, string categories)
+	/// <summary>A customizer sub-menu: a snapping carousel of category buttons, 200 apart, each snapping to itself and
+	/// choosing its part category, and a back button to the main selector.</summary>
+	static GameObject Selector(string name, customizerMenuSelectScript menu, string categories)
 	{
-		GameObject go = Build.Obj(name, parent);
+		GameObject go = Build.Obj(name, menu.gameObject);
 		ScrollRectSnapScript s = go.AddComponent<ScrollRectSnapScript>();
 		s.panel = Build.Image("ScrollPanel", go).GetComponent<RectTransform>();
 		s.center = Build.Image("Center", go).GetComponent<RectTransform>();
@@ -58,9 +79,10 @@ public static partial class Scenes
 		s.bttn = new Button[c.Length];
 		for (int i = 0; i < c.Length; i++)
 		{
-			s.bttn[i] = Build.Button(c[i], s.panel.gameObject, c[i]);
+			s.bttn[i] = Build.Button(c[i], s.panel.gameObject, c[i]).On(s, "OnClick", i).On(menu.UpgraderScript, "CustomizeSelect" + c[i]);
 			s.bttn[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(200 * i, 0);
 		}
+		Build.Button("Back", go, "Back").On(menu, "MainCustomizerSelect");
 		return go;
 	}
 
@@ -84,7 +106,12 @@ public static partial class Scenes
 		sp.sCol = Build.Image("SecondarySwatch", ui);
 		sp.dCol = Build.Image("DetailSwatch", ui);
 		sp.fCol = Build.Image("FrameSwatch", ui);
-		Build.Add<PaintShopMenu>("PaintShopMenu", null);
+		Build.Button("Confirm", ui, "Confirm").On(sp, "CallConfirmPaint");
+		Build.Button("Cancel", ui, "Cancel").On(sp, "Cancel");
+		GameObject twoColour = Build.Canvas("PaintShopMenu");
+		PaintShopMenu psm = twoColour.AddComponent<PaintShopMenu>();
+		Build.Button("Confirm", twoColour, "Confirm").On(psm, "Confirm");
+		Build.Button("Cancel", twoColour, "Cancel").On(psm, "Cancel");
 
 		colorpicker2 cp = Build.Add<colorpicker2>("colorpickercontainer", null);
 		// The targets are the chosen bike's prefab cubes: the spawned copy shares their materials.
@@ -94,19 +121,21 @@ public static partial class Scenes
 		cp.secTarget = chassis.GetChild(1);
 		cp.detTarget = chassis.GetChild(2);
 		cp.frmTarget = chassis.GetChild(3);
-		cp.mainButton = Build.Button("MainColorButton", ui, "Main").GetComponentInChildren<Text>();
-		cp.secButton = Build.Button("SecondaryColorButton", ui, "Secondary").GetComponentInChildren<Text>();
-		cp.detButton = Build.Button("DetailColorButton", ui, "Detail").GetComponentInChildren<Text>();
-		cp.frmButton = Build.Button("FrameColorButton", ui, "Frame").GetComponentInChildren<Text>();
+		cp.mainButton = Build.Button("MainColorButton", ui, "Main").On(cp, "MainColorSelector").GetComponentInChildren<Text>();
+		cp.secButton = Build.Button("SecondaryColorButton", ui, "Secondary").On(cp, "SecondaryColorSelector").GetComponentInChildren<Text>();
+		cp.detButton = Build.Button("DetailColorButton", ui, "Detail").On(cp, "DetailColorSelector").GetComponentInChildren<Text>();
+		cp.frmButton = Build.Button("FrameColorButton", ui, "Frame").On(cp, "FrameColorSelector").GetComponentInChildren<Text>();
+		// Copy the selected part's colour from another part (asked first).
+		foreach (string c in new[] { "Main", "Sec", "Det", "Frm" }) Build.Button("CopyFrom" + c, ui, "= " + c).On(cp, "CallTarget" + c + "Col");
 		cp.selectedColor = cp.presetSelectedColor = Color.yellow;
 		cp.deselectedColor = cp.presetUnselectedColor = Color.white;
 		cp.colorPicker = ColorChart();
 		GameObject panel = Build.Image("PresetPanel", ui).gameObject;
 		cp.presetPanel = panel.GetComponent<RectTransform>();
 		cp.presetPanel.anchoredPosition = new Vector2(-500, 0);
-		cp.presetButtonText = Build.Button("PresetButton", ui, "Presets").GetComponentInChildren<Text>();
-		cp.loadPanelButton = Build.Button("LoadPanelButton", panel).gameObject;
-		cp.savePanelButton = Build.Button("SavePanelButton", panel).gameObject;
+		cp.presetButtonText = Build.Button("PresetButton", ui, "Presets").On(cp, "PresetPanelToggle").GetComponentInChildren<Text>();
+		cp.loadPanelButton = Build.Button("LoadPanelButton", panel).On(cp, "PresetLoadSelect").gameObject;
+		cp.savePanelButton = Build.Button("SavePanelButton", panel).On(cp, "PresetSaveSelect").gameObject;
 		cp.presetLoadText = Build.Text("Text", cp.loadPanelButton, "Load");
 		cp.presetSaveText = Build.Text("Text", cp.savePanelButton, "Save");
 		cp.loadPanel = Build.Obj("LoadPanel", panel);
@@ -116,8 +145,8 @@ public static partial class Scenes
 		cp.savePreset = new Image[slots];
 		for (int i = 0; i < slots; i++)
 		{
-			cp.loadPreset[i] = Build.Image("LoadPreset" + i, cp.loadPanel);
-			cp.savePreset[i] = Build.Image("SavePreset" + i, cp.savePanel);
+			cp.loadPreset[i] = Build.Button("LoadPreset" + i, cp.loadPanel).On(cp, "CallLoadPresetColor", i).GetComponent<Image>();
+			cp.savePreset[i] = Build.Button("SavePreset" + i, cp.savePanel).On(cp, "CallSavePresetColor", i).GetComponent<Image>();
 		}
 	}
 }
