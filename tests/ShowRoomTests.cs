@@ -206,7 +206,8 @@ public class ShowRoomTests
 		Assert.Contains(Host.Log, l => l.StartsWith("OpenURL: market://details"));
 		Assert.Equal(1, GamePlayerPrefs.GetInt("hasRated"));
 		Assert.Equal(11, GamePlayerPrefs.GetInt("timesPlayed"));
-		Game.Run("click GameManager MainMenu", "wait 2", "click StartMenu DayRun", "wait 2");
+		Game.Run("key escape", "wait 2", "click StartMenu DayRun", "wait 2");
+		Assert.Equal("ShowRoom", Application.loadedLevelName);
 		Assert.False(GM.confirmScreen.enabled);
 	}
 

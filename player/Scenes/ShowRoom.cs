@@ -57,6 +57,8 @@ public static partial class Scenes
 		t.endlessTwoWayHighScore = M("EndlessTwoWay", "Endless two way");
 		t.timeTrialHighScore = M("TimeTrial", "Time Trial");
 		t.freeRideHighScore = M("FreeRide", "Free Ride");
+		// The mode panel's back button runs the CancelTrack coroutine (slides the panel away, then the showroom).
+		Build.Button("BackToShowroom", modes, "Back").On(t, "CancelTrack");
 		GameObject T(string name, string label, string method) { return Build.Button(name, tracks, label).On(t, method).gameObject; }
 		T("CountryPlains", "Country Plains", "TrackCountrySide");
 		t.PadlockCityTrack = Build.Button("PadlockCity", T("CityMadness", "City Madness", "TrackCity")).On(t, "BuyCityTrackClicked").gameObject;
