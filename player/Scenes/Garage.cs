@@ -40,6 +40,7 @@ public static partial class Scenes
 				Build.Button("BrakesButton", c, "Brakes").On(u, "categorySelectBrakes");
 				Build.Button("ResetButton", c, "Reset").On(u, "ResetSelectedStats");
 				Build.Button("GiveCRButton", c, "+10,000").On(u, "GiveCR");
+				Build.Button("ResetGameButton", c, "Reset Game").On(u, "ResetGame");
 			}
 			else
 			{
