@@ -9,7 +9,7 @@ public class RaceTests
 	static MotorycleInputScript Moto { get { return UnityEngine.Object.FindObjectOfType<MotorycleInputScript>(); } }
 	static GameGUIScript Gui { get { return UnityEngine.Object.FindObjectOfType<GameGUIScript>(); } }
 
-	/// <summary>Starts the player with the Roadster and every track owned, applies the options clicks, then Day Run, Select, the mode and the track; a touch skips the intro.</summary>
+	/// <summary>Starts the player with the Roadster and every track owned, applies the options (on the options screen), then Day Run, Select, the mode and the track; a touch skips the intro.</summary>
 	static MotorycleInputScript Race(string mode, string track, bool skipIntro, params string[] options)
 	{
 		Game.Fresh();
@@ -18,7 +18,9 @@ public class RaceTests
 		Player.Start(Game.DataPath);
 		Host.Wait(6);
 		Game.Run("click GameManager SingleConfirmDisable");
+		if (options.Length > 0) Game.Run("click StartMenu Options");
 		Game.Run(options);
+		if (options.Length > 0) Game.Run("click GameManager OptionsScreenDisable");
 		Game.Run("click StartMenu DayRun", "wait 2", "click ShowRoomMenu SelectMotorcycle", "click TrackSelection " + mode, "click TrackSelection " + track, "wait 1.5");
 		if (skipIntro) Game.Run("touch 1", "frames 1", "touch 0");
 		return Moto;
@@ -79,7 +81,7 @@ public class RaceTests
 		Game.Run("click Game_GUI AcceleratorPress");
 		Assert.True(Until(() => m.speed > 12, 10));
 		Assert.Null(GameObject.Find("Wheelie"));
-		Game.Run("click Game_GUI restartLevel");
+		Game.Run("click Game_GUI PausePress", "click Game_GUI restartLevel");
 		GamePlayerPrefs.SetFloat(GameObject.Find("motoSpawner").transform.GetChild(0).name + "_KmRiden", 16);
 		Game.Run("wait 2", "touch 1", "frames 1", "touch 0", "click Game_GUI AcceleratorPress");
 		m = Moto;
@@ -324,7 +326,7 @@ public class RaceTests
 		Game.Run("click Game_GUI PausePress", "click Game_GUI restartLevel", "wait 2");
 		Assert.Equal("City Madness", Application.loadedLevelName);
 		Assert.NotSame(m, Moto);
-		Game.Run("click Game_GUI PausePress", "click Game_GUI Showroom", "frames 2");
+		Game.Run("touch 1", "frames 1", "touch 0", "click Game_GUI PausePress", "click Game_GUI Showroom", "frames 2");
 		Assert.Equal("ShowRoom", Application.loadedLevelName);
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -337,21 +339,21 @@ public class RaceTests
 		Assert.True(m.paused && Gui.pauseMenu.enabled);
 		Game.Run("key Escape");
 		Assert.False(m.paused || Gui.pauseMenu.enabled);
-		Game.Run("click Game_GUI MainMenu", "frames 2");
+		Game.Run("key Escape", "click Game_GUI MainMenu", "frames 2");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void J11_RacesRecordPauseWithTheMenuAndFreeRideDoesNot()
 	{
-		Race("ModeEndless", "TrackCountrySide", true, "click GameManager OptionsScreenEnable", "toggle RecToggle on", "click GameManager OptionsScreenDisable");
+		Race("ModeEndless", "TrackCountrySide", true, "toggle RecToggle on");
 		Assert.True(Everyplay.IsRecording());
 		Game.Run("click Game_GUI PausePress");
 		Assert.True(Everyplay.IsPaused());
 		Game.Run("click Game_GUI ReturnPress");
 		Assert.True(Everyplay.IsRecording() && !Everyplay.IsPaused());
 		Gm.gameMode = "FreeRide";
-		Game.Run("click Game_GUI restartLevel", "wait 2");
+		Game.Run("click Game_GUI PausePress", "click Game_GUI restartLevel", "wait 2");
 		Assert.False(Everyplay.IsRecording());
 	}
 
@@ -448,7 +450,7 @@ public class RaceTests
 			string k = "Roadster(Clone)_part_" + p.Item1;
 			GamePlayerPrefs.SetInt(k, 1); GamePlayerPrefs.SetInt(k + "_1_Owned", 1); GamePlayerPrefs.SetString(k + "_1_Name", p.Item2);
 		}
-		Game.Run("click Game_GUI restartLevel", "wait 2");
+		Game.Run("click Game_GUI PausePress", "click Game_GUI restartLevel", "wait 2");
 		Transform bike = GameObject.Find("motoSpawner").transform.GetChild(0);
 		Assert.All(bike.GetComponentsInChildren<MirrorScript>(), r => Assert.Equal("HandleBars_A", r.handlebarMirrorPos.parent.name));
 		Assert.Equal("SeatLightPos", bike.GetComponentInChildren<rearLightScript>().rearLightPos.name);

@@ -56,7 +56,9 @@ public static partial class Scenes
 		GameGUIScript g = gui.AddComponent<GameGUIScript>();
 		GameObject dc = Build.Obj("DisableContainer", gui);
 		g.pauseMenu = Build.Canvas("PauseMenu", gui).GetComponent<Canvas>();
-		foreach (string s in new[] { "Resume", "Restart", "Main Menu", "Showroom", "Options", "Exit" }) Build.Button(s, g.pauseMenu.gameObject, s);
+		string[][] pause = { new[] { "Resume", "ReturnPress" }, new[] { "Restart", "restartLevel" }, new[] { "Main Menu", "MainMenu" }, new[] { "Showroom", "Showroom" },
+			new[] { "Options", "OptionsPress" }, new[] { "Save Options", "SaveOptions" }, new[] { "Exit", "ExitGame" } };
+		foreach (string[] s in pause) Build.Button(s[0], g.pauseMenu.gameObject, s[0]).On(g, s[1]);
 		g.speedText = Build.Text("Speed", dc); g.distanceTitle = Build.Text("DistanceTitle", dc, "Distance"); g.distanceText = Build.Text("Distance", dc);
 		g.timeTitleText = Build.Text("TimeTitle", dc, "Time"); g.timeRidenText = Build.Text("Time", dc);
 		g.highSpeedText = Build.Text("HighSpeedTitle", dc, "High Speed"); g.highSpeedValueText = Build.Text("HighSpeed", dc);
@@ -65,14 +67,24 @@ public static partial class Scenes
 		g.comboText = Build.Text("ComboTitle", dc, "Combo"); g.comboValue = Build.Text("Combo", dc);
 		g.scoreText = Build.Text("ScoreTitle", dc, "Score"); g.scoreValue = Build.Text("Score", dc);
 		g.difficultyLevelText = Build.Text("DifficultyBanner", dc);
-		Build.Button("Wheelie", dc, "Wheelie");
-		Build.Button("Pause", dc, "Pause");
-		g.accelerateButton = Build.Image("Accelerate", dc);
-		g.TiltButtons = Build.Obj("TiltButtons", dc); g.brakeButtonTilt = Build.Image("Brake", g.TiltButtons);
-		g.SlideButtons = Build.Obj("SlideButtons", dc); g.brakeButtonSlide = Build.Image("Brake", g.SlideButtons);
+		Build.Button("Wheelie", dc, "Wheelie").On(g, "WheeliePress");
+		Build.Button("Pause", dc, "Pause").On(g, "PausePress");
+		// Held controls: the pointer-down call on the control, the pointer-up call on its "Up" twin beside it.
+		Image Hold(string name, GameObject parent, string down, string up)
+		{
+			Image i = Build.Image(name, parent);
+			i.gameObject.AddComponent<Button>().On(g, down);
+			Build.Button(name + " Up", parent).On(g, up);
+			return i;
+		}
+		g.accelerateButton = Hold("Accelerate", dc, "AcceleratorPress", "AcceleratorRelease");
+		Hold("LookLeft", dc, "LookLeft", "LookAhead"); Hold("LookRight", dc, "LookRight", "LookAhead");
+		g.TiltButtons = Build.Obj("TiltButtons", dc); g.brakeButtonTilt = Hold("Brake", g.TiltButtons, "BrakePress", "BrakeRelease");
+		g.SlideButtons = Build.Obj("SlideButtons", dc); g.brakeButtonSlide = Hold("Brake", g.SlideButtons, "BrakePress", "BrakeRelease");
 		g.TiltSlider = Build.Slider("TiltSlider", g.SlideButtons, 0f);
-		g.TouchButtons = Build.Obj("TouchButtons", dc); g.brakeButtonTouch = Build.Image("Brake", g.TouchButtons);
-		g.touchLeftButton = Build.Image("Left", g.TouchButtons); g.touchRightButton = Build.Image("Right", g.TouchButtons);
+		g.TouchButtons = Build.Obj("TouchButtons", dc); g.brakeButtonTouch = Hold("Brake", g.TouchButtons, "BrakePress", "BrakeRelease");
+		g.touchLeftButton = Hold("Left", g.TouchButtons, "TouchLeftPress", "TouchLeftRelease");
+		g.touchRightButton = Hold("Right", g.TouchButtons, "TouchRightPress", "TouchRightRelease");
 		foreach (string s in new[] { "Speedometer", "Tachometer" })
 		{
 			GameObject gauge = Build.Obj(s, eyes);
