@@ -194,7 +194,9 @@ public class HospitalTests
 	public void DifficultyMultipliesTheCash(int presses, string label, float multiplier)
 	{
 		Game.Boot();
-		for (int i = 0; i < presses; i++) GM.ChangeDifficultyLevel();
+		Game.Run("click StartMenu Options");
+		for (int i = 0; i < presses; i++) Game.Run("click GameManager ChangeDifficultyLevel");
+		Game.Run("click GameManager OptionsScreenDisable");
 		Ride(overtakes: 40, boot: false);
 		Assert.Equal(label, T("Difficulty Designation").text);
 		Assert.Equal(GM.CurrencyToString(Mathf.FloorToInt(40 * 25f * multiplier)), T("Overtakes Cash").text);
@@ -204,7 +206,7 @@ public class HospitalTests
 	public void MilesAreShownWhenTheUnitsAreMph()
 	{
 		Game.Boot();
-		GM.ChangeUnitTrype();
+		Game.Run("click StartMenu Options", "click GameManager ChangeUnitTrype", "click GameManager OptionsScreenDisable");
 		Ride(boot: false);
 		Assert.Equal("3.11 Miles", T("Distance").text);
 		Assert.Equal("26.41 Miles", T("Total Distance").text);

@@ -10,12 +10,14 @@ public static partial class Scenes
 		hs.hospitalButtonsOriginalColor = Color.white;
 		hs.hospitalButtonsDisabledColor = Color.gray;
 		Text title = Build.Text("Title", menu, "Hospital");
-		foreach (string b in new[] { "Restart", "Main Menu", "Showroom" }) Build.Button(b, menu, b);
+		Build.Button("Restart", menu, "Restart").On(hs, "restartLevel");
+		Build.Button("Main Menu", menu, "Main Menu").On(hs, "MainMenu");
+		Build.Button("Showroom", menu, "Showroom").On(hs, "Showroom");
 		Build.Button("Empty Button", menu);
-		Build.Text("Share Button Text", Build.Button("Share Button", menu).gameObject, "Share");
-
 		GameObject board = Build.Canvas("Leaderboard");
 		Leaderboard lb = board.AddComponent<Leaderboard>();
+		Build.Text("Share Button Text", Build.Button("Share Button", menu).On(lb, "ShareRunResults").gameObject, "Share");
+
 		lb.roomTitle = title;
 		lb.distanceCreditMultiplier = 100; lb.avgSpeedCreditMultiplier = 10; lb.highSpeedCreditMultiplier = 5;
 		lb.wheelieCreditMultiplier = 20; lb.overtakesCreditMultiplier = 25;
@@ -35,12 +37,12 @@ public static partial class Scenes
 		lb.wheelieCredits = T("Wheelie Cash"); lb.overtakesCredits = T("Overtakes Cash"); lb.totalCredits = T("Total Cash");
 		GameObject tv = Build.Obj("TV Panel", board);
 		tv.AddComponent<RectTransform>().localPosition = new Vector3(-300, -200, 0);
-		Build.Button("Watch", tv, "Watch");
+		Build.Button("Watch", tv, "Watch").On(lb, "WatchTV");
 		lb.tvPanel = tv;
 		lb.everyPlayShare = Build.Obj("Everyplay Share", board);
 		lb.everyPlayShare.AddComponent<RectTransform>();
 		lb.thumbnail = Build.Image("Thumbnail", lb.everyPlayShare);
-		Build.Button("Share Video", lb.everyPlayShare, "Share Video");
+		Build.Button("Share Video", lb.everyPlayShare, "Share Video").On(lb, "EveryPlayShare");
 
 		GameObject patient = Build.Obj("Patient");
 		patient.AddComponent<SkinnedMeshRenderer>().sharedMesh = Build.Mesh("Patient", Vector3.one, 4);
