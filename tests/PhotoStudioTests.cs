@@ -18,8 +18,7 @@ public class PhotoStudioTests
 	{
 		Game.Boot();
 		Game.Run("click GameManager SingleConfirmDisable");
-		Host.LoadNow(9);
-		Host.Frame();
+		Game.Run("load PhotoStudio", "frames 1");
 		return Game.Find("Main Camera").GetComponent<PhotoStudioCamera>();
 	}
 
@@ -150,7 +149,10 @@ public class PhotoStudioTests
 	public void SaveOptionsInTheRaceSavesTheDemoQualityAndLoadsTheMenu()
 	{
 		MotoPartsTest();
-		Game.Run("gui Simple", "click GameManager MainMenu", "wait 1.5", "click StartMenu QuickTestPress", "wait 2", "click Game_GUI SaveOptions", "frames 1");
+		Game.Run("gui Simple", "click GameManager SingleConfirmDisable", "key Escape", "wait 1.5", "key Escape", "wait 1.5");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Game.Find("StartMenu").GetComponent<menuscript>().QuickTestPress(); // no button while freePurchaces is off
+		Game.Run("wait 2", "touch 1", "frames 1", "touch 0", "click Game_GUI PausePress", "click Game_GUI SaveOptions", "frames 1");
 		Assert.Equal(2, GamePlayerPrefs.GetInt("Quality"));
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}

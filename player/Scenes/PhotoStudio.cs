@@ -20,9 +20,10 @@ public static partial class Scenes
 		GameObject ui = Build.Canvas("PhotoStudioCanvas");
 		ui.tag = "GUI";
 		GameObject dc = ps.disableContainer = Build.Obj("DisableContainer", ui);
-		foreach (string b in new[] { "Settings", "Grid", "Screenshot" }) Build.Button(b + "Button", dc, b);
+		foreach (string b in new[] { "Settings", "Grid" }) Build.Button(b + "Button", dc, b).On(ps, b + "Toggle");
+		Build.Button("ScreenshotButton", dc, "Screenshot").On(ps, "TakeScreenShot");
 		ps.settingsMenu = Build.Obj("SettingsMenu", dc);
-		foreach (string b in new[] { "Rider", "Moto", "Steering" }) Build.Button(b + "RotateButton", ps.settingsMenu, "Rotate " + b);
+		foreach (string b in new[] { "Rider", "Moto", "Steering" }) Build.Button(b + "RotateButton", ps.settingsMenu, "Rotate " + b).On(ps, (b == "Rider" ? "Human" : b) + "RotateToggle");
 		ps.avatarToggle = Build.Toggle("RiderToggle", ps.settingsMenu);
 		Slider S(string name, float range)
 		{
