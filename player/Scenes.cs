@@ -16,6 +16,7 @@ public static partial class Scenes
 	{
 		Host.Levels = Names;
 		Host.Builder = BuildLevel;
+		Host.ScriptOrder = new[] { typeof(GameGUIScript) };
 	}
 
 	static void BuildLevel(int index)

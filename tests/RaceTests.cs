@@ -52,6 +52,19 @@ public class RaceTests
 		NoExceptions();
 	}
 
+	[Theory]
+	[InlineData("ModeEndless", 0, "Difficulty:\nToddler")]
+	[InlineData("ModeEndless", 1, null)]
+	[InlineData("ModeTimeTrial", 2, "Extreme\nMode")]
+	[InlineData("ModeFreeRide", 0, null)]
+	public void J21_TheDifficultyBannerShowsForASecondOfTheIntro(string mode, int presses, string banner)
+	{
+		Race(mode, "TrackCountrySide", false, Enumerable.Repeat("click GameManager ChangeDifficultyLevel", presses).ToArray());
+		Assert.Equal(banner != null, Player.Show().Contains("DifficultyBanner: " + banner));
+		Game.Run("wait 1");
+		Assert.DoesNotContain("DifficultyBanner", Player.Show());
+	}
+
 	[Fact]
 	public void J22_ThrottleGearsSpeedInMphBrakeAndReverse()
 	{

@@ -64,7 +64,7 @@ public static partial class Scenes
 		g.overtakesValueText = Build.Text("Overtake", dc); g.overtakesScoreText = Build.Text("OvertakeScore", dc);
 		g.comboText = Build.Text("ComboTitle", dc, "Combo"); g.comboValue = Build.Text("Combo", dc);
 		g.scoreText = Build.Text("ScoreTitle", dc, "Score"); g.scoreValue = Build.Text("Score", dc);
-		g.difficultyLevelText = Build.Text("DifficultyBanner", dc);
+		g.difficultyLevelText = Build.Text("DifficultyBanner", gui);
 		Build.Button("Wheelie", dc, "Wheelie");
 		Build.Button("Pause", dc, "Pause");
 		g.accelerateButton = Build.Image("Accelerate", dc);

@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static string DataPath = ".";
 		public static bool QuitRequested;
 		public static readonly List<string> Log = new List<string>();
+		/// <summary>The project's script execution order: these classes run before all others, in this order.</summary>
+		public static Type[] ScriptOrder = new Type[0];
 
 		static List<GameObject> all = new List<GameObject>();
 		static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -72,7 +74,7 @@ namespace UnityEngine
 
 		static void HostDefaults()
 		{
-			Levels = new string[0]; Builder = null; QuitRequested = false; Log.Clear();
+			Levels = new string[0]; Builder = null; ScriptOrder = new Type[0]; QuitRequested = false; Log.Clear();
 			all = new List<GameObject>(); behaviours = new List<MonoBehaviour>(); toDestroy = new List<Object>();
 			routines = new List<Routine>(); invokes = new List<Invocation>();
 			holding = inEndOfFrame = false; pendingLevel = -1; fixedTime = 0;
@@ -187,9 +189,16 @@ namespace UnityEngine
 		{
 			if (c is MonoBehaviour mb)
 			{
-				behaviours.Add(mb);
+				int rank = Rank(mb);
+				behaviours.Insert(behaviours.FindLastIndex(b => Rank(b) <= rank) + 1, mb);
 				Lifecycle(mb);
 			}
+		}
+
+		static int Rank(MonoBehaviour mb)
+		{
+			int i = Array.IndexOf(ScriptOrder, mb.GetType());
+			return i < 0 ? ScriptOrder.Length : i;
 		}
 
 		internal static void Refresh(GameObject go, bool deactivating)
