@@ -115,6 +115,11 @@ public class PhotoStudioTests
 
 		Game.Run("touch 1", "frames 1", "touch 0");
 		Assert.Equal(6f, Game.Find("Flyer").GetComponent<Rigidbody>().velocity.y, 3);
+		Transform flyer = Game.Find("Flyer").transform;
+		Game.Run("frames 10");
+		Assert.True(flyer.position.y > 0.5f);
+		Game.Run("wait 1.5");
+		Assert.Equal(-0.5f, flyer.position.y, 3);
 		Game.Run("collide Flyer Ground");
 		Assert.NotNull(Game.Find("RestartScreen(Clone)"));
 

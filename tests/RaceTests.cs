@@ -223,6 +223,33 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J24_CatsEyesBumpsSettleBackOntoTheRoad()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		GameObject[] eyes = Host.AllObjects().Where(g => g.activeInHierarchy && g.tag == "CatsEyes").Take(2).ToArray();
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.speed * 3.6f > 85, 20));
+		foreach (GameObject e in eyes)
+		{
+			Host.Trigger(m.gameObject, e, "enter");
+			Game.Run("frames 1");
+			Assert.True(m.transform.position.y > 0.54f);
+			Game.Run("wait 0.5");
+			Assert.Equal(0.5f, m.transform.position.y, 3);
+		}
+		Assert.False(m.playerCrash);
+		// Slow, two bumps in a row may lift the bike past 0.6, which stops it until it is back down.
+		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress");
+		Assert.True(Until(() => m.speed * 3.6f < 29, 10));
+		Game.Run("click Game_GUI BrakeRelease", "click Game_GUI AcceleratorPress");
+		foreach (GameObject e in eyes) { Host.Trigger(m.gameObject, e, "enter"); Game.Run("frames 1"); }
+		Game.Run("wait 1");
+		Assert.Equal(0.5f, m.transform.position.y, 3);
+		Assert.True(m.speed > 0);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void OvertakePointsGrowByComboAndDifficulty()
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
@@ -240,11 +267,12 @@ public class RaceTests
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 8");
-		float d = m.distanceRiden, s = m.score;
+		float d = m.distanceRiden, s = m.score, z = m.transform.position.z;
 		Host.Trigger(m.gameObject, Car(), "enter");
 		Assert.True(m.playerCrash);
 		Assert.True(Gm.accidentSeverity > 0);
 		Game.Run("frames 2");
+		Assert.True(m.transform.position.z > z + 0.5f);
 		Assert.Equal(1, GamePlayerPrefs.GetInt("NewHighScore", 0));
 		Game.Run("wait 6");
 		Assert.Equal("Hospital", Application.loadedLevelName);
@@ -270,13 +298,14 @@ public class RaceTests
 		MotorycleInputScript m = Race("ModeTimeTrial", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 19");
 		Assert.Equal("01:10", Text("Time"));
-		Game.Run("wait 60");
+		// Braking keeps the bike on the tiles laid at the start, as no road trigger lays more here.
+		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 60");
 		Assert.Equal("00:10", Text("Time"));
 		Assert.Equal(Color.red, GameObject.Find("Time").GetComponent<UnityEngine.UI.Text>().color);
 		Game.Run("wait 12");
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialScore", 0) > 0);
-		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 1);
+		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 0.4f);
 	}
 
 	[Fact]

@@ -120,7 +120,7 @@ public static partial class Scenes
 		skin.sharedMaterials = new[] { Build.Material("skin", Color.white), Build.Material("hair", Color.black) };
 		GameObject bones = Build.Obj("Bones", npc, true, "HumanBones");
 		bones.AddComponent<Rigidbody>().isKinematic = true; bones.AddComponent<BoxCollider>();
-		pop.transform.position = new Vector3(12f, 0, 60f);
+		pop.transform.position = new Vector3(12f, 0.5f, 60f);
 		GameObject parked = Build.Obj("ParkedCar");
 		GameObject pBody = Build.Obj("ParkedCarBody", parked, true, "ParkedCar");
 		pBody.AddComponent<MeshFilter>().sharedMesh = Build.Mesh("parked0", new Vector3(2, 4.5f, 1.5f));
@@ -151,6 +151,10 @@ public static partial class Scenes
 		float a = Mathf.Abs(angle) * Mathf.Deg2Rad, side = Mathf.Sign(angle);
 		end.transform.localPosition = angle == 0 ? new Vector3(0, 0, 300) : new Vector3(side * radius * (1 - Mathf.Cos(a)), 0, radius * Mathf.Sin(a));
 		end.transform.localRotation = Quaternion.Euler(0, angle, 0);
+		// The ground of the road and its roadside: its top at 0.5 holds the bike at its resting height.
+		BoxCollider ground = road.AddComponent<BoxCollider>();
+		ground.center = end.transform.localPosition / 2;
+		ground.size = new Vector3(Mathf.Abs(ground.center.x) * 2 + 200, 1, ground.center.z * 2 + 200);
 		Trig("WrongWayHose", ends, "WrongWayHose", new Vector3(twoWay ? -4.5f : 0, 0, 150)).SetActive(false);
 		foreach (string s in new[] { "LeftSide", "RightSide" })
 		{

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: assets, renderers, audio, cameras, lights, physics and images (no rendering, sound or simulation).
+// Stand-in for the Unity engine: assets, renderers, audio, cameras, lights, physics and images (no rendering or sound; bodies only move and fall).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -247,7 +247,16 @@ namespace UnityEngine
 
 	public sealed class BoxCollider : Collider
 	{
+		public Vector3 center;
 		public Vector3 size = new Vector3(1, 1, 1);
+
+		/// <summary>The world height of the box's top over a point, when the point lies within its horizontal extent.</summary>
+		internal bool TopAt(Vector3 point, out float top)
+		{
+			Vector3 p = transform.InverseTransformPoint(point);
+			top = transform.TransformPoint(new Vector3(p.x, center.y + size.y / 2, p.z)).y;
+			return Mathf.Abs(p.x - center.x) <= size.x / 2 && Mathf.Abs(p.z - center.z) <= size.z / 2;
+		}
 	}
 
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
@@ -288,6 +297,29 @@ namespace UnityEngine
 
 	public sealed class Physics
 	{
+		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
+
+		/// <summary>One physics step: each body that is not kinematic moves by its velocity, gains gravity and stops falling on the top of the highest solid collider below it.</summary>
+		internal static void Step(float dt)
+		{
+			List<Rigidbody> bodies = new List<Rigidbody>();
+			List<BoxCollider> solids = new List<BoxCollider>();
+			foreach (GameObject go in Host.ActiveObjects())
+				foreach (Component c in go.components)
+					if (c is Rigidbody rb && !rb.isKinematic && !rb.destroyed) bodies.Add(rb);
+					else if (c is BoxCollider box && box.enabled && !box.isTrigger && !box.destroyed) solids.Add(box);
+			foreach (Rigidbody rb in bodies)
+			{
+				rb.velocity = rb.velocity + gravity * dt;
+				Vector3 from = rb.transform.position, to = from + rb.velocity * dt;
+				float ground = float.NegativeInfinity;
+				foreach (BoxCollider col in solids)
+					if (col.transform.root != rb.transform.root && col.TopAt(to, out float top) && top <= from.y + 1e-3f && top > ground) ground = top;
+				if (to.y <= ground) { to.y = ground; rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z); }
+				if (to != from) rb.transform.position = to;
+			}
+		}
+
 		/// <summary>The active, enabled colliders whose position lies within the radius (no shapes are simulated).</summary>
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{

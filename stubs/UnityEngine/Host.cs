@@ -136,6 +136,7 @@ namespace UnityEngine
 				fixedTime += 0.02;
 				delta = 0.02f;
 				Each("FixedUpdate");
+				Physics.Step(0.02f);
 			}
 			delta = scale / 30f;
 			Each("Update");
