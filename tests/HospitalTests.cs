@@ -85,6 +85,13 @@ public class HospitalTests
 	}
 
 	[Fact]
+	public void TheNewHighScoreMarkerIsHiddenUntilTheBoardShows()
+	{
+		Ride();
+		Assert.False(T("New High Score").enabled);
+	}
+
+	[Fact]
 	public void AHardCrashBreaksEveryLimbAndHoldsTheBoardForEachInjury()
 	{
 		Leaderboard lb = Ride(severity: 1000);

@@ -24,7 +24,7 @@ public static partial class Scenes
 		lb.runStatsPanel = stats;
 		Text T(string name) { return Build.Text(name, stats); }
 		lb.scoreText = T("Score"); lb.highScoreText = T("High Score"); lb.newHighScoreText = T("New High Score");
-		lb.newHighScoreText.text = "New High Score!";
+		lb.newHighScoreText.text = "New High Score!"; lb.newHighScoreText.enabled = false;
 		lb.DoubleCRText = T("Double Cash"); lb.DoubleCRText.text = "2x Cash";
 		lb.distanceActualText = T("Distance"); lb.topDistanceTextActual = T("Top Distance"); lb.totalDistanceText = T("Total Distance");
 		lb.distanceRecord = T("Distance Record"); lb.distanceRecord.text = "Record!";
