@@ -343,13 +343,13 @@ public class RaceTests
 		stupidUmanLOD npc = UnityEngine.Object.FindObjectOfType<stupidUmanLOD>();
 		Assert.Contains(npc.hairColor, Gm.hairColor);
 		Assert.True(npc.visible);
-		Assert.Equal(1, GameObject.Find("ParkedCarBody").GetComponent<parkedCarScript>().LODLevel);
 		GameObject bones = GameObject.Find("Bones");
 		Host.Trigger(m.gameObject, bones, "enter");
 		Assert.False(bones.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(m.humanFatality);
 		Game.Run("wait 3");
 		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<parkedCarScript>());
 	}
 
 	[Fact]

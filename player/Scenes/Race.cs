@@ -109,7 +109,7 @@ public static partial class Scenes
 		hm.carPrefabs = new GameObject[3];
 		for (int i = 0; i < 3; i++) { int n = i; hm.carPrefabs[i] = Prefabs.Get("Car" + n, () => Car(n)); }
 
-		// Scenery: a populator holding a pedestrian, and a parked car by the road.
+		// Scenery: a populator holding a pedestrian (parked cars come from the game manager's pool).
 		GameObject pop = Build.Obj("Populator");
 		pop.AddComponent<populatorActivator>();
 		GameObject people = Build.Obj("Population", pop);
@@ -121,13 +121,6 @@ public static partial class Scenes
 		GameObject bones = Build.Obj("Bones", npc, true, "HumanBones");
 		bones.AddComponent<Rigidbody>().isKinematic = true; bones.AddComponent<BoxCollider>();
 		pop.transform.position = new Vector3(12f, 0.5f, 60f);
-		GameObject parked = Build.Obj("ParkedCar");
-		GameObject pBody = Build.Obj("ParkedCarBody", parked, true, "ParkedCar");
-		pBody.AddComponent<MeshFilter>().sharedMesh = Build.Mesh("parked0", new Vector3(2, 4.5f, 1.5f));
-		pBody.AddComponent<MeshRenderer>(); pBody.AddComponent<BoxCollider>();
-		pBody.AddComponent<parkedCarScript>().body = new[] { pBody.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("parked1", new Vector3(2, 4.5f, 1.5f)) };
-		foreach (string s in new[] { "PropWheels", "Wheels", "Shadow" }) Build.Obj(s, parked);
-		parked.transform.position = new Vector3(-10f, 0, 80f);
 	}
 
 	static GameObject Trig(string name, GameObject parent, string tag, Vector3 pos)
