@@ -54,6 +54,19 @@ public class RaceTests
 		NoExceptions();
 	}
 
+	[Theory]
+	[InlineData("ModeEndless", 0, "Difficulty:\nToddler")]
+	[InlineData("ModeEndless", 1, null)]
+	[InlineData("ModeTimeTrial", 2, "Extreme\nMode")]
+	[InlineData("ModeFreeRide", 0, null)]
+	public void J21_TheDifficultyBannerShowsForASecondOfTheIntro(string mode, int presses, string banner)
+	{
+		Race(mode, "TrackCountrySide", false, Enumerable.Repeat("click GameManager ChangeDifficultyLevel", presses).ToArray());
+		Assert.Equal(banner != null, Player.Show().Contains("DifficultyBanner: " + banner));
+		Game.Run("wait 1");
+		Assert.DoesNotContain("DifficultyBanner", Player.Show());
+	}
+
 	[Fact]
 	public void J22_ThrottleGearsSpeedInMphBrakeAndReverse()
 	{
@@ -224,6 +237,34 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J24_CatsEyesBumpsSettleBackOntoTheRoad()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		GameObject[] eyes = Host.AllObjects().Where(g => g.activeInHierarchy && g.tag == "CatsEyes").Take(2).ToArray();
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => m.speed * 3.6f > 85, 20));
+		foreach (GameObject e in eyes)
+		{
+			Host.Trigger(m.gameObject, e, "enter");
+			Game.Run("frames 1");
+			Assert.True(m.transform.position.y > 0.54f);
+			Game.Run("wait 0.5");
+			Assert.Equal(0.5f, m.transform.position.y, 3);
+		}
+		Assert.False(m.playerCrash);
+		// Below 12 km/h, two bumps in a row may lift the bike past 0.6, which stops it until it is back down.
+		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress");
+		Assert.True(Until(() => m.speed * 3.6f < 10, 20));
+		Game.Run("click Game_GUI BrakeRelease", "click Game_GUI AcceleratorPress");
+		foreach (GameObject e in eyes) { Host.Trigger(m.gameObject, e, "enter"); Game.Run("frames 1"); }
+		Game.Run("wait 1");
+		Assert.Equal(0.5f, m.transform.position.y, 3);
+		Assert.True(m.speed > 0);
+		Assert.False(m.playerCrash);
+		NoExceptions();
+	}
+
+	[Fact]
 	public void OvertakePointsGrowByComboAndDifficulty()
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true, "click GameManager ChangeDifficultyLevel", "click GameManager ChangeDifficultyLevel");
@@ -241,11 +282,12 @@ public class RaceTests
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 8");
-		float d = m.distanceRiden, s = m.score;
+		float d = m.distanceRiden, s = m.score, z = m.transform.position.z;
 		Host.Trigger(m.gameObject, Car(), "enter");
 		Assert.True(m.playerCrash);
 		Assert.True(Gm.accidentSeverity > 0);
 		Game.Run("frames 2");
+		Assert.True(m.transform.position.z > z + 0.5f);
 		Assert.Equal(1, GamePlayerPrefs.GetInt("NewHighScore", 0));
 		Game.Run("wait 6");
 		Assert.Equal("Hospital", Application.loadedLevelName);
@@ -271,20 +313,21 @@ public class RaceTests
 		MotorycleInputScript m = Race("ModeTimeTrial", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 19");
 		Assert.Equal("01:10", Text("Time"));
-		Game.Run("wait 60");
+		// Braking keeps the bike on the tiles laid at the start, as no road trigger lays more here.
+		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 60");
 		Assert.Equal("00:10", Text("Time"));
 		Assert.Equal(Color.red, GameObject.Find("Time").GetComponent<UnityEngine.UI.Text>().color);
 		Game.Run("wait 12");
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialScore", 0) > 0);
-		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 1);
+		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 0.4f);
 	}
 
 	[Fact]
 	public void J25_TimeTrialEndAddsTheRunToTheOdometerOnce()
 	{
 		Race("ModeTimeTrial", "TrackCountrySide", true);
-		Game.Run("click Game_GUI AcceleratorPress", "wait 92");
+		Game.Run("click Game_GUI AcceleratorPress", "wait 19", "click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 73");
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.Equal(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0), GamePlayerPrefs.GetFloat("Roadster(Clone)_KmRiden", 0), 2);
 	}
@@ -334,13 +377,13 @@ public class RaceTests
 		stupidUmanLOD npc = UnityEngine.Object.FindObjectOfType<stupidUmanLOD>();
 		Assert.Contains(npc.hairColor, Gm.hairColor);
 		Assert.True(npc.visible);
-		Assert.Equal(1, GameObject.Find("ParkedCarBody").GetComponent<parkedCarScript>().LODLevel);
 		GameObject bones = GameObject.Find("Bones");
 		Host.Trigger(m.gameObject, bones, "enter");
 		Assert.False(bones.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(m.humanFatality);
 		Game.Run("wait 3");
 		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<parkedCarScript>());
 	}
 
 	[Fact]

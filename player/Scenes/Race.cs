@@ -66,7 +66,7 @@ public static partial class Scenes
 		g.overtakesValueText = Build.Text("Overtake", dc); g.overtakesScoreText = Build.Text("OvertakeScore", dc);
 		g.comboText = Build.Text("ComboTitle", dc, "Combo"); g.comboValue = Build.Text("Combo", dc);
 		g.scoreText = Build.Text("ScoreTitle", dc, "Score"); g.scoreValue = Build.Text("Score", dc);
-		g.difficultyLevelText = Build.Text("DifficultyBanner", dc);
+		g.difficultyLevelText = Build.Text("DifficultyBanner", gui);
 		Build.Button("Wheelie", dc, "Wheelie").On(g, "WheeliePress");
 		Build.Button("Pause", dc, "Pause").On(g, "PausePress");
 		// Held controls: the pointer-down call on the control, the pointer-up call on its "Up" twin beside it.
@@ -121,7 +121,7 @@ public static partial class Scenes
 		hm.carPrefabs = new GameObject[3];
 		for (int i = 0; i < 3; i++) { int n = i; hm.carPrefabs[i] = Prefabs.Get("Car" + n, () => Car(n)); }
 
-		// Scenery: a populator holding a pedestrian, and a parked car by the road.
+		// Scenery: a populator holding a pedestrian (parked cars come from the game manager's pool).
 		GameObject pop = Build.Obj("Populator");
 		pop.AddComponent<populatorActivator>();
 		GameObject people = Build.Obj("Population", pop);
@@ -132,14 +132,7 @@ public static partial class Scenes
 		skin.sharedMaterials = new[] { Build.Material("skin", Color.white), Build.Material("hair", Color.black) };
 		GameObject bones = Build.Obj("Bones", npc, true, "HumanBones");
 		bones.AddComponent<Rigidbody>().isKinematic = true; bones.AddComponent<BoxCollider>();
-		pop.transform.position = new Vector3(12f, 0, 60f);
-		GameObject parked = Build.Obj("ParkedCar");
-		GameObject pBody = Build.Obj("ParkedCarBody", parked, true, "ParkedCar");
-		pBody.AddComponent<MeshFilter>().sharedMesh = Build.Mesh("parked0", new Vector3(2, 4.5f, 1.5f));
-		pBody.AddComponent<MeshRenderer>(); pBody.AddComponent<BoxCollider>();
-		pBody.AddComponent<parkedCarScript>().body = new[] { pBody.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("parked1", new Vector3(2, 4.5f, 1.5f)) };
-		foreach (string s in new[] { "PropWheels", "Wheels", "Shadow" }) Build.Obj(s, parked);
-		parked.transform.position = new Vector3(-10f, 0, 80f);
+		pop.transform.position = new Vector3(12f, 0.5f, 60f);
 	}
 
 	static GameObject Trig(string name, GameObject parent, string tag, Vector3 pos)
@@ -163,6 +156,10 @@ public static partial class Scenes
 		float a = Mathf.Abs(angle) * Mathf.Deg2Rad, side = Mathf.Sign(angle);
 		end.transform.localPosition = angle == 0 ? new Vector3(0, 0, 300) : new Vector3(side * radius * (1 - Mathf.Cos(a)), 0, radius * Mathf.Sin(a));
 		end.transform.localRotation = Quaternion.Euler(0, angle, 0);
+		// The ground of the road and its roadside: its top at 0.5 holds the bike at its resting height.
+		BoxCollider ground = road.AddComponent<BoxCollider>();
+		ground.center = end.transform.localPosition / 2;
+		ground.size = new Vector3(Mathf.Abs(ground.center.x) * 2 + 200, 1, ground.center.z * 2 + 200);
 		Trig("WrongWayHose", ends, "WrongWayHose", new Vector3(twoWay ? -4.5f : 0, 0, 150)).SetActive(false);
 		foreach (string s in new[] { "LeftSide", "RightSide" })
 		{
