@@ -40,9 +40,12 @@ public static class Player
 				case "frames": Host.Frames(int.Parse(w[1])); break;
 				case "click": Click(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
 				case "load":
-					if (Scene(rest) < 0) Console.WriteLine("No scene named " + rest);
-					else { Host.LoadLevel(Scene(rest)); Host.Frame(); }
-					break;
+					{
+						int level = Scene(rest);
+						if (level < 0) Console.WriteLine("No scene named " + rest);
+						else { Host.LoadLevel(level); Host.Frame(); }
+						break;
+					}
 				case "key":
 					Host.PressKey(w[1]);
 					Host.Frame();
@@ -77,7 +80,8 @@ public static class Player
 	/// <summary>A press of the active, interactable button that is wired to METHOD on the named object (with that argument, if given).</summary>
 	static void Click(string name, string method, string arg)
 	{
-		if (Named(name) == null) return;
+		GameObject named = Named(name);
+		if (named == null) return;
 		foreach (GameObject go in Host.AllObjects())
 		{
 			Button b = go.GetComponent<Button>();
@@ -85,7 +89,7 @@ public static class Player
 			for (int i = 0; i < b.onClick.GetPersistentEventCount(); i++)
 			{
 				UnityEngine.Object target = b.onClick.GetPersistentTarget(i);
-				if (target != null && (target.name == name || target.name == name.Replace('_', ' ')) && b.onClick.GetPersistentMethodName(i) == method
+				if (target != null && target.name == named.name && b.onClick.GetPersistentMethodName(i) == method
 					&& (arg == null || Convert.ToString(b.onClick.GetPersistentArgument(i), CultureInfo.InvariantCulture) == arg))
 				{
 					b.onClick.Invoke();
