@@ -535,6 +535,7 @@ public class motoStatsScript : MonoBehaviour
 
     public void PartChanger()
     {
+        if (selectedCustomCategory == 200) return;
         // All alternatives in the slot are turned off first so that only the selected part is
         // shown.
         foreach (Transform child in bodyTransform.transform.GetChild(selectedCustomCategory).transform)
@@ -742,7 +743,7 @@ public class motoStatsScript : MonoBehaviour
         RevertCustomPart();
         selectedCategory = "C_None";
         selectedCategoryString = "Select Category";
-        // 200 is a sentinel for "no category", and CustomizeSelect never uses it as an index.
+        // 200 is a sentinel for "no category"; CustomizeSelect and PartChanger skip it.
         selectedCustomCategory = 200;
         CustomizeSelect();
     }

@@ -120,6 +120,16 @@ public class GarageTests
 	}
 
 	[Fact]
+	public void LeavingTheCustomizerBeforeAnyCategoryKeepsTheSavedParts()
+	{
+		Open("Customize");
+		Game.Run("click GarageMenu ShowRoom", "wait 3");
+		Assert.Equal("ShowRoom", Application.loadedLevelName);
+		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
+		Assert.True(Bike.transform.GetChild(0).GetChild(7).GetChild(0).gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void BackKeyReturnsToTheCustomizerMainMenuThenTheShowroom()
 	{
 		Open("Customize");
