@@ -308,26 +308,27 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void TimeTrialCountsDownFromNinetyAndEndsAtZero()
+	public void TimeTrialWithTheThrottleHeldCountsDownFromNinetyAndEndsAtZero()
 	{
 		MotorycleInputScript m = Race("ModeTimeTrial", "TrackCountrySide", true);
 		Game.Run("click Game_GUI AcceleratorPress", "wait 19");
 		Assert.Equal("01:10", Text("Time"));
-		// Braking keeps the bike on the tiles laid at the start, as no road trigger lays more here.
-		Game.Run("click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 60");
+		Game.Run("wait 60");
 		Assert.Equal("00:10", Text("Time"));
 		Assert.Equal(Color.red, GameObject.Find("Time").GetComponent<UnityEngine.UI.Text>().color);
 		Game.Run("wait 12");
 		Assert.Equal("Hospital", Application.loadedLevelName);
+		Assert.Equal("Time Trial", Text("Title"));
+		Assert.DoesNotContain(Host.Log, l => l.Contains("too low"));
 		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialScore", 0) > 0);
-		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 0.4f);
+		Assert.True(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0) > 2);
 	}
 
 	[Fact]
 	public void J25_TimeTrialEndAddsTheRunToTheOdometerOnce()
 	{
 		Race("ModeTimeTrial", "TrackCountrySide", true);
-		Game.Run("click Game_GUI AcceleratorPress", "wait 19", "click Game_GUI AcceleratorRelease", "click Game_GUI BrakePress", "wait 73");
+		Game.Run("click Game_GUI AcceleratorPress", "wait 92");
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.Equal(GamePlayerPrefs.GetFloat("TimeTrialDistance", 0), GamePlayerPrefs.GetFloat("Roadster(Clone)_KmRiden", 0), 2);
 	}
@@ -369,7 +370,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void J27_SceneryWakesNearTheRiderAndAHitPedestrianGoesLimp()
+	public void J27_SceneryWakesAndChangesDetailByDistanceAndAHitPedestrianGoesLimp()
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
 		Game.Run("wait 1");
@@ -377,13 +378,19 @@ public class RaceTests
 		stupidUmanLOD npc = UnityEngine.Object.FindObjectOfType<stupidUmanLOD>();
 		Assert.Contains(npc.hairColor, Gm.hairColor);
 		Assert.True(npc.visible);
+		parkedCarScript car = GameObject.Find("ParkedCarBody").GetComponent<parkedCarScript>();
+		Game.Run("click Game_GUI AcceleratorPress");
+		Assert.True(Until(() => car.LODLevel == 0 && car.activeWheelsGameObject.activeSelf && car.shadow.activeSelf, 5));
+		Assert.True(Until(() => car.LODLevel == 1, 30));
+		Assert.False(car.activeWheelsGameObject.activeSelf || car.shadow.activeSelf);
 		GameObject bones = GameObject.Find("Bones");
 		Host.Trigger(m.gameObject, bones, "enter");
 		Assert.False(bones.GetComponent<Rigidbody>().isKinematic);
 		Assert.True(m.humanFatality);
 		Game.Run("wait 3");
 		Assert.Equal("Hospital", Application.loadedLevelName);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<parkedCarScript>());
+		Assert.DoesNotContain(Host.AllObjects(), g => g.name == "ParkedCarBody");
+		Assert.NotNull(Gm.ParkedCars.Peek());
 	}
 
 	[Fact]

@@ -7,6 +7,8 @@ public static partial class Scenes
 	static void Race()
 	{
 		bool twoWay = Application.loadedLevelName.EndsWith("two way");
+		// The ground under the whole level: its top at 0.5 holds the bike at its resting height.
+		Build.Obj("Ground").AddComponent<BoxCollider>().size = new Vector3(1e6f, 1, 1e6f);
 		GameObject sun = Build.Obj("Sun", (Transform)null, true, "Sun");
 		sun.AddComponent<Light>().intensity = 1f;
 		Build.Add<WeatherScript>("Weather", sun).initialIntensity = 0.6f;
@@ -121,7 +123,7 @@ public static partial class Scenes
 		hm.carPrefabs = new GameObject[3];
 		for (int i = 0; i < 3; i++) { int n = i; hm.carPrefabs[i] = Prefabs.Get("Car" + n, () => Car(n)); }
 
-		// Scenery: a populator holding a pedestrian (parked cars come from the game manager's pool).
+		// Scenery: a populator holding a pedestrian and a parked car 20 m beside the road.
 		GameObject pop = Build.Obj("Populator");
 		pop.AddComponent<populatorActivator>();
 		GameObject people = Build.Obj("Population", pop);
@@ -132,6 +134,11 @@ public static partial class Scenes
 		skin.sharedMaterials = new[] { Build.Material("skin", Color.white), Build.Material("hair", Color.black) };
 		GameObject bones = Build.Obj("Bones", npc, true, "HumanBones");
 		bones.AddComponent<Rigidbody>().isKinematic = true; bones.AddComponent<BoxCollider>();
+		GameObject parked = Build.Obj("ParkedCar", people);
+		GameObject pBody = Build.Shape("ParkedCarBody", parked, null, new Vector3(2, 4.5f, 1.5f), "ParkedCar");
+		pBody.AddComponent<parkedCarScript>().body = new[] { pBody.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("parked1", new Vector3(2, 4.5f, 1.5f)) };
+		foreach (string s in new[] { "PropWheels", "Wheels", "Shadow" }) Build.Obj(s, parked);
+		parked.transform.localPosition = new Vector3(8f, 0, 20f);
 		pop.transform.position = new Vector3(12f, 0.5f, 60f);
 	}
 
@@ -156,10 +163,6 @@ public static partial class Scenes
 		float a = Mathf.Abs(angle) * Mathf.Deg2Rad, side = Mathf.Sign(angle);
 		end.transform.localPosition = angle == 0 ? new Vector3(0, 0, 300) : new Vector3(side * radius * (1 - Mathf.Cos(a)), 0, radius * Mathf.Sin(a));
 		end.transform.localRotation = Quaternion.Euler(0, angle, 0);
-		// The ground of the road and its roadside: its top at 0.5 holds the bike at its resting height.
-		BoxCollider ground = road.AddComponent<BoxCollider>();
-		ground.center = end.transform.localPosition / 2;
-		ground.size = new Vector3(Mathf.Abs(ground.center.x) * 2 + 200, 1, ground.center.z * 2 + 200);
 		Trig("WrongWayHose", ends, "WrongWayHose", new Vector3(twoWay ? -4.5f : 0, 0, 150)).SetActive(false);
 		foreach (string s in new[] { "LeftSide", "RightSide" })
 		{

@@ -52,7 +52,8 @@ namespace UnityEngine
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+			if (go != null && go.transform.parent != null) Debug.Log("Warning: DontDestroyOnLoad keeps root objects only, not " + go.name);
+			else if (go != null) go.keepOnLoad = true;
 		}
 
 		public static T FindObjectOfType<T>() where T : Object
