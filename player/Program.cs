@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -82,30 +83,36 @@ public static class Player
 	{
 		GameObject named = Named(name);
 		if (named == null) return;
+		foreach (var (b, i) in Pressable())
+			if (b.onClick.GetPersistentTarget(i).name == named.name && b.onClick.GetPersistentMethodName(i) == method
+				&& (arg == null || Argument(b, i) == arg))
+			{
+				b.onClick.Invoke();
+				return;
+			}
+		Console.WriteLine("No button sends " + method + " to " + name);
+	}
+
+	/// <summary>Each wired call of the buttons that a press reaches: active, interactable, on enabled canvases and not covered.</summary>
+	static IEnumerable<(Button, int)> Pressable()
+	{
 		foreach (GameObject go in Host.AllObjects())
 		{
 			Button b = go.GetComponent<Button>();
-			if (b == null || !b.interactable || !Visible(b) || Covered(b)) continue;
-			for (int i = 0; i < b.onClick.GetPersistentEventCount(); i++)
-			{
-				UnityEngine.Object target = b.onClick.GetPersistentTarget(i);
-				if (target != null && target.name == named.name && b.onClick.GetPersistentMethodName(i) == method
-					&& (arg == null || Convert.ToString(b.onClick.GetPersistentArgument(i), CultureInfo.InvariantCulture) == arg))
-				{
-					b.onClick.Invoke();
-					return;
-				}
-			}
+			if (b != null && b.interactable && Visible(b) && !Covered(b))
+				for (int i = 0; i < b.onClick.GetPersistentEventCount(); i++)
+					if (b.onClick.GetPersistentTarget(i) != null) yield return (b, i);
 		}
-		Console.WriteLine("No button sends " + method + " to " + name);
 	}
 
 	/// <summary>An active button laid on another (a padlock on a locked track) takes its presses.</summary>
 	static bool Covered(Button b) { return b.GetComponentsInChildren<Button>().Any(c => c != b && Visible(c)); }
 
+	static string Argument(Button b, int i) { return Convert.ToString(b.onClick.GetPersistentArgument(i), CultureInfo.InvariantCulture); }
+
 	static int Scene(string name) { return Math.Max(Array.IndexOf(Host.Levels, name), Array.IndexOf(Host.Levels, name.Replace('_', ' '))); }
 
-	/// <summary>The scene's name, then every visible text (active, enabled, on enabled canvases).</summary>
+	/// <summary>The scene's name, every visible text (active, enabled, on enabled canvases), then the click command of each button that a press reaches.</summary>
 	public static string Show()
 	{
 		string s = "Scene: " + Application.loadedLevelName;
@@ -114,6 +121,8 @@ public static class Player
 			Text t = go.GetComponent<Text>();
 			if (t != null && Visible(t)) s += "\n" + go.name + ": " + t.text;
 		}
+		foreach (var (b, i) in Pressable())
+			s += ("\nButton " + b.name + ": click " + b.onClick.GetPersistentTarget(i).name.Replace(' ', '_') + " " + b.onClick.GetPersistentMethodName(i) + " " + Argument(b, i)).TrimEnd();
 		return s;
 	}
 

@@ -249,4 +249,15 @@ public class ShowRoomTests
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		NoExceptions();
 	}
+
+	[Fact]
+	public void ShowListsTheClickOfEachButtonThatAPressReaches()
+	{
+		ShowRoom();
+		string shown = Player.Show();
+		Assert.DoesNotContain("Button Sell:", shown);
+		Assert.DoesNotContain("Button ConfirmYes:", shown);
+		Game.Run(shown.Substring(shown.IndexOf("\nButton Buy: ") + 13).Split('\n')[0]);
+		Assert.Equal("Do you want to buy this motorcycle for 2,000 Cash?", GM.confirmText.text);
+	}
 }
