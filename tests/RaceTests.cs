@@ -389,7 +389,7 @@ public class RaceTests
 		Assert.True(m.humanFatality);
 		Game.Run("wait 3");
 		Assert.Equal("Hospital", Application.loadedLevelName);
-		Assert.DoesNotContain(Host.AllObjects(), g => g.name == "ParkedCarBody");
+		Assert.Null(UnityEngine.Object.FindObjectOfType<parkedCarScript>());
 		Assert.NotNull(Gm.ParkedCars.Peek());
 	}
 

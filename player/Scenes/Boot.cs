@@ -46,7 +46,7 @@ public static partial class Scenes
 		for (int i = 0; i < 4; i++) gm.carMaterials[i] = Build.Material("car" + i, gm.presetMotorcycleColor[i]);
 		gm.initialNPCs = gm.initialParkedCars = 10;
 		gm.NPCPrefabs = new[] { Npc() };
-		gm.ParkedCarPrefabs = new[] { ParkedCar() };
+		gm.ParkedCarPrefabs = new[] { Prefabs.Get("ParkedCar", () => ParkedCar(null)) };
 		gm.laneCheckerContainer = Prefabs.Get("LaneCheckerContainer", () => Build.Obj("LaneCheckerContainer"));
 		gm.laneChecker = Prefabs.Get("LaneChecker", () =>
 		{
@@ -174,20 +174,14 @@ public static partial class Scenes
 		});
 	}
 
-	/// <summary>The pooled parked car: body (with parkedCarScript), prop wheels, active wheels and shadow as children 0 to 3.</summary>
-	static GameObject ParkedCar()
+	/// <summary>A parked car (the game manager's pooled one, or one in a race's scenery): body (tagged, with parkedCarScript), prop wheels, active wheels and shadow as children 0 to 3.</summary>
+	static GameObject ParkedCar(GameObject parent)
 	{
-		return Prefabs.Get("ParkedCar", () =>
-		{
-			GameObject root = Build.Obj("ParkedCar");
-			GameObject body = Build.Shape("Body", root, null, new Vector3(1.8f, 4.2f, 1.4f));
-			parkedCarScript car = body.AddComponent<parkedCarScript>();
-			car.body = new[] { body.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("BodyLOD", new Vector3(1.8f, 4.2f, 1.4f)) };
-			Build.Obj("PropWheels", root);
-			Build.Obj("ActiveWheels", root);
-			Build.Obj("Shadow", root);
-			return root;
-		});
+		GameObject root = Build.Obj("ParkedCar", parent);
+		GameObject body = Build.Shape("ParkedCarBody", root, null, new Vector3(1.8f, 4.2f, 1.4f), "ParkedCar");
+		body.AddComponent<parkedCarScript>().body = new[] { body.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("ParkedCarBodyLOD", new Vector3(1.8f, 4.2f, 1.4f)) };
+		foreach (string s in new[] { "PropWheels", "Wheels", "Shadow" }) Build.Obj(s, root);
+		return root;
 	}
 
 	static void MainMenu()

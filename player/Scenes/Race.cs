@@ -134,11 +134,7 @@ public static partial class Scenes
 		skin.sharedMaterials = new[] { Build.Material("skin", Color.white), Build.Material("hair", Color.black) };
 		GameObject bones = Build.Obj("Bones", npc, true, "HumanBones");
 		bones.AddComponent<Rigidbody>().isKinematic = true; bones.AddComponent<BoxCollider>();
-		GameObject parked = Build.Obj("ParkedCar", people);
-		GameObject pBody = Build.Shape("ParkedCarBody", parked, null, new Vector3(2, 4.5f, 1.5f), "ParkedCar");
-		pBody.AddComponent<parkedCarScript>().body = new[] { pBody.GetComponent<MeshFilter>().sharedMesh, Build.Mesh("parked1", new Vector3(2, 4.5f, 1.5f)) };
-		foreach (string s in new[] { "PropWheels", "Wheels", "Shadow" }) Build.Obj(s, parked);
-		parked.transform.localPosition = new Vector3(8f, 0, 20f);
+		ParkedCar(people).transform.localPosition = new Vector3(8f, 0, 20f);
 		pop.transform.position = new Vector3(12f, 0.5f, 60f);
 	}
 
