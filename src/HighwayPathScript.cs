@@ -177,8 +177,7 @@ public class HighwayPathScript : MonoBehaviour {
                     HighwayPathManager.Instance.HighwayRightTiles.Push(gameObject);
                     break;
 
-                // These names differ from Half...TurnTileLOD used in Awake and PushTile.
-                case "RightHalfTurnTileLOD(Clone)":
+                case "HalfRightTurnTileLOD(Clone)":
                     PushCars(430);
                     HighwayPathManager.Instance.HighwayRightTiles.Push(gameObject);
                     break;
@@ -188,7 +187,7 @@ public class HighwayPathScript : MonoBehaviour {
                     HighwayPathManager.Instance.HighwayLeftTiles.Push(gameObject);
                     break;
 
-                case "LeftHalfTurnTileLOD(Clone)":
+                case "HalfLeftTurnTileLOD(Clone)":
                     PushCars(430);
                     HighwayPathManager.Instance.HighwayLeftTiles.Push(gameObject);
                     break;

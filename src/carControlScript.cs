@@ -397,7 +397,7 @@ public class carControlScript : MonoBehaviour {
 			// the correction does not fight the sway.
 			corrector = Mathf.MoveTowards(0, relativePos.x + previousCarBodyPingPong, carCurrentSpeed / 30 * Time.deltaTime);
 		}
-		else if (otherTag == "car" && otherCarControlScript.rightWay == rightWay) {
+		else if (otherTag == "car" && other.GetComponent<carControlScript>().rightWay == rightWay) {
 			
 			carDistanceFromFront = ExtensionMethods.SqrDistanceXZ(other.transform.position, carTransformPosition);
 

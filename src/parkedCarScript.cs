@@ -125,12 +125,14 @@ public class parkedCarScript : MonoBehaviour {
                 LODLevel = 1;
                 bodyMesh.mesh = body[1];
                 activeWheelsGameObject.SetActive(false);
+                propWheelsGameObject.SetActive(true);
             } else if (carDistanceFromPlayer < 3480 && LODLevel != 0) {
                 propWheels = false;
                 shadow.SetActive(true);
                 LODLevel = 0;
                 bodyMesh.mesh = body[0];
                 activeWheelsGameObject.SetActive(true);
+                propWheelsGameObject.SetActive(false);
 
                 rend.enabled = true;
                 shadow.SetActive(true);

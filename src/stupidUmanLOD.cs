@@ -120,7 +120,7 @@ public class stupidUmanLOD : MonoBehaviour {
 
 
         } else {
-            if (!anim.enabled) {
+            if (!anim.enabled && !kill) {
                 anim.enabled = true;
                 visible = true;
 
@@ -137,6 +137,7 @@ public class stupidUmanLOD : MonoBehaviour {
     /// Stops the animation and lets the bone rigidbodies fall freely as a ragdoll.
     /// </summary>
     public void Killed() {
+        kill = true;
         anim.enabled = false;
 
         foreach (Rigidbody bone in boneRig) {

@@ -166,6 +166,35 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J23_ClearedHalfTurnTileGoesBackToItsPool()
+	{
+		Race("ModeEndless", "TrackCountrySide", true);
+		HighwayPathManager hm = HighwayPathManager.Instance;
+		GameObject half = UnityEngine.Object.Instantiate(hm.tilePrefabs[2]) as GameObject;
+		half.SendMessage("ClearTiles");
+		Game.Run("wait 2.5");
+		Assert.False(half.activeSelf);
+		Assert.Contains(half, hm.HighwayLeftTiles);
+		NoExceptions();
+	}
+
+	[Fact]
+	public void J23_AnOncomingCarInTheTriggerIsNotTakenAsTheCarInFront()
+	{
+		Race("ModeEndlessTwoWay", "TrackCountrySide", true);
+		carControlScript a = Cars().First(c => c.rightWay), b = Cars().Last(c => c.rightWay), o = Cars().First(c => !c.rightWay);
+		b.transform.position = a.transform.position + a.transform.forward * 50;
+		b.carCurrentSpeed = a.carCurrentSpeed;
+		o.transform.position = a.transform.position + a.transform.forward * 8;
+		o.carCurrentSpeed = a.carCurrentSpeed - 5;
+		Host.Trigger(a.gameObject, o.gameObject, "enter");
+		Host.Trigger(a.gameObject, b.gameObject, "enter");
+		Host.Trigger(a.gameObject, o.gameObject, "stay");
+		Assert.Equal(b.name, a.carInFrontName);
+		Assert.True(a.carCurrentSpeed > o.carCurrentSpeed);
+	}
+
+	[Fact]
 	public void CarChangesLaneOnlyWhenTheCheckerFindsItFree()
 	{
 		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
@@ -381,8 +410,10 @@ public class RaceTests
 		parkedCarScript car = GameObject.Find("ParkedCarBody").GetComponent<parkedCarScript>();
 		Game.Run("click Game_GUI AcceleratorPress");
 		Assert.True(Until(() => car.LODLevel == 0 && car.activeWheelsGameObject.activeSelf && car.shadow.activeSelf, 5));
+		Assert.False(car.propWheelsGameObject.activeSelf);
 		Assert.True(Until(() => car.LODLevel == 1, 30));
 		Assert.False(car.activeWheelsGameObject.activeSelf || car.shadow.activeSelf);
+		Assert.True(car.propWheelsGameObject.activeSelf);
 		GameObject bones = GameObject.Find("Bones");
 		Host.Trigger(m.gameObject, bones, "enter");
 		Assert.False(bones.GetComponent<Rigidbody>().isKinematic);
@@ -391,6 +422,15 @@ public class RaceTests
 		Assert.Equal("Hospital", Application.loadedLevelName);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<parkedCarScript>());
 		Assert.NotNull(Gm.ParkedCars.Peek());
+	}
+
+	[Fact]
+	public void J27_APedestrianHitNearTheRiderStaysLimp()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		Game.Run("wait 1", "trigger MotorcycleControlPrefab Bones enter", "wait 1");
+		Assert.True(m.humanFatality);
+		Assert.False(UnityEngine.Object.FindObjectOfType<stupidUmanLOD>().GetComponent<Animator>().enabled);
 	}
 
 	[Fact]
