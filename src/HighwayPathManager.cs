@@ -347,7 +347,7 @@ public class HighwayPathManager : MonoBehaviour {
         }//END of if statement for bridge tiles
     
                 //tile after instantiated numeber goes into last random index for tile before
-            if(lastRandomIndex == randomIndex){
+            if(lastRandomIndex / 2 == randomIndex / 2){
                 twoInARow = true;
             }
             else{
