@@ -371,7 +371,8 @@ public class gameManagerSingleton : MonoBehaviour
 			DontDestroyOnLoad(gameObject);
 		} else {
 			// Otherwise let the clone delete itself
-			Destroy (this);
+			Destroy (gameObject);
+			return;
 		}
 		
 
@@ -619,7 +620,7 @@ public class gameManagerSingleton : MonoBehaviour
 	
 	
 	
-	void Destroy()
+	void OnDestroy()
 	{
 		Everyplay.RecordingStarted -= RecordingStarted;
 		Everyplay.RecordingStopped -= RecordingStopped;

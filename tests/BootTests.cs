@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -40,6 +41,21 @@ public class BootTests
 		Assert.Equal(700, gameManagerSingleton.currency);
 		Game.Run("key escape");
 		Assert.False(GM.vUCanvas.enabled);
+	}
+
+	[Fact]
+	public void J1_LoadingPrimeAgainKeepsOneManagerAndItsPools()
+	{
+		Game.Boot();
+		gameManagerSingleton gm = GM;
+		Game.Run("key escape", "load Prime", "frames 1");
+		Assert.Single(Host.AllObjects(), g => g.name == "GameManager");
+		Game.Run("wait 6");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Same(gm, GM);
+		Assert.Equal(10, Host.AllObjects().Count(g => g.name.StartsWith("npc_")));
+		Assert.Equal(10, Host.AllObjects().Count(g => g.name.StartsWith("ParkedCar_")));
+		NoExceptions();
 	}
 
 	[Fact]
