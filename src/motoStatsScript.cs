@@ -136,10 +136,8 @@ public class motoStatsScript : MonoBehaviour
                 sideStand.SetActive(true);
             }
         }
-        else
+        else if (sideStand != null)
         {
-            // This branch does not check for null, unlike the one above, so a bike with no side
-            // stand assigned fails here.
             sideStand.SetActive(false);
         }
 

@@ -47,7 +47,7 @@ public class rearLightScript : MonoBehaviour {
         if (rearLightPosGameObject == null || !rearLightPosGameObject.activeInHierarchy) {
 
             if (seatLightPosGameObject == null) {
-
+                return;
             } else {
                 rearLightPos = seatLightPosGameObject.transform;
                 rearLightPos.GetComponent<Renderer>().enabled = true;
@@ -81,7 +81,7 @@ public class rearLightScript : MonoBehaviour {
 
             if (seatLightPosGameObject == null) {
                 Debug.Log("No secondary rear light positioner available in this seat");
-                
+                return;
             } else {
                 rearLightPos = seatLightPosGameObject.transform;
                 rearLightPos.GetComponent<Renderer>().enabled = true;
