@@ -880,13 +880,14 @@ public class motoStatsScript : MonoBehaviour
         GamePlayerPrefs.SetInt(selectedCategoryKey, selectedCustomPart);
         GamePlayerPrefs.Save();
         canSelect = false;
+        // This is updated before CustomizerText, so the fitted part offers no select and a later
+        // RevertCustomPart keeps the new choice.
+        lastOwnedPart = selectedCustomPart;
         CustomizerText();
         // MotoPartsCheck reloads every slot from PlayerPrefs and reactivates them, so the saved
         // index must be written first.
         MotoPartsCheck();
 
-        // This is updated after the reload, so a later RevertCustomPart keeps the new choice.
-        lastOwnedPart = selectedCustomPart;
         gameManagerSingleton.Instance.MenuClick();
     }
 

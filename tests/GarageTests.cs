@@ -97,7 +97,7 @@ public class GarageTests
 		Assert.NotNull(Game.Find("SelectButton"));
 		Game.Run("click CustomizerMenu SelectSelectedPart", "frames 1");
 		Assert.Equal(0, GamePlayerPrefs.GetInt(b.motoPartsKey + "7", 1));
-		Game.Run("click CustomizerMenu NextCustomPart", "click CustomizerMenu SelectSelectedPart", "click GarageMenu ShowRoom", "wait 2");
+		Game.Run("click CustomizerMenu NextCustomPart", "frames 1", "click CustomizerMenu SelectSelectedPart", "click GarageMenu ShowRoom", "wait 2");
 		Assert.Equal("ShowRoom", Application.loadedLevelName);
 		Assert.True(Bike.transform.GetChild(0).GetChild(7).GetChild(1).gameObject.activeSelf);
 	}
