@@ -453,7 +453,7 @@ public class motoStatsScript : MonoBehaviour
         if (!randomColorsButStock)
         {
             //Change the rotation of the steering control node
-            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localRotation.x, actualSteeringTransform.localRotation.y, steeringAddedAngle);
+            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, actualSteeringTransform.localEulerAngles.y, steeringAddedAngle);
             actualSteeringTransform.localRotation = cacheRotation;
         }
         else //Random custom added rotation for the 3d models with an offset default center of rotation
@@ -468,7 +468,7 @@ public class motoStatsScript : MonoBehaviour
             {
                 pos = -25;
             }
-            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localRotation.x, pos, steeringAddedAngle);
+            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, pos, steeringAddedAngle);
             actualSteeringTransform.localRotation = cacheRotation;
         }
         //Sets up player dynamic mirrors
