@@ -136,10 +136,8 @@ public class motoStatsScript : MonoBehaviour
                 sideStand.SetActive(true);
             }
         }
-        else
+        else if (sideStand != null)
         {
-            // This branch does not check for null, unlike the one above, so a bike with no side
-            // stand assigned fails here.
             sideStand.SetActive(false);
         }
 
@@ -455,7 +453,7 @@ public class motoStatsScript : MonoBehaviour
         if (!randomColorsButStock)
         {
             //Change the rotation of the steering control node
-            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localRotation.x, actualSteeringTransform.localRotation.y, steeringAddedAngle);
+            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, actualSteeringTransform.localEulerAngles.y, steeringAddedAngle);
             actualSteeringTransform.localRotation = cacheRotation;
         }
         else //Random custom added rotation for the 3d models with an offset default center of rotation
@@ -470,7 +468,7 @@ public class motoStatsScript : MonoBehaviour
             {
                 pos = -25;
             }
-            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localRotation.x, pos, steeringAddedAngle);
+            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, pos, steeringAddedAngle);
             actualSteeringTransform.localRotation = cacheRotation;
         }
         //Sets up player dynamic mirrors
@@ -882,13 +880,14 @@ public class motoStatsScript : MonoBehaviour
         GamePlayerPrefs.SetInt(selectedCategoryKey, selectedCustomPart);
         GamePlayerPrefs.Save();
         canSelect = false;
+        // This is updated before CustomizerText, so the fitted part offers no select and a later
+        // RevertCustomPart keeps the new choice.
+        lastOwnedPart = selectedCustomPart;
         CustomizerText();
         // MotoPartsCheck reloads every slot from PlayerPrefs and reactivates them, so the saved
         // index must be written first.
         MotoPartsCheck();
 
-        // This is updated after the reload, so a later RevertCustomPart keeps the new choice.
-        lastOwnedPart = selectedCustomPart;
         gameManagerSingleton.Instance.MenuClick();
     }
 
