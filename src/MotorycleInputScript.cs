@@ -1594,7 +1594,6 @@ public class MotorycleInputScript : MonoBehaviour {
 			
 			if(humanFatality){
 				StartCoroutine(WaitAndLoadRed());
-				StartCoroutine(WaitAndLoad("MainMenu"));
 			} else {
 			StartCoroutine(WaitAndLoad("Hospital"));
 			}

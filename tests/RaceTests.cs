@@ -344,6 +344,20 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void J25_HittingAPedestrianFadesRedToTheHospital()
+	{
+		MotorycleInputScript m = Race("ModeEndless", "TrackCountrySide", true);
+		Game.Run("click Game_GUI AcceleratorPress", "wait 3");
+		GameObject fade = GameObject.Find("FPSandFadeContainer");
+		Host.Trigger(m.gameObject, GameObject.Find("Bones"), "enter");
+		Game.Run("wait 2.3");
+		Assert.True(fade.GetComponent<FadeScriptRed>().activated);
+		Assert.False(fade.GetComponent<fadeScript>().activated);
+		Game.Run("wait 1");
+		Assert.Equal("Hospital", Application.loadedLevelName);
+	}
+
+	[Fact]
 	public void FreeRideCrashRespawnsOnTheActiveTile()
 	{
 		MotorycleInputScript m = Race("ModeFreeRide", "TrackCountrySide", true);
