@@ -11,6 +11,7 @@ public class MovementScript : MonoBehaviour {
 	private AudioSource source;
 	private float volLowRange = .05f;
 	private float volHighRange = .4f;
+	private int lastTouchCount;
 	
 	public GameObject restartScreen;
 
@@ -25,8 +26,8 @@ public class MovementScript : MonoBehaviour {
 	}
 
 	void Update () {	
-		// Touch fires on every frame a finger is down, not only on press.
-		if(Input.GetKeyUp("space") || Input.GetMouseButtonDown(0) || Input.touchCount>0)
+		// Touch fires once, on the frame a finger comes down.
+		if(Input.GetKeyUp("space") || Input.GetMouseButtonDown(0) || Input.touchCount>lastTouchCount)
 		{
 			float vol = Random.Range (volLowRange, volHighRange);
 			source.PlayOneShot(rocketsound, vol);
@@ -34,6 +35,7 @@ public class MovementScript : MonoBehaviour {
 			GetComponent<Rigidbody>().velocity = Vector2.zero;
 			GetComponent<Rigidbody>().AddForce(jumpForce);
 		}
+		lastTouchCount = Input.touchCount;
 	}
 	
 	void OnCollisionEnter (Collision other)

@@ -18,7 +18,7 @@ public class headMovementScript : MonoBehaviour {
             new Vector3(Input.acceleration.x, Input.acceleration.y, -1 * Input.acceleration.z);
         accelAmount -= defaultAcceleration;
         Quaternion rotateAmount = Quaternion.
-            Euler(accelAmount.x * 60, accelAmount.x * 60, accelAmount.x *60);
+            Euler(accelAmount.x * 60, accelAmount.y * 60, accelAmount.z *60);
         // A frame-time factor below 1 eases toward the target instead of snapping to it.
         transform.rotation = Quaternion.Slerp(transform.rotation, rotateAmount, Time.deltaTime);
     }

@@ -135,6 +135,16 @@ public class PhotoStudioTests
 	}
 
 	[Fact]
+	public void J31_AHeldTouchLiftsTheFlyerOnceAndForwardTiltTurnsTheHead()
+	{
+		MotoPartsTest();
+		Game.Run("touch 1", "frames 10");
+		Assert.True(Game.Find("Flyer").GetComponent<Rigidbody>().velocity.y < 6f);
+		Game.Run("tilt 0 0.5 -0.8", "frames 3");
+		Assert.NotEqual(Quaternion.identity, Game.Find("Rider").transform.GetChild(0).rotation);
+	}
+
+	[Fact]
 	public void DemoRoadRefillsItsPoolsWhenTheyRunOut()
 	{
 		MotoPartsTest();
