@@ -524,9 +524,8 @@ public class MotorycleInputScript : MonoBehaviour {
 					catsEyesBumpUp = (0.5f + UnityEngine.Random.value*0.5f)*0.1f;
 					catsEyesBumpToTilt = catsEyesBumpUp;
 					catsEyesTiltEnumerator = 1;
-					// Pitch is 0.5 + topSpeed/speed. As speed approaches 0 this grows without
-					// bound.
-					gameManagerSingleton.Instance.PlayAudioControlled(gameManagerSingleton.Instance.catsEyesClip, catsEyesBumpUp*10f, 0.5f + topSpeed/speed);
+					// Pitch is 0.5 plus the share of top speed: 0.5 at a standstill, 1.5 at top speed.
+					gameManagerSingleton.Instance.PlayAudioControlled(gameManagerSingleton.Instance.catsEyesClip, catsEyesBumpUp*10f, 0.5f + speed*3.6f/topSpeed);
 				}
 			} else if(colliderTag == "WrongWayHose"){
 				activeTile = other2.transform.parent.transform.parent.transform.parent.gameObject;
@@ -1289,7 +1288,7 @@ public class MotorycleInputScript : MonoBehaviour {
 					// the angle to 1 if braking is still held 0.2 s later.
 					StartCoroutine(DropWheelieIfStillBraking());
 					speed -= brakePower/5; //still falling to back wheel
-				} else if (speed >= topSpeed/3){
+				} else if (speed*3.6f >= topSpeed/3){
 					speed -= brakePower;
 					dive = 1f;
 
