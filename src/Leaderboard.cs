@@ -177,7 +177,7 @@ public class Leaderboard : MonoBehaviour {
 		trackCreditmultiplier = gameManagerSingleton.Instance.trackCashMultiplier;
 		
 		if (gameManagerSingleton.Instance.gameMode == "Endless"){
-			scoreText.text = "Score:" + Mathf.FloorToInt(GamePlayerPrefs.GetFloat("Score", 0)).ToString("#,#");
+			scoreText.text = "Score:" + Mathf.FloorToInt(GamePlayerPrefs.GetFloat("Score", 0)).ToString("#,0");
 			if (gameManagerSingleton.Instance.twoWay == false){
 				highScoreText.text = GamePlayerPrefs.GetFloat("HighScore", 0).ToString("0");
 			} else {
@@ -203,9 +203,8 @@ public class Leaderboard : MonoBehaviour {
 		//time spend calculations
 		timeRiden = GamePlayerPrefs.GetFloat(timeRidenKey);
 		topAvgSpeed = GamePlayerPrefs.GetFloat(topAvgSpeedKey);
-		// The average speed formula divides by timeRiden; a zero riding time gives an infinite or
-		// NaN speed.
-		avgSpeed = (36 / timeRiden * 100 * distanceRiden);
+		// The average speed formula divides by timeRiden; a zero riding time gives a speed of zero.
+		avgSpeed = timeRiden > 0 ? (36 / timeRiden * 100 * distanceRiden) : 0;
 
 
 		////////////////////////////////////////////////////////
@@ -285,8 +284,7 @@ public class Leaderboard : MonoBehaviour {
 
 		//total
 		totalCreditsValue = CRMultiplier *( avgSpeedCreditValue + distanceCreditValue + highSpeedCreditValue + overtakesCreditValue + wheelieCreditValue);
-		// The "#,#" format shows an empty string for zero.
-		totalCredits.text = totalCreditsValue.ToString("#,#");
+		totalCredits.text = totalCreditsValue.ToString("#,0");
 		
 		//high distance and high score flags
 		if (newTopDistance ==1		){
@@ -355,7 +353,7 @@ public class Leaderboard : MonoBehaviour {
 				// chosen units.
 				Everyplay.SetMetadata("versionKey", gameManagerSingleton.Instance.gameVersion);
 				Everyplay.SetMetadata("distanceRiden", distanceActualText.text);
-				Everyplay.SetMetadata("score", Mathf.FloorToInt(GamePlayerPrefs.GetFloat("Score", 0)).ToString("#,#"));
+				Everyplay.SetMetadata("score", Mathf.FloorToInt(GamePlayerPrefs.GetFloat(gameManagerSingleton.Instance.gameMode == "Endless" ? "Score" : "TimeTrialScore", 0)).ToString("#,0"));
 				Everyplay.SetMetadata("trackName", gameManagerSingleton.Instance.trackName);
 				Everyplay.SetMetadata("gameMode", gameManagerSingleton.Instance.gameMode);
 				Everyplay.SetMetadata("difficulty", gameManagerSingleton.Instance.difficultyLevelString);
