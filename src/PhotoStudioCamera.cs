@@ -57,11 +57,11 @@ public class PhotoStudioCamera : MonoBehaviour
 		steeringTransform.localRotation = Quaternion.Slerp(steeringTransform.localRotation, spawnerRotation, Time.deltaTime * 2.0f);
 		
 		//MOTO
-		Quaternion motoRotation = Quaternion.Euler(spawnerTransform.localRotation.x, spawnerRotator.value, spawnerTransform.localRotation.z);
+		Quaternion motoRotation = Quaternion.Euler(spawnerTransform.localRotation.eulerAngles.x, spawnerRotator.value, spawnerTransform.localRotation.eulerAngles.z);
 		spawnerTransform.localRotation = Quaternion.Slerp(spawnerTransform.localRotation, motoRotation, Time.deltaTime);
 
 		//AVATAR
-		Quaternion avatarRotation = Quaternion.Euler(avatarRotatorTransform.localRotation.x, avatarRotator.value, avatarRotatorTransform.localRotation.z);
+		Quaternion avatarRotation = Quaternion.Euler(avatarRotatorTransform.localRotation.eulerAngles.x, avatarRotator.value, avatarRotatorTransform.localRotation.eulerAngles.z);
 		avatarRotatorTransform.localRotation = Quaternion.Slerp(avatarRotatorTransform.localRotation, avatarRotation, Time.deltaTime);
 
 		//AVATAR TOGGLE
