@@ -58,6 +58,7 @@ public class HiResScreenShots : MonoBehaviour
 			RenderTexture.active = null; // added to avoid errors
 			Destroy(rt);
 			byte[] bytes = screenShot.EncodeToPNG();
+			Destroy(screenShot);
 			// The name carries a timestamp at one-second resolution, so two shots within the same
 			// second write to the same file.
 			string filename = ScreenShotName(resWidth, resHeight);
