@@ -26,12 +26,12 @@ public class creditsScript : MonoBehaviour {
         rollingCard.SetActive(false);
         rolling = false;
         panel.anchoredPosition = initialPos;
-        // StartPresentation does not stop an earlier RunCards, so a second start before the first
-        // finishes can flip cards early and start the roll too soon.
+        StopAllCoroutines();
         StartCoroutine(RunCards());
     }
 
     public void StopPresentation(){
+        StopAllCoroutines();
         rolling = false;
     }
 
@@ -54,9 +54,9 @@ public class creditsScript : MonoBehaviour {
     }
     
     private void LerpToButton(float pos){
-        // Moves rollingSpeed units per frame, not per second, so the roll runs faster at higher
-        // frame rates. The pos argument is not used; finalPos is read directly.
-        float newY = panel.anchoredPosition.y+rollingSpeed;
+        // Moves rollingSpeed units per frame at the game's forced 30 frames a second, scaled by the
+        // frame time. The pos argument is not used; finalPos is read directly.
+        float newY = panel.anchoredPosition.y+rollingSpeed*30f*Time.deltaTime;
         Vector2 newPos = new Vector2(panel.anchoredPosition.x, newY);
         panel.anchoredPosition = newPos;
         // Stops once within 5 units of finalPos; a speed of zero or less never reaches it.
