@@ -31,8 +31,9 @@ public class fadeScript : MonoBehaviour {
     void OnGUI() {
         if (activated){
             // alphav changes by fadeSpeed per second; with the default of 1, a full fade takes
-            // about one second. OnGUI can run several times per frame, each adding the step.
-            alphav += fadeDir * fadeSpeed * Time.deltaTime;
+            // about one second. OnGUI runs several times per frame; only the repaint takes the step.
+            if (Event.current.type == EventType.Repaint)
+                alphav += fadeDir * fadeSpeed * Time.deltaTime;
             alphav = Mathf.Clamp01(alphav);
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alphav);
             GUI.depth = drawDepth;

@@ -24,9 +24,14 @@ namespace UnityEngine
 
 	public sealed class GUILayoutOption { }
 
+	public enum EventType { Repaint = 7 }
+
 	public sealed class Event
 	{
 		public static Event current { get; } = new Event();
+
+		/// <summary>The host calls OnGUI once a frame, as the engine's repaint.</summary>
+		public EventType type { get { return EventType.Repaint; } }
 
 		/// <summary>The mouse in GUI space: y runs down from the top of the screen.</summary>
 		public Vector2 mousePosition { get { return new Vector2(Host.mouse.x, Screen.height - Host.mouse.y); } }
