@@ -149,6 +149,7 @@ public class MotorycleInputScript : MonoBehaviour {
 	
 	public Transform cameraTransform;
 	Vector3 initialCameraPosition;
+	Quaternion initialCameraRotation;
 	Vector3 activeCameraPosition;
 	
 	Transform ridersEyesTransform;
@@ -369,6 +370,7 @@ public class MotorycleInputScript : MonoBehaviour {
 		bikeCamera = ridersEyesTransform.GetChild(0).gameObject;
 		
 		initialCameraPosition = cameraTransform.localPosition;
+		initialCameraRotation = cameraTransform.localRotation;
 		steeringTransform = motorcycleBodyTransform.GetChild(2).transform.GetChild(0).transform.GetChild(1).transform.GetChild(0);
 		frontWheelTransform = steeringTransform.GetChild(2);
 		steeringOriginalRotation = steeringTransform.localRotation;
@@ -921,7 +923,7 @@ public class MotorycleInputScript : MonoBehaviour {
 				wheelieTrigger=0;
 				if(wheelieToLand==true && wheelieAngle<1f){
 					wheelieToLand=false;
-					gameManagerSingleton.Instance.PlayAudioControlled(wheelieLandingEffect, 1f, 0.5f + speed/topSpeed*0.5f);
+					gameManagerSingleton.Instance.PlayAudioControlled(wheelieLandingEffect, 1f, 0.5f + speed*3.6f/topSpeed*0.5f);
 				}
 				
 			}
@@ -1251,7 +1253,7 @@ public class MotorycleInputScript : MonoBehaviour {
 				wheelieAngle += wheelieLiftpercentage;
 					
 				
-					if(speed < topSpeed/2){
+					if(speed*3.6f < topSpeed/2){
 					wheelieAngle +=0.05f;
 					}
 					
@@ -1266,14 +1268,14 @@ public class MotorycleInputScript : MonoBehaviour {
 			
 			
 			// Unless throttle and wheelie are both on, the wheelie angle drops by 1 per step, and
-			// by 1.4 below two thirds of top speed (compared in m/s here).
+			// by 1.4 below two thirds of top speed.
 			if(accelerating == false || wheelie == false){
 			lift = 0f;
 			if (wheelieAngle > 0f){
 			
 				wheelieAngle --;
 				
-				if(speed < topSpeed/1.5f){
+				if(speed*3.6f < topSpeed/1.5f){
 				wheelieAngle -= 0.4f;
 				}
 				
@@ -1386,9 +1388,7 @@ public class MotorycleInputScript : MonoBehaviour {
 				gearChanged = true;
 				if(gearboxS.isActiveAndEnabled){
 				gearboxS.Play();
-				// currentGear/gears is integer division, so this stays 0.6 for every gear except
-				// the top one, where it is -0.4.
-				gearboxS.volume= 0.6f-currentGear/gears;
+				gearboxS.volume= 0.6f-(float)currentGear/gears;
 				}
 			}
 			
@@ -1650,7 +1650,7 @@ public class MotorycleInputScript : MonoBehaviour {
 		steeringTransform.localRotation = steeringOriginalRotation;
 		activeCameraPosition = initialCameraPosition;
 		cameraTransform.localPosition = initialCameraPosition;
-		cameraTransform.localRotation = Quaternion.Euler(initialCameraPosition);
+		cameraTransform.localRotation = initialCameraRotation;
 		ridersEyesTransform.localPosition = ridersEyesInitialTransformPosition;
 		ridersEyesTransform.localRotation = ridersEyesInitialTransformRotation;
 		

@@ -69,9 +69,8 @@ public class fadeScript : MonoBehaviour {
     public float BeginFade(int direction){
             activated = true;
             fadeDir = direction;
-            // Callers wait this long before loading, which gives one second at the default fade
-            // speed of 1 since alpha spans 1.
-            return (fadeSpeed); //return the fadeSpeed							
+            // Callers wait this long before loading: alpha spans 1 at fadeSpeed per second.
+            return (1/fadeSpeed); //return the fade time							
     }
 
     void OnLevelWasLoaded(){
