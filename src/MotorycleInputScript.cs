@@ -25,7 +25,7 @@ public class MotorycleInputScript : MonoBehaviour {
 	int catsEyesID;
 	float catsEyesBumpUp;
 	float catsEyesBumpToTilt;
-	int catsEyesTiltEnumerator;
+	int catsEyesTiltFrame;
 	float catsEyesTilt;
 	float catMultiplier = 50f;
 
@@ -250,7 +250,7 @@ public class MotorycleInputScript : MonoBehaviour {
 	
 	public float tunnelSoundGain;
 	float tunnelSound;
-	bool tunnelLightChanged = true;
+	bool tunnelLightSettled = true;
 	GameObject respawnCarDestroyer;
 	
 	void Awake () {
@@ -509,34 +509,34 @@ public class MotorycleInputScript : MonoBehaviour {
 		if(!playerCrash)
 		{
 			string colliderTag = other.gameObject.tag;
-			GameObject other2 = other.gameObject;
+			GameObject otherObject = other.gameObject;
 			if(colliderTag == "car" & !GodMode){
-				otherCrashSpeed = other2.GetComponent<carControlScript>().carCurrentSpeed;
+				otherCrashSpeed = otherObject.GetComponent<carControlScript>().carCurrentSpeed;
 				// Crashing into the car just overtaken takes back its overtake.
-				if(other2.name == overtakenCar)
+				if(otherObject.name == overtakenCar)
 				{
 					overtakes--;
 				}
 				ohNoWeCrashed();
 			} else if(colliderTag == "CatsEyes" ){
-				int getID = other.GetInstanceID();
+				int colliderID = other.GetInstanceID();
 				// The instance ID stops the same collider from firing more than once in a row.
-				if(catsEyesID != getID){
-					catsEyesID = getID;
+				if(catsEyesID != colliderID){
+					catsEyesID = colliderID;
 					catsEyesBumpUp = (0.5f + UnityEngine.Random.value*0.5f)*0.1f;
 					catsEyesBumpToTilt = catsEyesBumpUp;
-					catsEyesTiltEnumerator = 1;
+					catsEyesTiltFrame = 1;
 					// Pitch is 0.5 plus the share of top speed: 0.5 at a standstill, 1.5 at top speed.
 					gameManagerSingleton.Instance.PlayAudioControlled(gameManagerSingleton.Instance.catsEyesClip, catsEyesBumpUp*10f, 0.5f + speed*3.6f/topSpeed);
 				}
 			} else if(colliderTag == "WrongWayHose"){
-				activeTile = other2.transform.parent.transform.parent.transform.parent.gameObject;
+				activeTile = otherObject.transform.parent.transform.parent.transform.parent.gameObject;
 				ohNoWeCrashed();
 			} else if(colliderTag == "HumanBones"){
 				motorcycleRigidbody.isKinematic = true;
 				Debug.Log("crashed with "+colliderTag);
-				other2.transform.GetComponentInParent<stupidUmanLOD>().SendMessage("Killed");
-				other2.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * speed *100f);
+				otherObject.transform.GetComponentInParent<stupidUmanLOD>().SendMessage("Killed");
+				otherObject.GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * speed *100f);
 				humanFatality = true;
 				ohNoWeCrashed();
 			} else if(colliderTag == "RandomizerActivator"){
@@ -603,7 +603,7 @@ public class MotorycleInputScript : MonoBehaviour {
 	
 	void EnterTunnel(){
 		ambientLight.color = tunnelColor;
-		tunnelLightChanged = false;
+		tunnelLightSettled = false;
 		targetIntensity = tunnelIntensity;
 		tunnelSoundGain = 1;
 		if(isRaining){
@@ -620,13 +620,13 @@ public class MotorycleInputScript : MonoBehaviour {
 		// so this flag may stay false and keep easing.
 		ambientLight.intensity = Mathf.Lerp(ambientLight.intensity, targetIntensity, Time.deltaTime);
 			if(ambientLight.intensity == targetIntensity){
-				tunnelLightChanged = true;
+				tunnelLightSettled = true;
 			}
 	}
 
 	void ExitTunnel(){
 		ambientLight.color = ambientColor;
-		tunnelLightChanged = false;
+		tunnelLightSettled = false;
 		tunnelSoundGain = 0f;
 		if(isRaining){
 			rain.SetActive(true);
@@ -839,7 +839,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			instaCrash=false;
 		}	
 		motorcycleTransformPosition = motorcycleTransform.position;
-		if(!tunnelLightChanged)
+		if(!tunnelLightSettled)
 		{
 			TunnelLight();
 		}
@@ -946,7 +946,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			}
 			
 			
-			Quaternion quatWA = Quaternion.Euler(Quaternize(-wheelieAngle), 0, 0);
+			Quaternion quatWA = Quaternion.Euler(WrapAngle(-wheelieAngle), 0, 0);
 			
 			if(!braking){
 					wheeliePivot.localRotation = Quaternion.Slerp(wheeliePivot.localRotation, quatWA, Time.fixedDeltaTime*smooth*2);
@@ -954,7 +954,7 @@ public class MotorycleInputScript : MonoBehaviour {
 					wheeliePivot.localRotation = Quaternion.Slerp(wheeliePivot.localRotation, quatWA, Time.fixedDeltaTime*smooth*6);
 				}
 			
-			Quaternion quatRA = Quaternion.Euler(Quaternize(riderAngle), 0, Mathf.Clamp(-(actualAcceleration.x * leanMultiplier*1.5f)*wheelieTrigger, -12,12));	
+			Quaternion quatRA = Quaternion.Euler(WrapAngle(riderAngle), 0, Mathf.Clamp(-(actualAcceleration.x * leanMultiplier*1.5f)*wheelieTrigger, -12,12));	
 			
 			cameraTransform.localRotation = Quaternion.Slerp(cameraTransform.localRotation, quatRA, Time.fixedDeltaTime*smooth*4);
 			if(riderAngle <0f){
@@ -963,7 +963,7 @@ public class MotorycleInputScript : MonoBehaviour {
 			riderViewAngle = riderAngle;
 			}
 			
-			Quaternion quatRVA = Quaternion.Euler(Quaternize(20f+riderViewAngle*1.5f), ridersEyesTransform.localRotation.eulerAngles.y, ridersEyesTransform.localRotation.eulerAngles.z);
+			Quaternion quatRVA = Quaternion.Euler(WrapAngle(20f+riderViewAngle*1.5f), ridersEyesTransform.localRotation.eulerAngles.y, ridersEyesTransform.localRotation.eulerAngles.z);
 			ridersEyesTransform.localRotation = Quaternion.Slerp(ridersEyesTransform.localRotation, quatRVA, Time.fixedDeltaTime*4);
 			}
 				
@@ -994,29 +994,29 @@ public class MotorycleInputScript : MonoBehaviour {
 			
 			// Tilt runs for four frames after a hit. Frame 1 rolls the random tilt and vibrates,
 			// and the counter resets to 0 on reaching 5.
-			if(catsEyesTiltEnumerator >0){
-			if(catsEyesTiltEnumerator == 1){
+			if(catsEyesTiltFrame >0){
+			if(catsEyesTiltFrame == 1){
 			// The random factor lies in [-0.8, 0.8] and is scaled by the difficulty-adjusted
 			// catMultiplier and the bump size (0.05 to 0.1).
 			catsEyesTilt = (-0.8f + UnityEngine.Random.value*1.6f)*catMultiplier*catsEyesBumpToTilt;
 				Vibration.Vibrate((long)(20+ Mathf.FloorToInt(UnityEngine.Random.value*60)));
 			}
 			catsEyesBumpToTilt = 0f;
-			catsEyesTiltEnumerator ++;
-			if(catsEyesTiltEnumerator == 5){
-			catsEyesTiltEnumerator = 0;	
+			catsEyesTiltFrame ++;
+			if(catsEyesTiltFrame == 5){
+			catsEyesTiltFrame = 0;	
 			}
 			} else {
 				catsEyesTilt = 0f;
 			}
 			
 			if(speed>1f){
-				target = Quaternion.Euler (0, Quaternize(yRotation + targetY + catsEyesTilt), 0);
+				target = Quaternion.Euler (0, WrapAngle(yRotation + targetY + catsEyesTilt), 0);
 				motorcycleTransform.rotation = Quaternion.Slerp (motorcycleTransform.rotation, target, Time.fixedDeltaTime * smooth *2);
 				}
 			} else {
 						targetY = actualAcceleration.x * steerMultiplier * sensitivity*reversingAngleMultiplier; //when reversing
-						target = Quaternion.Euler (0, Quaternize(yRotation + targetY + catsEyesTilt), 0);
+						target = Quaternion.Euler (0, WrapAngle(yRotation + targetY + catsEyesTilt), 0);
 						motorcycleTransform.rotation = Quaternion.Slerp (motorcycleTransform.rotation, target, Time.fixedDeltaTime * smooth * 2);
 					}
 				
@@ -1105,14 +1105,14 @@ public class MotorycleInputScript : MonoBehaviour {
 	/// Brings an angle back into range by a single wrap. Inputs below -360 or above 720 stay out of
 	/// range.
 	/// </summary>
-	float Quaternize(float qinput){
-		if(qinput>360f){
-			qinput -= 360;
-		} else if (qinput <0){
-			qinput += 360;
+	float WrapAngle(float angle){
+		if(angle>360f){
+			angle -= 360;
+		} else if (angle <0){
+			angle += 360;
 		}
 		
-		return qinput;
+		return angle;
 	}
 
 	void FixedUpdate () {
@@ -1714,15 +1714,15 @@ public class MotorycleInputScript : MonoBehaviour {
 		Time.timeScale = 1f;
 		GodMode=true;
 		
-		float blinkZ = 0.1f;
+		float blinkInterval = 0.1f;
 		// Twelve camera blinks with gaps growing from about 0.11 s to 0.2 s, roughly 2 s of
 		// invulnerability in all.
 		for (int i=0; i< 12; i++)
 		{
 			bikeCamera.SetActive(false);
-			yield return new WaitForSeconds(blinkZ/3);
+			yield return new WaitForSeconds(blinkInterval/3);
 			bikeCamera.SetActive(true);
-			yield return new WaitForSeconds(blinkZ+blinkZ*(i+1)/12);
+			yield return new WaitForSeconds(blinkInterval+blinkInterval*(i+1)/12);
 		}
 		GodMode=false;
 		rigidbody.isKinematic=false;
