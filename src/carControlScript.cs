@@ -892,9 +892,9 @@ public class carControlScript : MonoBehaviour {
 
 					// Lateral progress is speed/50 lanes per second. Each lane unit moves the car
 					// 4 units.
-					float lol = Mathf.MoveTowards(currentChanginglane, newlane, carCurrentSpeed / 50 * Time.deltaTime);
-					carTransform.Translate((lol - currentChanginglane) * 4f, 0, 0);
-					currentChanginglane = lol;
+					float nextChangingLane = Mathf.MoveTowards(currentChanginglane, newlane, carCurrentSpeed / 50 * Time.deltaTime);
+					carTransform.Translate((nextChangingLane - currentChanginglane) * 4f, 0, 0);
+					currentChanginglane = nextChangingLane;
 					if (currentChanginglane == newlane) {
 						LaneChanged();
 					}
@@ -905,52 +905,52 @@ public class carControlScript : MonoBehaviour {
 	
 	void CarBodyMovement() {
 
-		float zRot = 0f;
-		float xRot = 0f;
+		float pitch = 0f;
+		float roll = 0f;
 		
-		float changing  = 0f;
+		float visualYaw  = 0f;
 		
 		float bob   = carBob;
 	
 		if (rearLights.enabled) {
-			zRot  = 1f;
+			pitch  = 1f;
 			bob =  carBob / 2;
 		}
 		else if (accelerating) {
-			zRot  = -0.5f;
+			pitch  = -0.5f;
 			bob = carBob / 2;
 		}
 	
 		if (laneChange) {
 			if (lane - newlane == -1f) {
-				xRot = -1 * (carCurrentSpeed / carInitialSpeed);
+				roll = -1 * (carCurrentSpeed / carInitialSpeed);
 				bob = carBob / 2;
 			}
 			else if (lane - newlane == 1f) {
-				xRot = 1 * (carCurrentSpeed / carInitialSpeed);
+				roll = 1 * (carCurrentSpeed / carInitialSpeed);
 				bob = carBob / 2;
 			}
 	
-			changing = (newlane - currentChanginglane) * 4.5f;
+			visualYaw = (newlane - currentChanginglane) * 4.5f;
 		}
 
 		if (!turningLeft && !turningRight && !turning) {
 			if (previousCarBodyPingPong > carBodyPingPong) {
 				// The visual yaw leans into the direction of the sway, scaled by how fast the sway
 				// cycle runs.
-				changing -= (4 / swayDuration) * (carSway / 2 - carBodyPingPong);
+				visualYaw -= (4 / swayDuration) * (carSway / 2 - carBodyPingPong);
 			}
 			else {
-				changing += (4 / swayDuration) * (carBodyPingPong - carSway / 2);
+				visualYaw += (4 / swayDuration) * (carBodyPingPong - carSway / 2);
 			}
 		}
 		else if (turningLeft) {
-			xRot += -2 * (carCurrentSpeed / carInitialSpeed);
+			roll += -2 * (carCurrentSpeed / carInitialSpeed);
 			
 			bob = carBob / 2;
 		}
 		else if (turningRight) {
-			xRot += 2 * (carCurrentSpeed / carInitialSpeed);
+			roll += 2 * (carCurrentSpeed / carInitialSpeed);
 			
 			bob = carBob / 2;
 		}
@@ -961,25 +961,25 @@ public class carControlScript : MonoBehaviour {
 		carBodyTransform.localPosition = Vector3.Slerp(carBodyTransform.localPosition, localPos, Time.deltaTime);
 	
 	
-		Quaternion targetRotation = Quaternion.Euler(carQuaternion.eulerAngles.x + zRot*2, QuaternizeTarget(carQuaternion.eulerAngles.y), carQuaternion.eulerAngles.z + xRot);
+		Quaternion targetRotation = Quaternion.Euler(carQuaternion.eulerAngles.x + pitch*2, WrapAngle(carQuaternion.eulerAngles.y), carQuaternion.eulerAngles.z + roll);
 		carBodyTransform.localRotation = Quaternion.Slerp(carBodyTransform.localRotation, targetRotation, Time.deltaTime * 2f);
 	
 	
-		Quaternion rotTransform = Quaternion.Euler(carVisualQuaternion.eulerAngles.x, QuaternizeTarget(carVisualQuaternion.eulerAngles.y + changing), carVisualQuaternion.eulerAngles.z);
-		carVisualTransform.localRotation = Quaternion.Slerp(carVisualTransform.localRotation, rotTransform, Time.deltaTime);
+		Quaternion visualRotation = Quaternion.Euler(carVisualQuaternion.eulerAngles.x, WrapAngle(carVisualQuaternion.eulerAngles.y + visualYaw), carVisualQuaternion.eulerAngles.z);
+		carVisualTransform.localRotation = Quaternion.Slerp(carVisualTransform.localRotation, visualRotation, Time.deltaTime);
 	}
 	
 	/// <summary>
 	/// Wraps the angle only once, so input must lie between -360 and 720.
 	/// </summary>
-	float QuaternizeTarget (float input) {
-		if (input > 360f) {
-			input -= 360f;
+	float WrapAngle (float angle) {
+		if (angle > 360f) {
+			angle -= 360f;
 		}
-		else if (input < 0f) {
-			input += 360f;
+		else if (angle < 0f) {
+			angle += 360f;
 		}
-		return input;
+		return angle;
 	}
 	
 	void ClearCars () {

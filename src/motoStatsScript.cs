@@ -146,11 +146,10 @@ public class motoStatsScript : MonoBehaviour
 
     void ChangeShadowZ()
     {
-        GameObject testGO = GameObject.Find("3partBikeShadow");
-        if (testGO != null)
+        GameObject bikeShadow = GameObject.Find("3partBikeShadow");
+        if (bikeShadow != null)
         {
-            ShadowSizeScript ShadowSizeScript = GameObject.Find("3partBikeShadow").GetComponent<ShadowSizeScript>();
-            ShadowSizeScript.ChangeShadowSize(bikeWheelbase);
+            bikeShadow.GetComponent<ShadowSizeScript>().ChangeShadowSize(bikeWheelbase);
         }
     }
 
@@ -453,23 +452,21 @@ public class motoStatsScript : MonoBehaviour
         if (!randomColorsButStock)
         {
             //Change the rotation of the steering control node
-            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, actualSteeringTransform.localEulerAngles.y, steeringAddedAngle);
-            actualSteeringTransform.localRotation = cacheRotation;
+            actualSteeringTransform.localRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, actualSteeringTransform.localEulerAngles.y, steeringAddedAngle);
         }
         else //Random custom added rotation for the 3d models with an offset default center of rotation
         {
             // Random display bikes get the steering turned 25 degrees left or right.
-            int pos = 0;
+            int steeringYaw = 0;
             if (Random.value > 0.5f)
             {
-                pos = 25;
+                steeringYaw = 25;
             }
             else
             {
-                pos = -25;
+                steeringYaw = -25;
             }
-            Quaternion cacheRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, pos, steeringAddedAngle);
-            actualSteeringTransform.localRotation = cacheRotation;
+            actualSteeringTransform.localRotation = Quaternion.Euler(actualSteeringTransform.localEulerAngles.x, steeringYaw, steeringAddedAngle);
         }
         //Sets up player dynamic mirrors
         MirrorSetup();
