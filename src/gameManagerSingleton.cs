@@ -377,12 +377,12 @@ public class gameManagerSingleton : MonoBehaviour
 		
 
 		reimbursement = 0;
-		string verUpdate = GamePlayerPrefs.GetString("VU", string.Empty);
+		string savedVersion = GamePlayerPrefs.GetString("VU", string.Empty);
 
 
 		// Saved version differs from this build. Each motorcycle prefab is instantiated briefly so
 		// its parts can be checked. An empty "VU" means a first install and skips this.
-		if (verUpdate != gameVersion && verUpdate != string.Empty)
+		if (savedVersion != gameVersion && savedVersion != string.Empty)
 		{
 			for (int  i = 0; i < motorcycleList.Length; i++)
 			{
@@ -1425,10 +1425,10 @@ public class gameManagerSingleton : MonoBehaviour
 
 			else if (Application.loadedLevelName == "MainMenu")
 			{
-				GameObject StartMenuDude = GameObject.Find("StartMenu");
-				if (StartMenuDude != null)
+				GameObject startMenu = GameObject.Find("StartMenu");
+				if (startMenu != null)
 				{
-					MenuScript = StartMenuDude.GetComponent<menuscript>();
+					MenuScript = startMenu.GetComponent<menuscript>();
 					if(MenuScript.quitMenu.enabled == false)
 					{
 						MenuScript.ExitPress();
@@ -1758,58 +1758,50 @@ public class gameManagerSingleton : MonoBehaviour
 	void ConfirmBuyMotorcycle()
 	{
 		
-		GameObject motoSpawnerGameObject = GameObject.Find("motoSpawner");
-		motoSpawnerGameObject.SendMessage("BuyMotorcycle");
+		GameObject.Find("motoSpawner").SendMessage("BuyMotorcycle");
 	}
 	
 	
 	void ConfirmPaintMotorcycle()
 	{
 		
-		GameObject moto = GameObject.Find("motoSpawner");
-		moto.SendMessage("Confirm");
+		GameObject.Find("motoSpawner").SendMessage("Confirm");
 	}
 	
 	void ConfirmPaintAsMain() 
 	{ 
 		
-		GameObject color = GameObject.Find("colorpickercontainer");
-		color.SendMessage("SetTargetMainCol");
+		GameObject.Find("colorpickercontainer").SendMessage("SetTargetMainCol");
 	}
 	
 	void ConfirmPaintAsSecondary() 
 	{ 
 		
-		GameObject color = GameObject.Find("colorpickercontainer");
-		color.SendMessage("SetTargetSecCol");
+		GameObject.Find("colorpickercontainer").SendMessage("SetTargetSecCol");
 	}
 	
 	void ConfirmPaintAsDetail() 
 	{ 
 		
-		GameObject color = GameObject.Find("colorpickercontainer");
-		color.SendMessage("SetTargetDetCol");
+		GameObject.Find("colorpickercontainer").SendMessage("SetTargetDetCol");
 	}
 	
 	void ConfirmPaintAsFrame() 
 	{ 
 		
-		GameObject color = GameObject.Find("colorpickercontainer");
-		color.SendMessage("SetTargetFrmCol");
+		GameObject.Find("colorpickercontainer").SendMessage("SetTargetFrmCol");
 	}
 
 	void ConfirmSavePresetColor() 
 	{ 
 		
-		GameObject color = GameObject.Find("colorpickercontainer");
-		color.SendMessage("SaveSelectedPresetColor");
+		GameObject.Find("colorpickercontainer").SendMessage("SaveSelectedPresetColor");
 	}
 
 	void ConfirmLoadPresetColor() 
 	{ 
 		
-		GameObject color = GameObject.Find("colorpickercontainer");
-		color.SendMessage("LoadSelectedPresetColor");
+		GameObject.Find("colorpickercontainer").SendMessage("LoadSelectedPresetColor");
 
 	}
 
@@ -1855,11 +1847,9 @@ public class gameManagerSingleton : MonoBehaviour
 
 		Debug.Log(level);
 
-		GameObject tempGO = GameObject.Find("FPSandFadeContainer");
-		fadeScript tempScript = tempGO.GetComponent<fadeScript>();
 		// BeginFade returns the fade time. The new level loads only after the screen has faded
 		// out.
-		float fadeTime = tempScript.BeginFade(1); // fade in
+		float fadeTime = GameObject.Find("FPSandFadeContainer").GetComponent<fadeScript>().BeginFade(1); // fade in
 		yield return new WaitForSeconds(fadeTime);
 		
 		Application.LoadLevel(level);
