@@ -54,7 +54,7 @@ public class HighwayPathManager : MonoBehaviour {
 	//tile on the stack and when I need a new tile, I just call pop on the stack and
 	//that gives me the first tile I can use.
     private int lastRandomIndex;
-    private float carControlScriptlane;
+    private float spawnLane;
     
 
 	private Stack<GameObject> highwayStraightTiles = new Stack<GameObject>();
@@ -284,34 +284,33 @@ public class HighwayPathManager : MonoBehaviour {
 					randomIndex = randomIndex3;
 				}
 			}else if(randomIndex == 0){
-				int randomIndex4 = UnityEngine.Random.Range(2,6);
-				randomIndex = randomIndex4;
+				randomIndex = UnityEngine.Random.Range(2,6);
 			}
 		}
 
 		// Turns get 3 extra cars on top of carDensity; straights and bridges get none.
 		if (randomIndex == 0 || randomIndex == 1) {
 		  //STRAIGHT TILE
-			GameObject temp = highwayStraightTiles.Pop ();
+			GameObject tile = highwayStraightTiles.Pop ();
 
             //I'm taking that position and applying it to the transform of the prefab.
-            temp.transform.position = newPoint.position;
-			temp.transform.rotation = newPoint.rotation;
-			temp.SetActive (true); //<--prefabs get passed here as active
-			currentTile = temp; //currentTile = temp which is new point that we are spawning
+            tile.transform.position = newPoint.position;
+			tile.transform.rotation = newPoint.rotation;
+			tile.SetActive (true); //<--prefabs get passed here as active
+			currentTile = tile; //currentTile = tile which is new point that we are spawning
 
             SpawnCars(currentTile, 0);
         }
         //END of if statement for straight tiles
         else if (randomIndex == 2 || randomIndex == 3) {
 		//LEFT TURN TILE
-			GameObject temp = highwayLeftTiles.Pop();
+			GameObject tile = highwayLeftTiles.Pop();
 
-			temp.transform.position = newPoint.position;
-			temp.transform.rotation = newPoint.rotation;
+			tile.transform.position = newPoint.position;
+			tile.transform.rotation = newPoint.rotation;
 
-			temp.SetActive (true);
-			currentTile = temp;
+			tile.SetActive (true);
+			currentTile = tile;
 
                 SpawnCars(currentTile, 3);
 
@@ -320,28 +319,28 @@ public class HighwayPathManager : MonoBehaviour {
         else if (randomIndex == 4 || randomIndex == 5) {
 		//RIGHT TURN TILE
 		//get an inactive tile
-            GameObject temp = highwayRightTiles.Pop ();
+            GameObject tile = highwayRightTiles.Pop ();
 
 			//after popped tile, activate it and start using it.
 			//make its position the same as the position of the new point (need child to access this information i need a reference to the end point)
-			temp.transform.position = newPoint.position;
-			temp.transform.rotation = newPoint.rotation;
+			tile.transform.position = newPoint.position;
+			tile.transform.rotation = newPoint.rotation;
 
-			temp.SetActive (true);
-			currentTile = temp;
+			tile.SetActive (true);
+			currentTile = tile;
 
                SpawnCars(currentTile, 3);
         }
         //END of if statement for right tiles
         else if (randomIndex == 6) {
 		//BRIDGE TILE
-            GameObject temp = highwayBridgeTiles.Pop ();
+            GameObject tile = highwayBridgeTiles.Pop ();
 
-            temp.transform.position = newPoint.position;
-			temp.transform.rotation = newPoint.rotation;
+            tile.transform.position = newPoint.position;
+			tile.transform.rotation = newPoint.rotation;
 
-			temp.SetActive (true);
-			currentTile = temp;
+			tile.SetActive (true);
+			currentTile = tile;
             SpawnCars(currentTile, 0);
 
         }//END of if statement for bridge tiles
@@ -374,9 +373,9 @@ public class HighwayPathManager : MonoBehaviour {
 	/// Puts carDensity + extraCars - 1 cars on this tile's second child spawn points, never more
 	/// than the pool holds; e.g. carDensity 5 on a turn gives 5 + 3 - 1 = 7 cars.
 	/// </summary>
-	public void SpawnCars(GameObject carSpawnPosition, int extraCars){
+	public void SpawnCars(GameObject tile, int extraCars){
 
-        Transform carSpawnTransform = carSpawnPosition.transform.GetChild(1).transform;
+        Transform carSpawnTransform = tile.transform.GetChild(1).transform;
         
         // extraCars is dropped past 9 cars two-way or 12 one-way, which caps the count at the
         // spawn points the lane pattern covers.
@@ -399,32 +398,32 @@ public class HighwayPathManager : MonoBehaviour {
         // use 0 and 1 only, as point 0, 3 and 6 move to other lanes.
         if ((((i == 0 || i == 3)||(i == 6 || i == 9)) && !twoWay))
         {
-            carControlScriptlane = -1f;
+            spawnLane = -1f;
         }
         else if (i == 1 || i == 4 || i == 7 || i == 10 || (i == 0 && twoWay) || (i == 6 && twoWay)) {
-            carControlScriptlane = 0f; //left
+            spawnLane = 0f; //left
         }
         else if (i == 2 || i == 5 || i == 8 || i == 11 || (i == 3 && twoWay)) {
-            carControlScriptlane = 1f; //right
+            spawnLane = 1f; //right
             }
 
-		//get a game object from the carSpawnPosition
+		//take a car from the pool
 		GameObject currentCar = cars.Pop();
             Transform currenttransform = currentCar.transform;
 
             // Needs at least carsToSpawn child points under the spawn group, or GetChild throws.
-            Transform carTransform = carSpawnTransform.GetChild(i);
+            Transform spawnPoint = carSpawnTransform.GetChild(i);
 		
 		//activate the car
 		currentCar.SetActive(true);
 		//move the cars position and rotation to the path. Rotation is different because car depending on where they are spawned
-		currenttransform.position = carTransform.position;
-		currenttransform.rotation = carTransform.rotation;
+		currenttransform.position = spawnPoint.position;
+		currenttransform.rotation = spawnPoint.rotation;
            
 			carControlScript currentScript = currentCar.GetComponent<carControlScript> ();
-            currentScript.lane = carControlScriptlane;
-            currentScript.newlane = carControlScriptlane;
-            currentScript.currentChanginglane = carControlScriptlane;
+            currentScript.lane = spawnLane;
+            currentScript.newlane = spawnLane;
+            currentScript.currentChanginglane = spawnLane;
             currentScript.rightWay = true;
 
 
@@ -444,10 +443,10 @@ public class HighwayPathManager : MonoBehaviour {
     /// Same as SpawnCars for the oncoming side, using the third child's spawn points and marking
     /// cars rightWay false; capped at carDensity - 1 past 9.
     /// </summary>
-    public void SpawnOtherWayCars(GameObject carSpawnPosition, int extraCars)
+    public void SpawnOtherWayCars(GameObject tile, int extraCars)
     {
 
-        Transform carSpawnTransform = carSpawnPosition.transform.GetChild(2).transform;
+        Transform carSpawnTransform = tile.transform.GetChild(2).transform;
 
         carsLeftInStack = cars.Count;
 
@@ -468,31 +467,31 @@ public class HighwayPathManager : MonoBehaviour {
 
      if ((((i == 0) && !twoWay) || ((i == 3) && !twoWay) || ((i == 6) && !twoWay)))
      {
-            carControlScriptlane = -1f;
+            spawnLane = -1f;
      }
      else if (i == 1 || i == 4 || i == 7 || (i == 0 && twoWay) || (i == 6 && twoWay)) {
-        carControlScriptlane = 0f; //left
+        spawnLane = 0f; //left
      }
      else if (i == 2 || i == 5 || i == 8 || (i == 3 && twoWay)) {
-        carControlScriptlane = 1f; //right
+        spawnLane = 1f; //right
      }
 
-     //get a game object from the carSpawnPosition
+     //take a car from the pool
      GameObject currentCar = cars.Pop();
             Transform currenttransform = currentCar.transform;
 
-     Transform carTransform = carSpawnTransform.GetChild(i);
+     Transform spawnPoint = carSpawnTransform.GetChild(i);
 		
 		//activate the car
 		currentCar.SetActive(true);
          //move the cars position and rotation to the path. Rotation is different because car depending on where they are spawned
-        currenttransform.position = carTransform.position;
-         currenttransform.rotation = carTransform.rotation;
+        currenttransform.position = spawnPoint.position;
+         currenttransform.rotation = spawnPoint.rotation;
 
             carControlScript currentScript = currentCar.GetComponent<carControlScript>();
-            currentScript.lane = carControlScriptlane;
-            currentScript.newlane = carControlScriptlane;
-            currentScript.currentChanginglane = carControlScriptlane;
+            currentScript.lane = spawnLane;
+            currentScript.newlane = spawnLane;
+            currentScript.currentChanginglane = spawnLane;
             currentScript.rightWay = false;
 
     }
@@ -533,29 +532,29 @@ public class HighwayPathManager : MonoBehaviour {
             // Point 3 goes right, as it does in two-way SpawnOtherWayCars.
             if ((j == 7)  || (j == 0) || (j == 1) || (j == 4 )  || (j == 6))
             {
-                carControlScriptlane = 0f; //left
+                spawnLane = 0f; //left
             }
             else if (j == 2 || j == 3 || j == 5 || j == 8)
             {
-                carControlScriptlane = 1f; //right
+                spawnLane = 1f; //right
             }
 
-            //get a game object from the carSpawnPosition
+            //take a car from the pool
             GameObject currentCar = cars.Pop();
             Transform currenttransform = currentCar.transform;
 
-            Transform carTransform = carSpawnTransform.GetChild(j);
+            Transform spawnPoint = carSpawnTransform.GetChild(j);
 
             //activate the car
             currentCar.SetActive(true);
             //move the cars position and rotation to the path. Rotation is different because car depending on where they are spawned
-            currenttransform.position = carTransform.position;
-            currenttransform.rotation = carTransform.rotation;
+            currenttransform.position = spawnPoint.position;
+            currenttransform.rotation = spawnPoint.rotation;
 
             carControlScript currentScript = currentCar.GetComponent<carControlScript>();
-            currentScript.lane = carControlScriptlane;
-            currentScript.newlane = carControlScriptlane;
-            currentScript.currentChanginglane = carControlScriptlane;
+            currentScript.lane = spawnLane;
+            currentScript.newlane = spawnLane;
+            currentScript.currentChanginglane = spawnLane;
             currentScript.rightWay = false;
 
             respawnOtherWayEnumerator++;

@@ -165,39 +165,39 @@ public class PathManager : MonoBehaviour {
 		//after the tile is popped, we place the tile in the world.
 		if (tileToSpawn == 0) { //go to the left
 			//get the inactive tile
-			GameObject temp = leftTiles.Pop ();
+			GameObject tile = leftTiles.Pop ();
 
 			//activate the tile
-			temp.SetActive (true);
+			tile.SetActive (true);
 
 			//Move the inactive tile to the position of the current tile
 			//everything is relative to position. Each tile has the next tile coming from its current position
 			//Transform.position property sets and returns the position as a global coordinate
-			temp.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
+			tile.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
 
-			//temps new position is now the active tile
-			currentTile = temp;
+			//the new tile is now the active tile
+			currentTile = tile;
 
 
 		} else if (tileToSpawn == 1) { //straight
 			// The branches differ only in which stack they pop; the refill above guarantees none
 			// of them is empty here.
-			GameObject temp = straightTiles.Pop ();
-			temp.SetActive (true);
+			GameObject tile = straightTiles.Pop ();
+			tile.SetActive (true);
 			// Only the position is copied, not the rotation, so turn tiles join at the end point
 			// but keep their prefab orientation.
-			temp.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
-			currentTile = temp;
+			tile.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
+			currentTile = tile;
 		} else if (tileToSpawn == 2) { //go to the right
-			GameObject temp = rightTiles.Pop ();
-			temp.SetActive (true);
-			temp.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
-			currentTile = temp;
+			GameObject tile = rightTiles.Pop ();
+			tile.SetActive (true);
+			tile.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
+			currentTile = tile;
 		} else if (tileToSpawn == 3) { //cross road
-			GameObject temp = crossRoadTiles.Pop ();
-			temp.SetActive (true);
-			temp.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
-			currentTile = temp;
+			GameObject tile = crossRoadTiles.Pop ();
+			tile.SetActive (true);
+			tile.transform.position = currentTile.transform.GetChild (0).transform.GetChild (0).position;
+			currentTile = tile;
 		}
 	}//end of SpawnTile
 
