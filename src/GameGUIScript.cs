@@ -361,8 +361,7 @@ public class GameGUIScript : MonoBehaviour
 			// "02:05".
 			int mins = Mathf.FloorToInt(wheelieValue / 60F);
     		int secs = Mathf.FloorToInt(wheelieValue - mins * 60);
-			string wheelieString = string.Format("{0:00}:{1:00}", mins, secs);
-			wheelieValueText.text=wheelieString;
+			wheelieValueText.text=string.Format("{0:00}:{1:00}", mins, secs);
 		
 			wheelieText.enabled=motorycleInputScript.wheelieTiming;
 			wheelieValueText.enabled=motorycleInputScript.wheelieTiming;
@@ -479,14 +478,12 @@ public class GameGUIScript : MonoBehaviour
 			
 			int minutes = Mathf.FloorToInt(timeRidenValue / 60);
     		int seconds = Mathf.FloorToInt(timeRidenValue - minutes * 60);
-			string formattedTime = string.Format("{0:00}:{1:00}", minutes, seconds);
-			timeRidenText.text=formattedTime;
+			timeRidenText.text=string.Format("{0:00}:{1:00}", minutes, seconds);
 		
 			highSpeedValue = motorycleInputScript.sessionRidenHigh;
-			int minutes2 = Mathf.FloorToInt(highSpeedValue / 60);
-    		int seconds2 = Mathf.FloorToInt(highSpeedValue - minutes2 * 60);
-			string formattedTime2 = string.Format("{0:00}:{1:00}", minutes2, seconds2);
-			highSpeedValueText.text=formattedTime2;
+			int highSpeedMinutes = Mathf.FloorToInt(highSpeedValue / 60);
+    		int highSpeedSeconds = Mathf.FloorToInt(highSpeedValue - highSpeedMinutes * 60);
+			highSpeedValueText.text=string.Format("{0:00}:{1:00}", highSpeedMinutes, highSpeedSeconds);
 		
 			highSpeedText.enabled = motorycleInputScript.highSpeed;
 			highSpeedValueText.enabled = motorycleInputScript.highSpeed;

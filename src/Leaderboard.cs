@@ -122,20 +122,20 @@ public class Leaderboard : MonoBehaviour {
 	private int totalCreditsValue;
 	
 	//temp times
-	private int minutesHigh;
-	private int secondsHigh;
+	private int minutes;
+	private int seconds;
 	
 	//difficulty
 	public Text DifficultyDesignation;
 
 	//adpanel
-	private Vector3 targetTVPanelTransform;
+	private Vector3 targetTVPanelPosition;
 	private float initialTVPanelSpot;
-	private Vector3 init;
+	private Vector3 tvPanelInit;
 	
 	//runstats panel
 	public GameObject runStatsPanel;
-	private Vector3 targetRunStatsTransform;
+	private Vector3 targetRunStatsPosition;
 	private float initialRunStatTransformSpot;
 	private Vector3 runStatsInit;
 	
@@ -226,17 +226,17 @@ public class Leaderboard : MonoBehaviour {
 		
 		overtakes = GamePlayerPrefs.GetInt(overtakesKey);
 		timeRidenHigh = GamePlayerPrefs.GetFloat(timeRidenHighKey);
-		minutesHigh = Mathf.FloorToInt(timeRidenHigh/60.0f);
+		minutes = Mathf.FloorToInt(timeRidenHigh/60.0f);
 		// Splits the seconds into mm:ss, e.g. 135.7 gives 02:15.
-		secondsHigh = Mathf.FloorToInt(timeRidenHigh - minutesHigh *60);
-		timeRidenHighTextActual.text = string.Format("{0:00}:{1:00}",minutesHigh,secondsHigh);		
+		seconds = Mathf.FloorToInt(timeRidenHigh - minutes *60);
+		timeRidenHighTextActual.text = string.Format("{0:00}:{1:00}",minutes,seconds);		
 		//overtakes
 		overtakesActual.text = overtakes + string.Empty;
 		
 		timeOnOneWheel = GamePlayerPrefs.GetFloat(timeOnOneWheelKey);
-		minutesHigh = Mathf.FloorToInt(timeOnOneWheel/60.0f);
-		secondsHigh = Mathf.FloorToInt(timeOnOneWheel - minutesHigh *60);
-		timeOnOneWHeelTextActual.text = string.Format("{0:00}:{1:00}",minutesHigh,secondsHigh);
+		minutes = Mathf.FloorToInt(timeOnOneWheel/60.0f);
+		seconds = Mathf.FloorToInt(timeOnOneWheel - minutes *60);
+		timeOnOneWHeelTextActual.text = string.Format("{0:00}:{1:00}",minutes,seconds);
 		
 		//check for crashcash 
 		if (GamePlayerPrefs.HasKey("DoubleCR")){
@@ -395,13 +395,13 @@ public class Leaderboard : MonoBehaviour {
 	
 	private void RunStatsPanelSetup (){
 		//RunStatsPanelSetup
-		targetRunStatsTransform = runStatsPanel.GetComponent<RectTransform>().localPosition;
+		targetRunStatsPosition = runStatsPanel.GetComponent<RectTransform>().localPosition;
 		
 		// The stats panel starts 1000 units to the right of its layout position, then slides back
 		// in.
-		initialRunStatTransformSpot = targetRunStatsTransform.x + 1000;
+		initialRunStatTransformSpot = targetRunStatsPosition.x + 1000;
 		
-		runStatsInit  = new Vector3(initialRunStatTransformSpot, targetRunStatsTransform.y, targetRunStatsTransform.z);
+		runStatsInit  = new Vector3(initialRunStatTransformSpot, targetRunStatsPosition.y, targetRunStatsPosition.z);
 		
 		runStatsPanel.GetComponent<RectTransform>().localPosition = runStatsInit;
 	}
@@ -409,7 +409,7 @@ public class Leaderboard : MonoBehaviour {
 	private void RunStatPanelMove (){
 		// Lerp with factor deltaTime*2 gives an ease-out that moves closer each frame without ever
 		// quite arriving.
-		runStatsPanel.GetComponent<RectTransform>().localPosition = Vector3.Lerp(runStatsPanel.GetComponent<RectTransform>().localPosition, targetRunStatsTransform, Time.deltaTime * 2f);
+		runStatsPanel.GetComponent<RectTransform>().localPosition = Vector3.Lerp(runStatsPanel.GetComponent<RectTransform>().localPosition, targetRunStatsPosition, Time.deltaTime * 2f);
 	}	
 	
 	//TVSection
@@ -420,15 +420,15 @@ public class Leaderboard : MonoBehaviour {
 			tvPanel.SetActive(true);
 			
 			//tv button smooth move section
-			targetTVPanelTransform = tvPanel.GetComponent<RectTransform>().localPosition;
+			targetTVPanelPosition = tvPanel.GetComponent<RectTransform>().localPosition;
 			
 			// The TV panel starts 1000 units to the left of its layout position and slides in from
 			// that side.
-			initialTVPanelSpot = targetTVPanelTransform.x-1000;
+			initialTVPanelSpot = targetTVPanelPosition.x-1000;
 			
-			init  = new Vector3(initialTVPanelSpot, targetTVPanelTransform.y, targetTVPanelTransform.z);
+			tvPanelInit  = new Vector3(initialTVPanelSpot, targetTVPanelPosition.y, targetTVPanelPosition.z);
 			
-			tvPanel.GetComponent<RectTransform>().localPosition = init;
+			tvPanel.GetComponent<RectTransform>().localPosition = tvPanelInit;
 			
 		} else {
 			tvPanel.SetActive(false);
@@ -436,7 +436,7 @@ public class Leaderboard : MonoBehaviour {
 	}
 	
 	private void TVButtonMove (){
-		tvPanel.GetComponent<RectTransform>().localPosition = Vector3.Lerp(tvPanel.GetComponent<RectTransform>().localPosition, targetTVPanelTransform, Time.deltaTime * 2f);
+		tvPanel.GetComponent<RectTransform>().localPosition = Vector3.Lerp(tvPanel.GetComponent<RectTransform>().localPosition, targetTVPanelPosition, Time.deltaTime * 2f);
 	}	
 	
 	public void WatchTV(){

@@ -72,7 +72,7 @@ public class upgraderScript : MonoBehaviour {
 	public GameObject tyreCamera;
 	public GameObject tankCamera;
 
-	private GameObject cashedCamera;
+	private GameObject cachedCamera;
 
 	public GameObject leftCustomizeArrow;
 	private Button leftArrowButton;
@@ -197,17 +197,17 @@ public class upgraderScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Flips between the customize camera and the last other view. cashedCamera holds that view
+	/// Flips between the customize camera and the last other view. cachedCamera holds that view
 	/// while customizing.
 	/// </summary>
 	public void CameraToggle() {
 		if (activeCamera != customizeCamera) {
-			cashedCamera = activeCamera;
+			cachedCamera = activeCamera;
 		
 			CameraSelect(customizeCamera);
 		
 		} else {
-			CameraSelect(cashedCamera);
+			CameraSelect(cachedCamera);
 		}
 	}
 
@@ -433,8 +433,7 @@ public class upgraderScript : MonoBehaviour {
         GetUpgradeStats();
         CategoryText();
 
-		motoStatsScript MotoStatsScriptCached = moto.transform.GetChild(0).GetComponent<motoStatsScript>();
-		MotoStatsScriptCached.SendMessage("MotoPartsCheck");
+		moto.transform.GetChild(0).GetComponent<motoStatsScript>().SendMessage("MotoPartsCheck");
 
 		gameManagerSingleton.Instance.MenuClick();
     }
@@ -456,8 +455,7 @@ public class upgraderScript : MonoBehaviour {
             GetUpgradeStats();
             CategoryText();
 
-			motoStatsScript MotoStatsScriptCached = moto.transform.GetChild(0).GetComponent<motoStatsScript>();
-			MotoStatsScriptCached.SendMessage("MotoPartsCheck");
+			moto.transform.GetChild(0).GetComponent<motoStatsScript>().SendMessage("MotoPartsCheck");
 
 			gameManagerSingleton.Instance.MenuClick();
 		}
