@@ -129,10 +129,10 @@ public class GarageScript : MonoBehaviour
 				}
 				else
 				{
-					GameObject boughtMoto =GameObject.Find("motoSpawner").transform.GetChild(0).transform.gameObject;
-					if(boughtMoto.GetComponent<motoStatsScript>().owned)
+					GameObject shownMoto =GameObject.Find("motoSpawner").transform.GetChild(0).transform.gameObject;
+					if(shownMoto.GetComponent<motoStatsScript>().owned)
 					{
-						boughtMoto.SendMessage("PartChanger");
+						shownMoto.SendMessage("PartChanger");
 					}
 			 	  StartCoroutine(WaitAndLoad(2));
 				}

@@ -29,8 +29,6 @@ public class HiResScreenShots : MonoBehaviour
 	}
 
 	void Start () {
-		AudioSource audio = GetComponent<AudioSource>();
-		
 		gGUI = GameObject.FindGameObjectWithTag("GUI");
 		gWaterMark = GameObject.FindGameObjectWithTag("WaterMark");
 	}

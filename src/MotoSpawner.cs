@@ -200,8 +200,8 @@ public class MotoSpawner : MonoBehaviour
 		if (paintjobPrice == 0) Confirm();
 		else
 		{
-			string correctCurrency = gameManagerSingleton.Instance.CurrencyToString(paintjobPrice);
-			gameManagerSingleton.Instance.DualConfirmScreenEnable("Do you want to apply the current paintjob for " + correctCurrency + "?", "ConfirmPaintMotorcycle");
+			string formattedPrice = gameManagerSingleton.Instance.CurrencyToString(paintjobPrice);
+			gameManagerSingleton.Instance.DualConfirmScreenEnable("Do you want to apply the current paintjob for " + formattedPrice + "?", "ConfirmPaintMotorcycle");
 		}
 	}
 
@@ -242,8 +242,8 @@ public class MotoSpawner : MonoBehaviour
 	IEnumerator WaitAndLoad(string level)
     {
 		// The scene loads half a second after the fade's reported duration.
-		float fadeTime4 = GameObject.Find("FPSandFadeContainer").GetComponent<fadeScript>().BeginFade(1);
-        yield return new WaitForSeconds(fadeTime4 + 0.5f);
+		float fadeTime = GameObject.Find("FPSandFadeContainer").GetComponent<fadeScript>().BeginFade(1);
+        yield return new WaitForSeconds(fadeTime + 0.5f);
         Application.LoadLevel(level);
 	}
 
@@ -251,7 +251,7 @@ public class MotoSpawner : MonoBehaviour
 	{
 		if(!randomMotorcycle)
 		{
-			// The frame blue key's presence stands for the whole set, so all twelve keys are
+			// The frame red key's presence stands for the whole set, so all twelve keys are
 			// assumed written together.
 			if (GamePlayerPrefs.HasKey(selectedmotorcycleName + "FrmColorR")) //Colors are saved, load them
 			{
@@ -307,9 +307,8 @@ public class MotoSpawner : MonoBehaviour
 	Color GetRandomHSV()
 	{
 		// Hue 0 to 1, saturation 0.2 to 0.8, brightness 0.3 to 0.7.
-		HSBColor hsv = new HSBColor((float)Random.value, 0.2f+(float)Random.value*0.6f, 0.3f+(float)Random.value*0.4f); // ensures variety, i.e. no too-dark or too-saturated colors
-		Color hsvColor = hsv.ToColor();
-		return hsvColor;
+		HSBColor hsv = new HSBColor(Random.value, 0.2f+Random.value*0.6f, 0.3f+Random.value*0.4f); // ensures variety, i.e. no too-dark or too-saturated colors
+		return hsv.ToColor();
 	}
 
 	public void SaveColors()

@@ -36,21 +36,21 @@ public class NpcRandomizerScript : MonoBehaviour {
 		int skinColorRandom = Random.Range(0, gameManagerSingleton.Instance.skinColor.Length);
 		int pantsColorRandom = Random.Range(0, gameManagerSingleton.Instance.pantsColor.Length);
 
-		foreach (Material buttmaterial in skinnedMeshRenderer.materials)
+		foreach (Material material in skinnedMeshRenderer.materials)
 		{
 			// Accessing materials creates instances, hence the " (Instance)" suffix these names
 			// must match.
-			if (buttmaterial.name == "mplouza (Instance)")	
+			if (material.name == "mplouza (Instance)")	
 			{	
-				buttmaterial.color = gameManagerSingleton.Instance.shirtColor[Random.Range(0,gameManagerSingleton.Instance.shirtColor.Length)]; // Set shirt colors
+				material.color = gameManagerSingleton.Instance.shirtColor[Random.Range(0,gameManagerSingleton.Instance.shirtColor.Length)]; // Set shirt colors
 			}	
-			else if (buttmaterial.name == "flesh (Instance)")	
+			else if (material.name == "flesh (Instance)")	
 			{	
-				buttmaterial.color = gameManagerSingleton.Instance.skinColor[skinColorRandom]; // Set skin color
+				material.color = gameManagerSingleton.Instance.skinColor[skinColorRandom]; // Set skin color
 			}
-			else if (buttmaterial.name == "Panteloni (Instance)")	
+			else if (material.name == "Panteloni (Instance)")	
 			{	
-				buttmaterial.color = gameManagerSingleton.Instance.pantsColor[pantsColorRandom]; // Set pants color
+				material.color = gameManagerSingleton.Instance.pantsColor[pantsColorRandom]; // Set pants color
 			}
 		}	
 	}

@@ -46,8 +46,8 @@ public class PaintShopMenu : MonoBehaviour
 	
 	IEnumerator WaitAndLoad(string level)
     {
-		float fadeTime4 = GameObject.Find("FPSandFadeContainer").GetComponent<fadeScript>().BeginFade(1);
-        yield return new WaitForSeconds(fadeTime4+.5f);
+		float fadeTime = GameObject.Find("FPSandFadeContainer").GetComponent<fadeScript>().BeginFade(1);
+        yield return new WaitForSeconds(fadeTime+.5f);
         Application.LoadLevel(level);
 	}
 

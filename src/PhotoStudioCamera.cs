@@ -51,10 +51,10 @@ public class PhotoStudioCamera : MonoBehaviour
 	void Update ()
 	{
 		//STEERING & HANDLEBARS
-		Quaternion spawnerRotation = Quaternion.Euler(steeringTransform.localRotation.eulerAngles.x, steeringSlider.value, steeringTransform.localRotation.eulerAngles.z);
+		Quaternion steeringRotation = Quaternion.Euler(steeringTransform.localRotation.eulerAngles.x, steeringSlider.value, steeringTransform.localRotation.eulerAngles.z);
 		// Slerp by deltaTime times 2 eases toward the slider angle each frame rather than
 		// snapping.
-		steeringTransform.localRotation = Quaternion.Slerp(steeringTransform.localRotation, spawnerRotation, Time.deltaTime * 2.0f);
+		steeringTransform.localRotation = Quaternion.Slerp(steeringTransform.localRotation, steeringRotation, Time.deltaTime * 2.0f);
 		
 		//MOTO
 		Quaternion motoRotation = Quaternion.Euler(spawnerTransform.localRotation.eulerAngles.x, spawnerRotator.value, spawnerTransform.localRotation.eulerAngles.z);

@@ -31,7 +31,7 @@ public class ScrollRectSnapScript : MonoBehaviour {
     {
         // Threshold scales with screen width against a 1024-pixel reference, e.g. 2048 wide gives
         // 1320.
-        distanceToReposition = ((float)Screen.width / 1024f) * 660f;
+        distanceToReposition = (Screen.width / 1024f) * 660f;
  
         distance = new float[bttn.Length];
         buttonTransform = new RectTransform[bttn.Length];

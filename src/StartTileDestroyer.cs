@@ -3,15 +3,13 @@ using UnityEngine;
 public class StartTileDestroyer : MonoBehaviour {
     private Transform motorcycleTransform;
     private Transform tileTransform;
-    private Component[] pathScript;
+    private HighwayPathScript[] pathScripts;
     
 	void Start () {
-        GameObject go_MotorcycleTransform = GameObject.Find("MotorcycleControlPrefab");
-
-        motorcycleTransform = go_MotorcycleTransform.transform;
+        motorcycleTransform = GameObject.Find("MotorcycleControlPrefab").transform;
         tileTransform = transform;
         // Gathered once here, so paths added to the tile later are not pushed.
-        pathScript = GetComponentsInChildren<HighwayPathScript>();
+        pathScripts = GetComponentsInChildren<HighwayPathScript>();
 	}
 	
 	void Update () {
@@ -25,7 +23,7 @@ public class StartTileDestroyer : MonoBehaviour {
     // Pushes all cars in the start tile away and disables the tile
     void ClearCars()
     {
-        foreach (HighwayPathScript script in pathScript)
+        foreach (HighwayPathScript script in pathScripts)
 		{
 			script.PushCars(250);
 		}

@@ -89,7 +89,6 @@ public class colorpicker2 : MonoBehaviour {
 
     public void CallLoadPresetColor(int presetSlot){
         selectedPresetToUse = presetSlot;
-        int presetNumber = presetSlot + 1;
         LoadSelectedPresetColor();
 
     }

@@ -49,13 +49,13 @@ public class creditsScript : MonoBehaviour {
 
     void Update(){
         if (rolling){
-        LerpToButton(finalPos);
+        RollCredits();
         }
     }
     
-    private void LerpToButton(float pos){
+    private void RollCredits(){
         // Moves rollingSpeed units per frame at the game's forced 30 frames a second, scaled by the
-        // frame time. The pos argument is not used; finalPos is read directly.
+        // frame time.
         float newY = panel.anchoredPosition.y+rollingSpeed*30f*Time.deltaTime;
         Vector2 newPos = new Vector2(panel.anchoredPosition.x, newY);
         panel.anchoredPosition = newPos;

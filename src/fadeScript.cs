@@ -38,24 +38,17 @@ public class fadeScript : MonoBehaviour {
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alphav);
             GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeOutTexture);
-            // Tips are shown only while the screen is fully covered; style is built but never used
-            // for a label.
+            // Tips are shown only while the screen is fully covered.
             if (alphav == 1){
                 GUIStyle style = new GUIStyle();
                 style.alignment = TextAnchor.MiddleCenter;
-                style.fontSize = Screen.height / 8;
+                style.fontSize = Mathf.FloorToInt(Screen.height / 19);
                 style.normal.textColor = Color.white;
                 style.font = loadingFont;
-            
-                GUIStyle style2 = new GUIStyle();
-                style2.alignment = TextAnchor.MiddleCenter;
-                style2.fontSize = Mathf.FloorToInt(Screen.height / 19);
-                style2.normal.textColor = Color.white;
-                style2.font = loadingFont;
-                style2.wordWrap = true;
+                style.wordWrap = true;
 
 
-                GUI.Label(new Rect(Screen.width / 4, Screen.height / 4, Screen.width / 2, Screen.height / 2), gameManagerSingleton.Instance.loadingText[displayText], style2);
+                GUI.Label(new Rect(Screen.width / 4, Screen.height / 4, Screen.width / 2, Screen.height / 2), gameManagerSingleton.Instance.loadingText[displayText], style);
 
             } else if (alphav > 0.5f && alphav < 0.55f ){
                 ChangeText();

@@ -11,10 +11,10 @@ public class randomColorPicker : MonoBehaviour {
 	/// Gives this renderer one random texture; the textures array must not be empty.
 	/// </summary>
 	void Start () {
-        int matNum = UnityEngine.Random.Range(0, textures.Length);
+        int textureIndex = UnityEngine.Random.Range(0, textures.Length);
         rend = transform.GetComponent<Renderer>();
 
-        rend.material.mainTexture = textures[matNum];
+        rend.material.mainTexture = textures[textureIndex];
 	}
 	
 	void Update () {

@@ -112,8 +112,8 @@ public class stupidUmanLOD : MonoBehaviour {
 
                 SkinnedMeshRenderer[] skinnedMeshRenderers = tr.GetComponentsInChildren<SkinnedMeshRenderer>();
 
-                foreach (SkinnedMeshRenderer renderers in skinnedMeshRenderers) {
-                    renderers.enabled = false;
+                foreach (SkinnedMeshRenderer meshRenderer in skinnedMeshRenderers) {
+                    meshRenderer.enabled = false;
                 }
             }
 
