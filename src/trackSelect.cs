@@ -88,9 +88,9 @@ public class trackSelect : MonoBehaviour {
 
 	public void BuyDesertTrackClicked() {
 		int trackCost = gameManagerSingleton.Instance.trackCostDesert;
-		int currentCurrency = GamePlayerPrefs.GetInt("Currency", 0);
+		int specificCurrency = GamePlayerPrefs.GetInt("Currency", 0);
 
-		if (trackCost <= currentCurrency) {
+		if (trackCost <= specificCurrency) {
 			string trackCostFormatted = gameManagerSingleton.Instance.CurrencyToString(trackCost);
 			// The free-unlock remainder is 50 minus the distance ridden. For example, 32.5 km
 			// ridden gives 17.5 km. It is printed as an unrounded float.
@@ -98,7 +98,7 @@ public class trackSelect : MonoBehaviour {
 			                                                      "ConfirmUnlockDesertTrack");
 
 		} else {
-			gameManagerSingleton.Instance.DualConfirmScreenEnable("You need an extra " + gameManagerSingleton.Instance.CurrencyToString(trackCost - currentCurrency) + ", or ride " + (50f - totalDistance) + " km to unlock this track." +
+			gameManagerSingleton.Instance.DualConfirmScreenEnable("You need an extra " + gameManagerSingleton.Instance.CurrencyToString(trackCost - specificCurrency) + ", or ride " + (50f - totalDistance) + " km to unlock this track." +
 			                                                      " \n \n Do you want to buy some cash now?",
 			                                                      "currencyScreenEnable");
 		}
@@ -106,15 +106,15 @@ public class trackSelect : MonoBehaviour {
 
 	public void BuyCityTrackClicked() {
 		int trackCost = gameManagerSingleton.Instance.trackCostCity;
-		int currentCurrency = GamePlayerPrefs.GetInt("Currency", 0);
+		int specificCurrency = GamePlayerPrefs.GetInt("Currency", 0);
 		
-		if (trackCost <= currentCurrency) {
+		if (trackCost <= specificCurrency) {
 			string trackCostFormatted = gameManagerSingleton.Instance.CurrencyToString(trackCost);
 			gameManagerSingleton.Instance.DualConfirmScreenEnable("Do you want to unlock this track for " + trackCostFormatted + "?",
 			                                                      "ConfirmUnlockCityTrack");
 			
 		} else {
-			gameManagerSingleton.Instance.DualConfirmScreenEnable("You need an extra " + gameManagerSingleton.Instance.CurrencyToString(trackCost - currentCurrency) + " to unlock this track." +
+			gameManagerSingleton.Instance.DualConfirmScreenEnable("You need an extra " + gameManagerSingleton.Instance.CurrencyToString(trackCost - specificCurrency) + " to unlock this track." +
 			                                                      " \n \n Do you want to buy some cash now?",
 			                                                      "currencyScreenEnable");
 		}
@@ -122,15 +122,15 @@ public class trackSelect : MonoBehaviour {
 
 	public void BuyRainyTrackClicked() {
 		int trackCost = gameManagerSingleton.Instance.trackCostRainy;
-		int currentCurrency = GamePlayerPrefs.GetInt("Currency", 0);
+		int specificCurrency = GamePlayerPrefs.GetInt("Currency", 0);
 		
-		if (trackCost <= currentCurrency) {
+		if (trackCost <= specificCurrency) {
 			string trackCostFormatted = gameManagerSingleton.Instance.CurrencyToString(trackCost);
 			gameManagerSingleton.Instance.DualConfirmScreenEnable("Do you want to unlock this track for " + trackCostFormatted + "?",
 			                                                      "ConfirmUnlockRainyTrack");
 			
 		} else {
-			gameManagerSingleton.Instance.DualConfirmScreenEnable("You need an extra " + gameManagerSingleton.Instance.CurrencyToString(trackCost - currentCurrency) + " to unlock this track." +
+			gameManagerSingleton.Instance.DualConfirmScreenEnable("You need an extra " + gameManagerSingleton.Instance.CurrencyToString(trackCost - specificCurrency) + " to unlock this track." +
 			                                                      " \n \n Do you want to buy some cash now?",
 			                                                      "currencyScreenEnable");
 		}
